@@ -1,0 +1,13 @@
+namespace TELTATRO.MsPowerPointInteropKit
+{
+    // ------------------------------------------------------------------------------------------------
+
+    public enum PptFileType
+    {
+        Presentation,
+        XMLPresentation,
+        OpenXMLPresentation
+    }
+
+    // ------------------------------------------------------------------------------------------------
+}

@@ -1,0 +1,9 @@
+using System.Windows;
+
+namespace App.Catapult
+{
+    public partial class WpfApp : Application
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+#region
+
+using System.Windows;
+
+#endregion
+
+namespace App.Lingo
+{
+    public partial class WpfApp : Application
+    {
+    }
+}

@@ -1,0 +1,12 @@
+#region
+
+using System.Windows;
+
+#endregion
+
+namespace App.Catapult
+{
+    public class WpfApp : Application
+    {
+    }
+}

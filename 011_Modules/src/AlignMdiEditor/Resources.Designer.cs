@@ -1,0 +1,8 @@
+namespace TELTATRO.AlignMdiEditorApi
+{
+    public class Resources {
+        
+        public Resources() {
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace TELTATRO.LingoControlsKit
+{
+	public delegate void SelectionChangedHandler(object focused);
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.AlignProjectKit {
+  public enum SegmentFileCategory {
+    NotSet,
+    Source,
+    Target
+  }
+}

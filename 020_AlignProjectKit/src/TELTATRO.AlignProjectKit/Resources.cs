@@ -1,0 +1,11 @@
+using System.Resources;
+
+namespace TELTATRO.AlignProjectKit {
+  public class Resources {
+
+    public Resources() {
+    }
+
+  } // EndOfClass: Resources
+
+}
