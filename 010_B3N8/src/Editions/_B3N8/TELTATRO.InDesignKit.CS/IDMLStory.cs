@@ -240,7 +240,7 @@ namespace TELTATRO.InDesignKit
         }
         public void GetContents()
         {
-            XmlNodeList tempList = mStoryXmlDocument.DocumentElement.SelectNodes("descendant::content");
+            XmlNodeList tempList = mStoryXmlDocument.DocumentElement.SelectNodes("descendant::Content");
             foreach (XmlNode tempXmlNode in tempList)
             {
                 mContentObjectst.Add(tempXmlNode.InnerText);
