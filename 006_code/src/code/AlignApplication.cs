@@ -1,7 +1,7 @@
 using System;
-using B3.AppKit;
+using TELTATRO.AppKit;
 using TELTATRO.AlignMdiEditorApi;
-using B3.CoreKit;
+using TELTATRO.CoreKit;
 
 namespace App.Align
 {

@@ -15,7 +15,7 @@ namespace TELTATRO.LingoMdiEditorApi {
     /// </summary>
     public override Keys ShortcutKeys {
       get {
-        return Keys.Control | Keys.PageDown;
+        return Keys.Control | Keys.PageUp;
       }
     }
 

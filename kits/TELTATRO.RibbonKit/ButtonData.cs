@@ -1,0 +1,5 @@
+namespace TELTATRO.RibbonKit {
+	/// <summary>The data of a ribbon button.</summary>
+	public class ButtonData : ControlData {
+	}
+}
