@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+namespace TELTATRO.SpellCheckKit {
+	/// <summary>A word that no dictionary of its language knows, with the words it may have meant.</summary>
+	public class SpellError {
+		internal SpellError(string word, int startPosition, string language, IList<string> suggestions) {
+			Word = word;
+			StartPosition = startPosition;
+			Language = language;
+			Suggestions = suggestions;
+		}
+
+		/// <summary>The misspelled word.</summary>
+		public string Word { get; private set; }
+
+		/// <summary>Where the word starts in the checked text.</summary>
+		public int StartPosition { get; private set; }
+
+		/// <summary>The language the word was checked in.</summary>
+		public string Language { get; private set; }
+
+		/// <summary>Dictionary words close to the word, best first.</summary>
+		public IList<string> Suggestions { get; private set; }
+	}
+}

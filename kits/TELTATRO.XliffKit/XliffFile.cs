@@ -1,0 +1,321 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Security;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml;
+
+using TELTATRO.CoreKit;
+using TELTATRO.TextUtilitiesKit;
+using TELTATRO.XmlKit;
+
+namespace TELTATRO.XliffKit {
+	/// <summary>
+	/// The internal XLIFF 1.2 file of an original file "name.ext": "name.ext.xlf", with the skeleton "name.ext.skl" (the
+	/// original with each translatable text replaced by a reference to its trans-unit); an original that is XLIFF itself
+	/// has a copy and no skeleton. Restore writes the original back from them (scrambled in trial mode).
+	/// </summary>
+	public class XliffFile {
+		/// <summary>The extension of internal XLIFF files.</summary>
+		public const string Extension = "xlf";
+		/// <summary>The extensions of XLIFF files.</summary>
+		public const string ExtensionList = "xlf;xliff";
+		/// <summary>The extension of skeleton files.</summary>
+		public const string SkeletonExtension = "skl";
+
+		private const string XliffNamespace = "urn:oasis:names:tc:xliff:document:1.2";
+		private const char AttributeMark = '\uE110';
+		private static readonly Regex smAttributeUnitRegex = new Regex(AttributeMark + "([^" + AttributeMark + "]*)" + AttributeMark);
+		private static readonly string[] smTextAttributes = { "alt", "title" };
+		private static readonly string[] smSkippedElements = { "script", "style" };
+
+		private readonly XmlDocument mDocument;
+
+		private XliffFile(IUrl url, XmlDocument document) {
+			SourceUrl = url;
+			mDocument = document;
+			TranslationUnits = document.SelectNodes("//*[local-name()='trans-unit']").Cast<XmlElement>().Select((e, i) => new TranslationUnit(e, i + 1)).ToList();
+		}
+
+		#region Properties
+
+		/// <summary>The XLIFF file itself.</summary>
+		public IUrl SourceUrl { get; }
+
+		/// <summary>The file the XLIFF was made from.</summary>
+		public IUrl Original {
+			get { return SourceUrl.RemoveExtension(); }
+		}
+
+		/// <summary>The skeleton file.</summary>
+		public IUrl Skeleton {
+			get { return SourceUrl.ToExtension(SkeletonExtension); }
+		}
+
+		/// <summary>The trans-units in document order.</summary>
+		public IList<TranslationUnit> TranslationUnits { get; }
+
+		/// <summary>The number of trans-units.</summary>
+		public int Count {
+			get { return TranslationUnits.Count; }
+		}
+
+		#endregion
+
+		#region Loading and generating
+
+		/// <summary>The internal XLIFF of url ("url.xlf") or of its property file ("url.props.xlf", as for an image), or null.</summary>
+		public static XliffFile GetXliff(IUrl url) {
+			foreach (IUrl original in new[] { url, FileSystem.Shared.GetFilePropertyFile(url) }) {
+				IUrl internalUrl = original.AddExtension(Extension);
+				if (internalUrl.DoesFileExist()) return new XliffFile(internalUrl, LoadXml(internalUrl));
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// As GetXliff(url), but first makes the internal XLIFF and skeleton of the XML file url (of its property file if url
+		/// is not XML but has one) if there is none: each element holding text becomes a trans-unit (its child elements inline
+		/// tags), as do alt and title attributes; the text is divided into sentence segments by the SRX rules of sourceLanguage.
+		/// An XLIFF file gets a copy as its internal XLIFF.
+		/// </summary>
+		public static XliffFile GetXliff(IUrl url, string sourceLanguage, string targetLanguage) {
+			XliffFile xliff = GetXliff(url);
+			if (xliff != null) return xliff;
+
+			IUrl properties = FileSystem.Shared.GetFilePropertyFile(url);
+			if (!XmlDocumentWrapper.IsXmlFile(url) && properties.DoesFileExist()) url = properties;
+			if (XmlDocumentWrapper.GetFileType(url) == KnownXmlFileType.XliffFile) {
+				xliff = new XliffFile(url.AddExtension(Extension), LoadXml(url));
+				xliff.Save();
+				return xliff;
+			}
+			XmlDocument skeleton = LoadXml(url);
+			XmlDocument document = new XmlDocument { PreserveWhitespace = true };
+			document.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><xliff version=\"1.2\" xmlns=\"" + XliffNamespace + "\" xmlns:TorbeTra=\"" +
+				XmlDocumentWrapper.TorbeTraURI + "\"><file datatype=\"xml\"><header><skl><external-file/></skl></header><body/></file></xliff>");
+			XmlElement file = (XmlElement)document.DocumentElement.FirstChild;
+			file.SetAttribute("original", url.Name);
+			file.SetAttribute("source-language", sourceLanguage ?? string.Empty);
+			if (targetLanguage != null) file.SetAttribute("target-language", targetLanguage);
+			((XmlElement)file.SelectSingleNode("//*[local-name()='external-file']")).SetAttribute("href", url.AddExtension(SkeletonExtension).Name);
+			List<ITokenizedString> sources = new List<ITokenizedString>();
+			Extract(skeleton.DocumentElement, (XmlElement)file.LastChild, sources);
+
+			xliff = new XliffFile(url.AddExtension(Extension), document);
+			SegmentSplitter splitter = string.IsNullOrEmpty(sourceLanguage) ? null : new SegmentSplitter(sourceLanguage);
+			foreach (TranslationUnit unit in xliff.TranslationUnits) {
+				ITokenizedString text = sources[unit.Number - 1];
+				unit.Source.TokenizedString = text;
+				List<string> sentences = splitter == null ? new List<string>() : splitter.Split(text.ComparisonString);
+				if (sentences.Count < 2) continue;
+				int tag = 0;
+				foreach (string sentence in sentences) {
+					int count = TagHelpers.TokenRegex.Matches(sentence).Count;
+					unit.Source.Add(new Segment(unit, true, new TokenizedString(sentence, text.Tags.Skip(tag).Take(count))));
+					tag += count;
+				}
+			}
+			skeleton.Save(xliff.Skeleton.ToFileSystemPath());
+			xliff.Save();
+			return xliff;
+		}
+
+		private static XmlDocument LoadXml(IUrl url) {
+			XmlDocument doc = new XmlDocument { PreserveWhitespace = true };
+			doc.Load(url);
+			return doc;
+		}
+
+		// makes trans-units of e's translatable text and leaves references to them in its place
+		private static void Extract(XmlElement e, XmlElement body, List<ITokenizedString> sources) {
+			if (smSkippedElements.Contains(e.LocalName.ToLowerInvariant())) return;
+			foreach (XmlAttribute a in e.Attributes.Cast<XmlAttribute>().Where(a => smTextAttributes.Contains(a.LocalName.ToLowerInvariant()) && a.Value.Trim().Length > 0)) {
+				string id = AddUnit(body, "x-" + a.LocalName, new TokenizedString(a.Value), sources);
+				a.Value = AttributeMark + id + AttributeMark;
+			}
+			if (!e.ChildNodes.OfType<XmlCharacterData>().Any(n => !(n is XmlComment) && n.Value.Trim().Length > 0)) {
+				foreach (XmlElement child in e.ChildNodes.OfType<XmlElement>().ToList()) Extract(child, body, sources);
+				return;
+			}
+			List<ITagToken> tags = new List<ITagToken>();
+			StringBuilder sb = new StringBuilder();
+			AddContent(e.ChildNodes, sb, tags);
+			string text = sb.ToString();
+			int start = text.Length - text.TrimStart().Length, end = text.TrimEnd().Length;
+			string unitId = AddUnit(body, "x-" + e.LocalName, new TokenizedString(text.Substring(start, end - start), tags), sources);
+			e.InnerXml = string.Empty;
+			if (start > 0) e.AppendChild(e.OwnerDocument.CreateTextNode(text.Substring(0, start)));
+			XmlElement reference = (XmlElement)e.AppendChild(e.OwnerDocument.CreateElement("TorbeTra", "tu", XmlDocumentWrapper.TorbeTraURI));
+			reference.SetAttribute("id", unitId);
+			if (end < text.Length) e.AppendChild(e.OwnerDocument.CreateTextNode(text.Substring(end)));
+		}
+
+		private static string AddUnit(XmlElement body, string restype, ITokenizedString source, List<ITokenizedString> sources) {
+			string id = (sources.Count + 1).ToString(CultureInfo.InvariantCulture);
+			XmlElement unit = (XmlElement)body.AppendChild(body.OwnerDocument.CreateElement("trans-unit", XliffNamespace));
+			unit.SetAttribute("id", id);
+			unit.SetAttribute("restype", restype);
+			unit.AppendChild(body.OwnerDocument.CreateElement("source", XliffNamespace));
+			sources.Add(source);
+			return id;
+		}
+
+		// text as text, elements as tags (a pair, or one self-closing tag if empty), anything else as a placeholder tag
+		private static void AddContent(XmlNodeList nodes, StringBuilder sb, List<ITagToken> tags) {
+			foreach (XmlNode node in nodes) {
+				XmlElement e = node as XmlElement;
+				TagToken tag;
+				if (e != null) {
+					string start = "<" + e.Name + string.Concat(e.Attributes.Cast<XmlAttribute>().Select(a => " " + a.Name + "=\"" + SecurityElement.Escape(a.Value) + "\""));
+					int id = tags.Count == 0 ? 1 : tags.Max(t => t.ID) + 1;
+					tag = new TagToken(0, start + (e.HasChildNodes ? ">" : "/>"), e.HasChildNodes ? TagType.Opening : TagType.SelfClosing, id);
+					tags.Add(tag);
+					sb.Append(tag.Marker);
+					if (!e.HasChildNodes) continue;
+					AddContent(e.ChildNodes, sb, tags);
+					tag = new TagToken(0, "</" + e.Name + ">", TagType.Closing, id);
+				} else if (node is XmlCharacterData && !(node is XmlComment)) {
+					sb.Append(node.Value);
+					continue;
+				} else {
+					tag = new TagToken(0, node.OuterXml, TagType.Placeholder, tags.Count == 0 ? 1 : tags.Max(t => t.ID) + 1);
+				}
+				tags.Add(tag);
+				sb.Append(tag.Marker);
+			}
+		}
+
+		#endregion
+
+		#region Saving and restoring
+
+		/// <summary>Writes the trans-units to the XLIFF file.</summary>
+		public void Save() {
+			if (mDocument.DocumentElement.GetAttribute("xmlns:TorbeTra").Length == 0)
+				mDocument.DocumentElement.SetAttribute("xmlns:TorbeTra", XmlDocumentWrapper.TorbeTraURI);
+			foreach (TranslationUnit unit in TranslationUnits) unit.Write();
+			mDocument.Save(SourceUrl.ToFileSystemPath());
+		}
+
+		/// <summary>
+		/// Writes the original file from the skeleton with each text replaced by its target (its source where there is no target);
+		/// without skeleton (the original is XLIFF), writes the XLIFF to it. In trial mode (GlobalVariables.InTrial) the letters of
+		/// the targets are scrambled.
+		/// </summary>
+		public void Restore() {
+			Random scramble = GlobalVariables.InTrial ? new Random() : null;
+			if (!Skeleton.DoesFileExist()) {
+				foreach (TranslationUnit unit in TranslationUnits) unit.Write();
+				XmlDocument copy = (XmlDocument)mDocument.Clone();
+				copy.PreserveWhitespace = true;
+				if (scramble != null) {
+					foreach (XmlNode text in copy.SelectNodes("//*[local-name()='target']//text()[not(ancestor::*[local-name()='bpt' or local-name()='ept' or local-name()='ph' or local-name()='it'])]"))
+						text.Value = Segment.Scramble(text.Value, scramble);
+				}
+				copy.Save(Original.ToFileSystemPath());
+				return;
+			}
+			Dictionary<string, TranslationUnit> units = TranslationUnits.ToDictionary(u => u.ID);
+			XmlDocument doc = LoadXml(Skeleton);
+			foreach (XmlElement reference in doc.GetElementsByTagName("tu", XmlDocumentWrapper.TorbeTraURI).Cast<XmlElement>().ToList()) {
+				TranslationUnit unit;
+				if (units.TryGetValue(reference.GetAttribute("id"), out unit)) {
+					bool translated = !unit.Target.TokenizedString.IsEmpty;
+					string markup = (translated ? unit.Target : unit.Source).Output(translated ? scramble : null, false);
+					foreach (XmlNode node in ParseInContext(markup, reference.ParentNode)) reference.ParentNode.InsertBefore(node, reference);
+				}
+				reference.ParentNode.RemoveChild(reference);
+			}
+			foreach (XmlAttribute a in doc.SelectNodes("//@*").Cast<XmlAttribute>().Where(a => a.Value.IndexOf(AttributeMark) >= 0)) {
+				a.Value = smAttributeUnitRegex.Replace(a.Value, m => {
+					TranslationUnit unit;
+					if (!units.TryGetValue(m.Groups[1].Value, out unit)) return string.Empty;
+					bool translated = !unit.Target.TokenizedString.IsEmpty;
+					return (translated ? unit.Target : unit.Source).Output(translated ? scramble : null, true);
+				});
+			}
+			doc.Save(Original.ToFileSystemPath());
+		}
+
+		// the nodes of markup read with the namespace declarations in scope at parent
+		private static List<XmlNode> ParseInContext(string markup, XmlNode parent) {
+			XmlDocument doc = parent.OwnerDocument;
+			XmlNamespaceManager namespaces = new XmlNamespaceManager(doc.NameTable);
+			HashSet<string> seen = new HashSet<string>();
+			for (XmlNode n = parent; n is XmlElement; n = n.ParentNode) {
+				foreach (XmlAttribute a in n.Attributes) {
+					string prefix = a.Prefix == "xmlns" ? a.LocalName : a.Name == "xmlns" ? string.Empty : null;
+					if (prefix != null && seen.Add(prefix)) namespaces.AddNamespace(prefix, a.Value);
+				}
+			}
+			List<XmlNode> nodes = new List<XmlNode>();
+			XmlReaderSettings settings = new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Fragment };
+			using (XmlReader reader = XmlReader.Create(new StringReader(markup), settings, new XmlParserContext(doc.NameTable, namespaces, null, XmlSpace.Preserve))) {
+				for (XmlNode node = doc.ReadNode(reader); node != null; node = doc.ReadNode(reader)) nodes.Add(node);
+			}
+			return nodes;
+		}
+
+		/// <summary>Deletes the internal XLIFF and skeleton files.</summary>
+		public void Cleanup() {
+			FileSystem.Shared.TryDeleteFile(SourceUrl, true);
+			FileSystem.Shared.TryDeleteFile(Skeleton, true);
+		}
+
+		#endregion
+
+		#region Merging
+
+		/// <summary>
+		/// Fills the targets from an older XLIFF of the same file: a unit with the same source gets the old translation and status,
+		/// else the most similar old source of at least threshold percent gives a fuzzy match. Units already translated are left
+		/// unless overwrite is set.
+		/// </summary>
+		public void ApplyOldXliff(XliffFile oldXliff, double threshold, bool overwrite) {
+			List<TranslationUnit> old = oldXliff.TranslationUnits.Where(u => !u.Target.TokenizedString.IsEmpty).ToList();
+			foreach (TranslationUnit unit in TranslationUnits.Where(u => overwrite || u.Target.TokenizedString.IsEmpty)) {
+				ITokenizedString source = unit.Source.TokenizedString;
+				TranslationUnit match = old.FirstOrDefault(u => u.Source.TokenizedString.ComparisonString == source.ComparisonString);
+				double percent = 100;
+				if (match == null) {
+					foreach (TranslationUnit candidate in old) {
+						string a = source.DisplayString, b = candidate.Source.DisplayString;
+						if (100.0 * Math.Min(a.Length, b.Length) / Math.Max(1, Math.Max(a.Length, b.Length)) < Math.Max(threshold, match == null ? 0 : percent)) continue;
+						double similarity = Similarity(a, b);
+						if (similarity >= threshold && (match == null || similarity > percent)) {
+							match = candidate;
+							percent = similarity;
+						}
+					}
+					if (match == null) continue;
+				}
+				unit.Target.TokenizedString = source.ApplyTokensTo(match.Target.TokenizedString);
+				unit.Target.Status = percent < 100 ? SegmentStatus.FuzzyMatch : match.Target.Status;
+				unit.Target.MatchPercent = percent < 100 ? Math.Floor(percent) : match.Target.MatchPercent;
+			}
+		}
+
+		// 100 less the edit distance in percent of the longer text
+		private static double Similarity(string a, string b) {
+			int longer = Math.Max(a.Length, b.Length);
+			if (longer == 0) return 100;
+			int[] row = Enumerable.Range(0, b.Length + 1).ToArray();
+			for (int i = 1; i <= a.Length; i++) {
+				int diagonal = row[0];
+				row[0] = i;
+				for (int j = 1; j <= b.Length; j++) {
+					int above = row[j];
+					row[j] = Math.Min(Math.Min(row[j] + 1, row[j - 1] + 1), diagonal + (a[i - 1] == b[j - 1] ? 0 : 1));
+					diagonal = above;
+				}
+			}
+			return 100.0 * (longer - row[b.Length]) / longer;
+		}
+
+		#endregion
+	}
+}
