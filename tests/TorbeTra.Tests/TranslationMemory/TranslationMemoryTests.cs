@@ -10,10 +10,12 @@ using Xunit;
 
 namespace TorbeTra.Tests.TranslationMemory {
 	/// <summary>
-	/// A local translation memory (SQLite): upload, exact and fuzzy look-up, concordance, overwrite modes, TMX round trip.
+	/// Translation memories, local (SQLite) and on the server (PostgreSQL on 127.0.0.1, login lingo/lingo as .ci/run makes it):
+	/// upload, exact and fuzzy look-up, concordance, overwrite modes, TMX round trip.
 	/// </summary>
 	public class TranslationMemoryTests : IDisposable {
 		private readonly string mFolder = Path.Combine(Path.GetTempPath(), "tm-" + Guid.NewGuid().ToString("N"));
+		private readonly List<IUrl> mServerMemories = new List<IUrl>();
 
 		public TranslationMemoryTests() {
 			Directory.CreateDirectory(mFolder);
@@ -21,11 +23,18 @@ namespace TorbeTra.Tests.TranslationMemory {
 
 		public void Dispose() {
 			Directory.Delete(mFolder, true);
+			foreach (IUrl url in mServerMemories)
+				LingoTranslationMemoryDatabaseWrapper.Drop(url.ToString(), url.Name);
 		}
 
-		private LingoTranslationMemoryController NewMemory(string name) {
-			using (var installer = new DatabaseInstallerLite { DatabaseName = Path.Combine(mFolder, name + ".db") }) {
+		private LingoTranslationMemoryController NewMemory(string name, bool onServer = false) {
+			DatabaseInstaller installer = onServer
+				? new DatabaseInstaller { ServerName = "127.0.0.1", DatabaseName = "lingo_" + name + "_" + Guid.NewGuid().ToString("N"), Username = "lingo", Password = "lingo" }
+				: new DatabaseInstallerLite { DatabaseName = Path.Combine(mFolder, name + ".db") };
+			using (installer) {
 				installer.SetupDatabase();
+				if (onServer)
+					mServerMemories.Add(installer.ConnectionUrl);
 				return LingoTranslationMemoryController.Create(new List<IUrl> { installer.ConnectionUrl }, new List<bool> { false });
 			}
 		}
@@ -34,9 +43,11 @@ namespace TorbeTra.Tests.TranslationMemory {
 			return new TranslationSuggestion(TokenizedString.Create(source), TokenizedString.Create(target), "", "", 0, (IUrl)null);
 		}
 
-		[Fact]
-		public void UploadThenLookUpExactAndFuzzyMatches() {
-			using (var tm = NewMemory("local")) {
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void UploadThenLookUpExactAndFuzzyMatches(bool onServer) {
+			using (var tm = NewMemory("lookup", onServer)) {
 				Assert.Equal(UploadStatus.Uploaded, tm.Upload("en-US", "de-DE", Pair("Save the file before you close it.", "Speichern Sie die Datei, bevor Sie sie schließen."), OverwriteMode.Always).Status);
 				tm.Upload("en-US", "de-DE", Pair("Open the menu.", "Öffnen Sie das Menü."), OverwriteMode.Always);
 
