@@ -170,16 +170,16 @@ namespace TELTATRO.AppKit {
 			mGroups[column] = group;
 		}
 
-		/// <summary>The group of cell's column, or null.</summary>
+		/// <summary>The group of cell's column, or an empty string.</summary>
 		public string GroupForCell(DataGridViewCell cell) {
 			string group;
-			return mGroups.TryGetValue(cell.OwningColumn, out group) ? group : null;
+			return mGroups.TryGetValue(cell.OwningColumn, out group) ? group : string.Empty;
 		}
 
 		/// <summary>The cells of cell's row in the group of cell's column (just cell when it has no group), in column order.</summary>
 		public IEnumerable<DataGridViewCell> GroupedCellsForCell(DataGridViewCell cell) {
 			string group = GroupForCell(cell);
-			if (group == null)
+			if (group.Length == 0)
 				return new[] { cell };
 			return cell.OwningRow.Cells.Cast<DataGridViewCell>().Where(c => GroupForCell(c) == group);
 		}
@@ -312,6 +312,19 @@ namespace TELTATRO.AppKit {
 			base.OnCurrentCellDirtyStateChanged(e);
 			if (AutoCommitCheckBoxes && IsCurrentCellDirty && CurrentCell is DataGridViewCheckBoxCell)
 				CommitEdit(DataGridViewDataErrorContexts.Commit);
+		}
+
+		/// <summary>Edits the current cell; a cell made writable in a read-only column can be edited, as on .NET (Mono refuses it).</summary>
+		public override bool BeginEdit(bool selectAll) {
+			DataGridViewColumn column = CurrentCell == null || CurrentCell.ReadOnly ? null : CurrentCell.OwningColumn;
+			if (column == null || !column.ReadOnly)
+				return base.BeginEdit(selectAll);
+			column.ReadOnly = false;
+			try {
+				return base.BeginEdit(selectAll);
+			} finally {
+				column.ReadOnly = true;
+			}
 		}
 
 		/// <summary>Gives every selected row the new check box value when <see cref="UpdateSelectedCheckBoxesInBulk"/> is set.</summary>

@@ -534,7 +534,8 @@ namespace TELTATRO.AppKit {
 				SmallImage = SmallTypeImage;
 			if (AutoSelectOnOpen && !DelaySelectOnOpen && !IsWorker)
 				SelectPrimary();
-			UpdateUI();
+			if (DisableUIUpdates == 0 && !IsWorker)
+				UpdateLocalUI();
 		}
 
 		/// <summary>Called when the open document is opened again, url's fragment or tag telling what to show.</summary>
@@ -692,6 +693,10 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Fills the views with the document's data: the base has none.</summary>
 		protected virtual void LoadData() {
+		}
+
+		/// <summary>Finds the text of context in the file url (opened in this worker editor): the base has no text to search.</summary>
+		public virtual void FindInFile(Url url, FindAndReplaceContext context) {
 		}
 
 		#endregion

@@ -8,6 +8,8 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using TELTATRO.CoreKit;
+using TELTATRO.FilePackageKit;
+using TELTATRO.HelpViewerKit;
 
 namespace TELTATRO.AppKit {
 	/// <summary>
@@ -28,6 +30,7 @@ namespace TELTATRO.AppKit {
 		public MdiEditor() {
 			CanUsePanes = true;
 			SupportsFind = true;
+			Size = new Size(1024, 720);
 			TestFolders = new StringList();
 			ExecContext = new ExecContext(this);
 			mUpdateTimer.Interval = 300;
@@ -85,6 +88,9 @@ namespace TELTATRO.AppKit {
 			get { return Url.CompanyUserApplicationDataPath.AddFolder("Backups"); }
 		}
 
+		/// <summary>The program's help shown by the help commands; null when it is not installed.</summary>
+		public HelpSystem HelpViewer { get; set; }
+
 		/// <summary>The extensions of the packages that can be opened.</summary>
 		public virtual string OpenPackageExtensionList {
 			get { return "zip"; }
@@ -114,9 +120,11 @@ namespace TELTATRO.AppKit {
 			PaneDock = new PaneDockHost(this, client);
 		}
 
-		/// <summary>Builds the window, installs the default panes and starts updating the commands.</summary>
+		/// <summary>Builds the window (titled with the program's title), installs the default panes and starts updating the commands.</summary>
 		public override void Init() {
 			base.Init();
+			if (Application.Shared != null)
+				Text = Application.Shared.Title;
 			AddDefaultPanes(PaneDock);
 			foreach (Pane p in Panes.ToList())
 				LoadPaneView(p);
@@ -542,6 +550,17 @@ namespace TELTATRO.AppKit {
 			}
 		}
 
+		/// <summary>A file or folder was created, deleted or renamed below the project: the panes and editors update.</summary>
+		protected void OnFileSetEvent1(FileSystemEventArgs e) {
+			if (IsDisposed)
+				return;
+			if (InvokeRequired) {
+				BeginInvoke(new Action<FileSystemEventArgs>(OnFileSetEvent1), e);
+				return;
+			}
+			UpdateUI();
+		}
+
 		/// <summary>Opens the file of a log entry.</summary>
 		public virtual void OpenLogEntry(LogEntry e) {
 			if (!string.IsNullOrEmpty(e.File) && File.Exists(e.File))
@@ -552,6 +571,14 @@ namespace TELTATRO.AppKit {
 		protected virtual void InitOpenFileDialog(OpenFileDialog dlg) {
 			dlg.Filter = "All Files (*.*)|*.*";
 			dlg.RestoreDirectory = true;
+		}
+
+		/// <summary>Sets what goes into a package of the current project: the base packs nothing more.</summary>
+		protected virtual void InitFilePackageController(IFilePackageCreator p) {
+		}
+
+		/// <summary>Sets which project files an unpacked package must hold: the base asks for none.</summary>
+		protected virtual void InitFileUnpackerController(IFilePackageUnpacker p) {
 		}
 
 		/// <summary>Adds the pages of the Options dialog: none in the base.</summary>
@@ -711,6 +738,8 @@ namespace TELTATRO.AppKit {
 				return OnViewOpenBackupsFolderPaneCommand(cc);
 			if (c is HelpGotoUserForumsCommand)
 				return OnHelpGotoUserForumsCommand(cc);
+			if (c is HelpContentsCommand || c is HelpSearchCommand)
+				return OnHelpContentsCommand(cc);
 
 			return base.OnCommand(cc);
 		}
@@ -966,14 +995,7 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Opens the url given as argument (the selection of a view).</summary>
 		protected virtual bool OnViewOpenSelectionCommand(CommandContext cc) {
-			IUrl url = ArgumentUrl(cc);
-			if (cc.InUpdate) {
-				cc.Enabled = url != null;
-				return true;
-			}
-			if (url == null || !OpenContainedEditor(url))
-				cc.Failed = true;
-			return true;
+			return OnFileOpenThisFileCommand(cc);
 		}
 
 		/// <summary>Lists the backups of the active document as items and opens the one chosen.</summary>
@@ -1040,6 +1062,16 @@ namespace TELTATRO.AppKit {
 			IUrl url = ArgumentUrl(cc);
 			if (url == null || !OpenContainedEditor(url))
 				cc.Failed = true;
+			return true;
+		}
+
+		/// <summary>Shows the help.</summary>
+		protected bool OnHelpContentsCommand(CommandContext cc) {
+			if (cc.InUpdate) {
+				cc.Enabled = HelpViewer != null;
+				return true;
+			}
+			HelpViewer.Show();
 			return true;
 		}
 

@@ -21,6 +21,11 @@ namespace TELTATRO.CoreKit {
 			return Get(value, defaultValue);
 		}
 
+		/// <summary>value as text: its invariant string form, or empty for null.</summary>
+		public static string GetStringValue(object value) {
+			return value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
+		}
+
 		static T Get<T>(object value, T defaultValue) {
 			if (value is T)
 				return (T)value;

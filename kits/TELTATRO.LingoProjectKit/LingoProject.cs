@@ -7,6 +7,7 @@ using System.Xml;
 
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
+using TELTATRO.LingoMachineTranslationKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.ReplicatedFileSystemKit;
 using TELTATRO.XmlKit;
@@ -109,6 +110,9 @@ namespace TELTATRO.LingoProjectKit {
 				mFiles[Key(file.GetAttributeUrl("Url", BaseUrl))] = file;
 			try {
 				SavedException = null;
+				ProjectMTController = new LingoMTController(SourceLanguage, Language);
+				foreach (XmlNode node in Root.LookupChildren("MTProvider"))
+					ProjectMTController.AddWrapper((MTProviders)Enum.Parse(typeof(MTProviders), node.GetAttributeString("Name")));
 				LoadProjectTMController();
 			} catch (Exception e) {
 				SavedException = e;
@@ -119,6 +123,9 @@ namespace TELTATRO.LingoProjectKit {
 		protected override void Uncache() {
 			base.Uncache();
 			SaveProjectTMController();
+			Root.RemoveChildren("MTProvider");
+			foreach (IMTWrapper wrapper in ProjectMTController.Wrappers)
+				Root.AddChild("MTProvider").SetAttribute("Name", wrapper.MTProviderName());
 		}
 
 		/// <summary>Closes the translation memories and stops watching the project folder.</summary>
@@ -176,6 +183,9 @@ namespace TELTATRO.LingoProjectKit {
 
 		/// <summary>The project's translation memories (read from its TMConnection elements, written back when it is saved).</summary>
 		public ITranslationMemoryController ProjectTMController { get; set; }
+
+		/// <summary>The project's machine translation providers (read from its MTProvider Name="" elements, written back when it is saved).</summary>
+		public IMTController ProjectMTController { get; set; }
 
 		/// <summary>The lowest match score put into a segment without asking (100 without memories).</summary>
 		public int AcceptFuzzyThreshold {

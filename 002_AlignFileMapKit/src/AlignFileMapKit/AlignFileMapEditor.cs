@@ -212,7 +212,7 @@ namespace TELTATRO.AlignFileMapKit {
 						Filter = Project.DefaultFilter;
 					}
 					
-					IDictionary<IUrl, IUrl> fileMap = Project.FilePairsOfType (Filter);
+					IEnumerable<KeyValuePair<IUrl, IUrl>> fileMap = Project.FilePairsOfType (Filter);
 					foreach(var pair in fileMap)
 					{
 						AddRow (pair.Key, pair.Value);
@@ -263,7 +263,7 @@ namespace TELTATRO.AlignFileMapKit {
 			tff |= TextFormatFlags.WordBreak;
 
 			Size cellWidthFix = new Size (row.DataGridView.Columns["Target"].Width, row.Height);
-			Size size = TextRenderer.MeasureText (text, row.DefaultCellStyle.Font, cellWidthFix, tff);
+			Size size = TextRenderer.MeasureText (text, row.DefaultCellStyle.Font ?? row.DataGridView.Font, cellWidthFix, tff);
 
 			row.Height = Math.Max (row.Height, (int) (size.Height * 1.3333) + 5);
 			row.DataGridView.Columns["Source"].Width = row.DataGridView.Columns["Target"].Width;

@@ -118,7 +118,7 @@ namespace TELTATRO.AlignFileMapKit {
 
 			sourceUrl.Tag = Editor.Project;
 			Disable ();
-			RootEditor.OpenContainedEditor (sourceUrl);
+			Editor.RootEditor.OpenContainedEditor (sourceUrl);
 		}
 
 		private void Disable () {
@@ -165,7 +165,7 @@ namespace TELTATRO.AlignFileMapKit {
 		///   Get the current operation enable / disable state.</summary>
 		private bool MovementDisabled {
 			get {
-				foreach (Editor e in RootEditor.ContainedEditors) {
+				foreach (Editor e in Editor.RootEditor.ContainedEditors) {
 					if (e is AlignFileEditor) {
 						return true;
 					}

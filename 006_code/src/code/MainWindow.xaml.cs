@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using B3.AppKit;
+using TELTATRO.AppKit;
+using TELTATRO.RibbonKit;
 using TELTATRO.AlignMdiEditorKit;
 using App.Align;
 using Microsoft.Win32;
@@ -11,12 +12,12 @@ namespace App.Align
     {
         public MainWindow()
         {
-            B3.AppKit.Application application = new AlignApplication();
+            TELTATRO.AppKit.Application application = new AlignApplication();
             application.StartUpShared();
 
             InitializeComponent();
 
-            this.Initialize<AlignMdiEditor>(B3.AppKit.Application.Shared, mRibbon, mFormsHost);
+            this.Initialize<AlignMdiEditor>(TELTATRO.AppKit.Application.Shared, mRibbon, mFormsHost);
             CommonViewModel.UpdateRecentProjects();
         }
     }

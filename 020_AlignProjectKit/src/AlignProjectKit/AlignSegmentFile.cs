@@ -87,6 +87,7 @@ namespace TELTATRO.AlignProjectKit
 					}
 					// Remove
 					InternalList.RemoveAt(index);
+					return;
 				}
 				// Expand the list with empty items up to index.
 				while (Count <= index)

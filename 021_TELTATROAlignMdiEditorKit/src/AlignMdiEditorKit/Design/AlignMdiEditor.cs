@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using TELTATRO.CoreKit;
 using TELTATRO.CommonInterfacesKit;
+using TELTATRO.FilePackageKit;
 using TELTATRO.XmlKit;
 using TELTATRO.XmlTextKit;
 using TELTATRO.AppKit;
@@ -123,6 +124,7 @@ namespace TELTATRO.AlignMdiEditorKit {
             if (GlobalVariables.ReleaseStatus != ReleaseStatus.Deploy) {
                 BuildMainTestFoldersMenu (menu);
             }
+            new ToolsComputeStatisticsCommand ().AddTo (this, menu);
 
             Command.AddSeparatorTo (menu);
 
@@ -195,6 +197,8 @@ namespace TELTATRO.AlignMdiEditorKit {
 
             Command.AddSeparatorTo (menu);
             new ToolsPickProviderCommand ().AddTo (this, menu);
+            new ToolsCreateLocalTranslationMemoryCommand ().AddTo (this, menu);
+            new ToolsInstallServerTranslationMemoryCommand ().AddTo (this, menu);
         }
 
         protected override void BuildMainMenu (MenuStrip menu) {
@@ -550,6 +554,9 @@ namespace TELTATRO.AlignMdiEditorKit {
             if (cc.Command is FileAlignProjectCommand) {
                 return OnFileAlignProjectCommand (cc);
             }
+            if (cc.Command is ProjectPropertiesCommand) {
+                return OnProjectPropertiesCommand (cc);
+            }
 
             // new commands:
 
@@ -624,7 +631,7 @@ namespace TELTATRO.AlignMdiEditorKit {
                 UA.PromptForSQLServerExpressDownload ();
                 return true;
             }
-            using (NewDatabaseDialog dlg = new NewDatabaseDialog ()) {
+            using (NewServerTranslationMemoryDialog dlg = new NewServerTranslationMemoryDialog ()) {
                 dlg.Text = "New Local Translation Memory Database";
                 dlg.DatabaseName = "LingoServer";
                 dlg.ServerName = databaseName;
@@ -734,10 +741,10 @@ namespace TELTATRO.AlignMdiEditorKit {
 
         protected bool OnToolsUpdateDatabaseCommand (CommandContext cc) {
             if (cc.InUpdate) {
-                cc.Enabled = cc.Value != null;
+                cc.Enabled = cc.Argument != null;
                 return true;
             }
-            ITranslationMemoryConnection oldTM = cc.Value as ITranslationMemoryConnection;
+            ITranslationMemoryConnection oldTM = cc.Argument as ITranslationMemoryConnection;
             Regex regx = new Regex (@"(?<base>.*?)_(?<oldVersion>V[\d]+)$");
             string baseName = oldTM.DatabaseName;
             Match m = regx.Match (baseName);

@@ -114,7 +114,8 @@ namespace TELTATRO.LingoMachineTranslationKit
         /// <param name="e"></param>
         protected override void OnClosing(CancelEventArgs e)
         {
-            SetMT();
+            if (DialogResult == DialogResult.OK)
+                SetMT();
             base.OnClosing(e);
         }
 

@@ -103,6 +103,8 @@ namespace TELTATRO.LingoMachineTranslationKit
             {
                 List<string> translatedList = wrapper.MTString(
                     PrepareMTTags(source.ComparisonString), SourceLanguage, TargetLanguage);
+                if (translatedList == null)
+                    continue;
 
                 for (int i = 0; i < translatedList.Count; i++)
                 {

@@ -50,7 +50,7 @@ namespace TELTATRO.LingoMachineTranslationKit
 
         public override List<string> MTString(string source, string sourceLang, string targetLang)
         {
-            StringBuilder query = new StringBuilder("https://api.mymemory.translated.net/get?");
+            StringBuilder query = new StringBuilder(Registry.Shared.GetString("MT/MyMemoryUrl", "https://api.mymemory.translated.net/").TrimEnd('/') + "/get?");
             query.Append("q=" + HttpUtility.UrlEncode(source));
             query.Append("&langpair=" + sourceLang.Substring(0, 2) + "|" + targetLang.Substring(0, 2));
 
@@ -76,6 +76,8 @@ namespace TELTATRO.LingoMachineTranslationKit
 
                 if (result.Data != null && result.Data.TranslatedText != null)
                 {
+                    if (result.Matches == null)
+                        return new List<string> { result.Data.TranslatedText };
                     List<string> results = new List<string>();
                     for (int i = 0; i < result.Matches.Count; i++) 
                     {

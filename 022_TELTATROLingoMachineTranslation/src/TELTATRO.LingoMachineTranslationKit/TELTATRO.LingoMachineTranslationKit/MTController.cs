@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization.Json;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
+using TELTATRO.TextUtilitiesKit;
 
 namespace TELTATRO.LingoMachineTranslationKit
 {

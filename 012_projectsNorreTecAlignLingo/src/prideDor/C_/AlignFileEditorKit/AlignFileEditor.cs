@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using TELTATRO.XmlTextKit;
+using TELTATRO.TextUtilitiesKit;
 using TELTATRO.CoreKit;
 using TELTATRO.AppKit;
 using TELTATRO.XmlKit;
@@ -72,6 +73,10 @@ namespace TELTATRO.AlignFileEditorKit {
 				var uStatus = (UploadStatus)value;
 				GridView[attribute, index].Tag = uStatus;
 				switch (uStatus) {
+					case UploadStatus.None:
+					case UploadStatus.New:
+						GridView[attribute, index].Value = string.Empty;
+						break;
 					case UploadStatus.Failed:
 					case UploadStatus.TimedOut:
 					case UploadStatus.Declined:
@@ -143,6 +148,8 @@ namespace TELTATRO.AlignFileEditorKit {
 			new EditAlignShiftUpCommand().AddTo(this, strip);
 			new EditSplitSegmentCommand().AddTo(this, strip);
 			new EditJoinSegmentsCommand().AddTo(this, strip);
+			new EditAddCellCommand().AddTo(this, strip);
+			new EditRemoveCellCommand().AddTo(this, strip);
 			Command.AddSeparatorTo(strip);
 			new ToolsUploadStringsCommand().AddTo(this, strip);
 			new ToolsUploadAllStringsCommand().AddTo(this, strip);
@@ -221,10 +228,7 @@ namespace TELTATRO.AlignFileEditorKit {
 			row.Cells["Target"].Value = tgtValue;
 			row.Cells["Target"].Tag = tgt;
 
-			row.Cells["Status"].Tag = status;
-			if (status != UploadStatus.None) {
-				row.Cells["Status"].Value = "Uploaded";
-			}
+			SetTagAndValue(row.Index, "Status", status);
 		}
 
 		protected override void OnOpened() {
@@ -236,7 +240,7 @@ namespace TELTATRO.AlignFileEditorKit {
 			SmallImage = SmallTypeImage = ApplicationResources.Shared.ExternalImageManager.GetSmallImageForExtension(tmpFile.OriginalFile);
 
 			IUrl soFarAsGood;
-			if (tmpFile.Category == SegmentFileCategory.SourceAlign) {
+			if (tmpFile.Category == SegmentFileCategory.Source) {
 				soFarAsGood = Project.GetTargetUrl(CurrentUrl);
 				SourceFile = tmpFile;
 				TargetFile = new AlignSegmentFile(soFarAsGood);
@@ -274,8 +278,8 @@ namespace TELTATRO.AlignFileEditorKit {
 				ITokenizedString tgt = row.Cells["Target"].Tag as ITokenizedString;
 				UploadStatus status = (UploadStatus)(row.Cells["Status"].Tag ?? UploadStatus.None);
 				mSourceFile.SetStatusAtIndex(row.Index, status);
-				mSourceFile[row.Index] = src;
-				mTargetFile[row.Index] = tgt;
+				mSourceFile[row.Index] = src ?? TokenizedString.Empty;
+				mTargetFile[row.Index] = tgt ?? TokenizedString.Empty;
 			}
 			mSourceFile.Save();
 			mTargetFile.Save();

@@ -39,11 +39,11 @@ namespace TELTATRO.AlignFileEditorKit {
 
 		protected void SetCell(DataGridCell address, Object obj) {
 			var cell = GridView[address.ColumnNumber, address.RowNumber];
-			if (cell.ValueType == typeof(int)) {
+			if (cell.OwningColumn.ValueType == typeof(int)) {
 				cell.Value = Value.GetIntValue(obj, address.RowNumber + 1);
 			}
 			else {
-				cell.Value = (obj == null || obj.Equals(UploadStatus.None)) ? string.Empty : DisplayMethod(obj);
+				cell.Value = (obj == null || obj.Equals(UploadStatus.None) || obj.Equals(UploadStatus.New)) ? string.Empty : DisplayMethod(obj);
 			}
 			cell.Tag = obj;
 		}
@@ -207,7 +207,7 @@ namespace TELTATRO.AlignFileEditorKit {
 			GridView.ClearSelection();
 			if (reselect) {
 				foreach (DataGridCell addr in CellsToShift) {
-					if (addr.RowNumber <= GridView.RowCount && addr.ColumnNumber <= GridView.ColumnCount) {
+					if (addr.RowNumber < GridView.RowCount && addr.ColumnNumber < GridView.ColumnCount) {
 						var cel = GridView[addr.ColumnNumber, addr.RowNumber];
 						cel.Selected = true;
 					}

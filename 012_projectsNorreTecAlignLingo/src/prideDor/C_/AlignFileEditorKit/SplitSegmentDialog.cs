@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.XmlKit;
 using TELTATRO.XmlTextKit;
+using TELTATRO.TextUtilitiesKit;
 
 namespace TELTATRO.AlignFileEditorKit
 {

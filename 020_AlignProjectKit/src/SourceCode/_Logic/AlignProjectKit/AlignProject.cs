@@ -17,6 +17,7 @@ using TELTATRO.AppKit;
 using TELTATRO.ReplicatedFileSystemKit;
 using TELTATRO.LingoProjectKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
+using TranslationUnit = TELTATRO.XliffKit.TranslationUnit;
 
 namespace TELTATRO.AlignProjectKit
 {

@@ -380,6 +380,7 @@ namespace TELTATRO.AlignFileEditorKit
 			DataGridViewCell target = source.RowIndex == source.DataGridView.RowCount - 1 ? null : GridView[source.ColumnIndex, source.RowIndex + 1];
 			int splitPos = ((TextBox)(GridView.EditingControl)).SelectionStart;
 			GridView.SelectedCells[0].ReadOnly = true;
+			GridView.EndEdit();
 
 			if (splitPos < 0)
 			{
@@ -641,8 +642,10 @@ namespace TELTATRO.AlignFileEditorKit
 			{
 				ITokenizedString sourceText = row.Cells["Source"].Tag as ITokenizedString;
 				ITokenizedString resultText = row.Cells["Target"].Tag as ITokenizedString;
-				string preContext = (row.Index - 1 >= 0) ? ((mGridView.Rows[row.Index - 1].Cells["Source"].Tag as ITokenizedString).DisplayString) : "";
-				string postContext = (row.Index + 1 < mGridView.Rows.Count) ? ((mGridView.Rows[row.Index + 1].Cells["Source"].Tag as ITokenizedString).DisplayString) : "";
+				if (sourceText == null || resultText == null || sourceText.IsEmpty || resultText.IsEmpty)
+					continue;
+				string preContext = (row.Index - 1 >= 0) ? ((mGridView.Rows[row.Index - 1].Cells["Source"].Tag as ITokenizedString)?.DisplayString ?? "") : "";
+				string postContext = (row.Index + 1 < mGridView.Rows.Count) ? ((mGridView.Rows[row.Index + 1].Cells["Source"].Tag as ITokenizedString)?.DisplayString ?? "") : "";
 				index++;
 				if (!sourceText.MatchesTagsWith(resultText))
 				{

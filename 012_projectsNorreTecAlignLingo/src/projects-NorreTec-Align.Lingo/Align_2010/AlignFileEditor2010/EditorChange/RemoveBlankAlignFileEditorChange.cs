@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.AlignFileEditorKit;
-using TELTATRO.AlignFileEditorKit.Manipulators;
 using TELTATRO.CoreKit;
 
 

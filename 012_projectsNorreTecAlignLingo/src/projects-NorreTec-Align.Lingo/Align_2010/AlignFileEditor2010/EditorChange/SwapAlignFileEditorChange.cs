@@ -36,15 +36,12 @@ namespace TELTATRO.AlignFileEditorKit
                 DataGridViewCell cell1 = this.mCells1[i];
                 DataGridViewCell cell2 = this.mCells2[i];
 
-                int columnindex = cell1.ColumnIndex;
-                DataGridViewTextBoxCell tempcell = new DataGridViewTextBoxCell();
-                DataGridViewRow currentowner1 = cell1.OwningRow;
-                DataGridViewRow currentowner2 = cell2.OwningRow;
-
-
-                currentowner1.Cells[columnindex] = tempcell;
-                currentowner2.Cells[columnindex] = cell1;
-                currentowner1.Cells[columnindex] = cell2;
+                // The cells trade contents, not rows: Mono's cell collection inserts where .NET replaces.
+                object value = cell1.Value, tag = cell1.Tag;
+                cell1.Value = cell2.Value;
+                cell1.Tag = cell2.Tag;
+                cell2.Value = value;
+                cell2.Tag = tag;
             }
 
             grid.Invalidate();
