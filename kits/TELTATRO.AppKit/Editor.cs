@@ -59,6 +59,13 @@ namespace TELTATRO.AppKit {
 		/// <summary>The document to open when the editor starts.</summary>
 		public IUrl StartUpUrl { get; set; }
 
+		/// <summary>Tells and asks the user.</summary>
+		public UserAssistent UA {
+			get { return smUA; }
+		}
+
+		static readonly UserAssistent smUA = new UserAssistent();
+
 		/// <summary>The number of unsaved changes; 0 when the document is saved. The title shows it on the next UI update.</summary>
 		public int Modified { get; set; }
 
@@ -472,7 +479,7 @@ namespace TELTATRO.AppKit {
 		}
 
 		/// <summary>The command run on keys, or null.</summary>
-		protected Command LookupAccelerator(Keys keys) {
+		public Command LookupAccelerator(Keys keys) {
 			Command command;
 			return mAccelerators.TryGetValue(keys, out command) ? command : null;
 		}
@@ -697,6 +704,11 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Finds the text of context in the file url (opened in this worker editor): the base has no text to search.</summary>
 		public virtual void FindInFile(Url url, FindAndReplaceContext context) {
+		}
+
+		/// <summary>What the find and replace pane searches in this editor: the base, itself if it can be searched.</summary>
+		public virtual IFindAndReplaceable GetFindAndReplaceable() {
+			return this as IFindAndReplaceable;
 		}
 
 		#endregion

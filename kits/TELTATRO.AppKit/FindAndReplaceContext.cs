@@ -3,6 +3,16 @@ namespace TELTATRO.AppKit {
 	/// What a find or replace looks for: the phrase, its replacement and the match options.
 	/// </summary>
 	public class FindAndReplaceContext {
+		/// <summary>An empty context.</summary>
+		public FindAndReplaceContext() {
+		}
+
+		/// <summary>A context looking for phrase.</summary>
+		public FindAndReplaceContext(string phrase, bool matchCase) {
+			Phrase = phrase;
+			MatchCase = matchCase;
+		}
+
 		/// <summary>The text (or regular expression) looked for.</summary>
 		public string Phrase { get; set; }
 
@@ -17,5 +27,8 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Whether <see cref="Phrase"/> is a regular expression.</summary>
 		public bool Regex { get; set; }
+
+		/// <summary>Where to look in a source/target view: true the source, false the target, null both.</summary>
+		public bool? SearchSource { get; set; }
 	}
 }

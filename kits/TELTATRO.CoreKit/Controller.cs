@@ -10,5 +10,25 @@ namespace TELTATRO.CoreKit {
 		public virtual object DoThreadedJob(object argument) {
 			throw new NotSupportedException(GetType().Name + " has no threaded job.");
 		}
+
+		private int mProgress;
+		private int mProgressMaximum;
+
+		/// <summary>Starts counting the job's steps (shown on the second status line).</summary>
+		protected void SetProgress(int value, int maximum) {
+			mProgress = value;
+			mProgressMaximum = maximum;
+			ExecContext.SetStatus2(string.Format("{0} of {1}", mProgress, mProgressMaximum));
+		}
+
+		/// <summary>Counts delta more steps done.</summary>
+		protected void IncProgress(int delta) {
+			SetProgress(mProgress + delta, mProgressMaximum);
+		}
+
+		/// <summary>Throws an OperationCanceledException when the user asked to stop.</summary>
+		protected void ThrowOnAborted() {
+			ExecContext.ThrowOnAborted();
+		}
 	}
 }

@@ -34,5 +34,10 @@ namespace TELTATRO.CoreKit {
 
 		/// <summary>The running program's release status.</summary>
 		public static ReleaseStatus ReleaseStatus { get; set; }
+
+		/// <summary>Whether SQL Server Compact (which the termbases need) can be loaded.</summary>
+		public static bool CheckSqlServerCompactAvailable() {
+			return Type.GetType("System.Data.SqlServerCe.SqlCeConnection, System.Data.SqlServerCe", false) != null;
+		}
 	}
 }

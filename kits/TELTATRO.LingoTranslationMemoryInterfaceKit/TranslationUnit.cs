@@ -66,6 +66,11 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 			set { this[0].Language = value; }
 		}
 
+		/// <summary>The target variant (the second).</summary>
+		public TranslationUnitVariant SecondVariant {
+			get { return this[1]; }
+		}
+
 		/// <summary>The text of the segment before the source when it was translated, or null.</summary>
 		public string Context { get; set; }
 

@@ -64,8 +64,9 @@ namespace TELTATRO.XmlKit {
 			doc.Save(url.ToFileSystemPath());
 		}
 
-		/// <summary>Saves doc to url as XHTML: empty non-void elements get an end tag (&lt;p&gt;&lt;/p&gt;).</summary>
+		/// <summary>Saves doc to url (making its folder) as XHTML: empty non-void elements get an end tag (&lt;p&gt;&lt;/p&gt;).</summary>
 		public static void SaveAsXhtml(this XmlDocument doc, IUrl url) {
+			Directory.CreateDirectory(Path.GetDirectoryName(url.ToFileSystemPath()));
 			foreach (XmlElement element in doc.GetElementsByTagName("*")) {
 				if (!element.HasChildNodes && Array.IndexOf(smVoidElements, element.LocalName) < 0) {
 					element.IsEmpty = false;

@@ -140,6 +140,11 @@ namespace TELTATRO.XmlTextKit {
 			Invalidate();
 		}
 
+		/// <summary>Selects the text a find matched.</summary>
+		public void SelectText(FindSelection selection) {
+			SelectText(selection.NodeRange);
+		}
+
 		/// <summary>Selects the range of selection.</summary>
 		public void SetGenericSelection(GenericSelection selection) {
 			SelectText(selection.Range);

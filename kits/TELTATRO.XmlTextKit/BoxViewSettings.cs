@@ -60,6 +60,9 @@ namespace TELTATRO.XmlTextKit {
 		public bool ShowConditions { get; set; }
 
 		/// <summary>Kept for the designer; the plain layout does not use it.</summary>
+		public TELTATRO.AppKit.ScaleMode Scale { get; set; }
+
+		/// <summary>Kept for the designer; the plain layout does not use it.</summary>
 		public bool ShowGridlines { get; set; }
 
 		/// <summary>Kept for the designer; the plain layout does not use it.</summary>

@@ -15,6 +15,16 @@ namespace TELTATRO.XmlTextKit {
 			mSteps = steps;
 		}
 
+		/// <summary>The number of steps.</summary>
+		public int Count {
+			get { return mSteps.Count; }
+		}
+
+		/// <summary>The step at index.</summary>
+		public int this[int index] {
+			get { return mSteps[index]; }
+		}
+
 		/// <summary>The last step: the offset in the node.</summary>
 		public int Last {
 			get { return mSteps[mSteps.Count - 1]; }

@@ -8,7 +8,6 @@ using TELTATRO.AppKit;
 using TELTATRO.XmlKit;
 using TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel;
 using System.ComponentModel;
-using TELTATRO.XmlEditorKit;
 using TELTATRO.CoreKit;
 using System.Data.Objects;
 using System.Text.RegularExpressions;

@@ -47,7 +47,7 @@ namespace TELTATRO.LingoTermbaseKit
             }
         }
 
-        public ITermbaseAdminController TermbaseManager { get; set; }
+        public ITermbaseAdminController TermbaseAdminController { get; set; }
 
         public Termbase DestinationTermbase { get; set; }
 
@@ -169,9 +169,9 @@ namespace TELTATRO.LingoTermbaseKit
                 {
                     SetControl(this.mTermbases, this.DestinationTermbase);
                 }
-                else if (null != this.TermbaseManager.WritableTermbase)
+                else if (null != this.TermbaseAdminController.WritableTermbase)
                 {
-                    DestinationTermbase = this.TermbaseManager.WritableTermbase as Termbase;
+                    DestinationTermbase = this.TermbaseAdminController.WritableTermbase as Termbase;
                     SetControl(this.mTermbases, this.DestinationTermbase);
                 }
                 else if (this.mTermbases.Items.Count > 0)
@@ -226,7 +226,7 @@ namespace TELTATRO.LingoTermbaseKit
             ClearList(mTermbases);
 
             var loadcbidata =
-                from tb in TermbaseManager.Termbases
+                from tb in TermbaseAdminController.Termbases
                 // restrict non-sqlserver termbases
                 where tb.Location == "Local"
                 select new DialogItem(tb as Termbase, tb.Name);

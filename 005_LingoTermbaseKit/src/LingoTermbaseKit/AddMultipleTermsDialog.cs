@@ -15,7 +15,6 @@ using TELTATRO.ControlsKit;
 using TELTATRO.Net3CoreKit;
 using TELTATRO.SqlKit;
 using TELTATRO.TextUtilitiesKit;
-using TELTATRO.XmlEditorKit;
 using TELTATRO.XmlKit;
 using TELTATRO.XmlTextKit;
 using System.Xml.Serialization;

@@ -90,7 +90,7 @@ namespace TELTATRO.LingoTermbaseKit
         private Concept FindCommonConcept(GeneratedDatabaseModel.Term t1, GeneratedDatabaseModel.Term t2)
         {
             return TermbaseDataContext.Concepts
-                        .Where(ct => t1.Concepts.Contains(ct) && t2.Concepts.Contains(ct))
+                        .Where(ct => t1.ConceptTerms.Contains(ct) && t2.ConceptTerms.Contains(ct))
                         .FirstOrDefault();
         }
 
@@ -124,10 +124,10 @@ namespace TELTATRO.LingoTermbaseKit
 		{
 			lock (TermbaseDataContext)
 			{
-				var t = (from term
+				var t = (from tm
 						 in TermbaseDataContext.Terms
-						 where ((term.Language.Code == tt.Language) && (term.Phrase == tt.Text))
-						 select term);
+						 where ((tm.Language.Code == tt.Language) && (tm.Phrase == tt.Text))
+						 select tm);
 				if (tt.PartOfSpeech != null)
 				{
 					t = t.Where(m => m.PartOfSpeech.id == (int)tt.PartOfSpeech.Value);
@@ -238,7 +238,7 @@ namespace TELTATRO.LingoTermbaseKit
                         {
                             c.id,
                             c.n,
-                            References = doc.DocumentElement.SelectNodes("descendant/tig | descendant/termEntry")
+                            References = doc.DocumentElement.SelectNodes("descendant::tig | descendant::termEntry")
                                 .Cast<XmlNode>()
                                 .Where(reffer => reffer.GetTbxReferenceTarget() == c.id)
                         });

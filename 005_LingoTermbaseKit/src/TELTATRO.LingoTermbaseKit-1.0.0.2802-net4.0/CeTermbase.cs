@@ -12,15 +12,12 @@ namespace TELTATRO.LingoTermbaseKit
   using System.Xml;
   using System.Windows;
 
-  using TELTATRO.AppCore;
-  using TELTATRO.AppCore.Events;
   using TELTATRO.AppKit;
-  using TELTATRO.AppKit.MdiEditor;
   using TELTATRO.LinqKit;
   using TELTATRO.TextUtil;
   using TELTATRO.CoreKit;
-  using TELTATRO.CoreKit.Sql;
-  using TELTATRO.CoreKit.Config;
+  using TELTATRO.SqlKit;
+  using SqlHelpers = TELTATRO.SqlKit.SqlHelpers;
   using TELTATRO.LingoTermbaseKit.DatabaseModel;
   using TELTATRO.Net3CoreKit;
   using TELTATRO.SqlServerCompactKit;

@@ -285,6 +285,13 @@ namespace TELTATRO.LingoEditorKit
 
 		#region ILingoPreviewingEditor Members
 
+		// Leaves preview mode: hides the preview and shows the segment table again.
+		public void ClearUI()
+		{
+			PreviewPane.Visible = false;
+			PaneView.Visible = true;
+		}
+
 		Editor ILingoPreviewingEditor.RootEditor
 		{
 			get { return RootEditor; }

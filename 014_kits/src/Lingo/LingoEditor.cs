@@ -30,6 +30,7 @@ using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XmlKit;
 using TELTATRO.XmlTextApi;
 using TELTATRO.XmlTextKit;
+using TranslationUnit = TELTATRO.LingoTranslationMemoryInterfaceKit.TranslationUnit;
 using Application = TELTATRO.AppKit.Application;
 using Clipboard = System.Windows.Forms.Clipboard;
 using ComboBoxItem = System.Windows.Controls.ComboBoxItem;
@@ -226,19 +227,19 @@ namespace TELTATRO.LingoEditorKit
 			if (SegmentTable != null && !SegmentTable.ValidateCurSegmentPair())
 			{
 				UA.ReportException("Segment errors must be corrected before saving");
-				return true;
+				return false;
 			}
 
 			if (SegmentTable != null && SegmentTable.HasErrors)
 			{
 				UA.ReportException("Segment errors must be corrected before saving");
-				return true;
+				return false;
 			}
 
 			if (SegmentTable != null && SegmentTable.HasWarnings &&
 				(!(this is LingoXliffEditor)) && !UA.ConfirmYesNo("This file has segment warnings. Do you still want to save?"))
 			{
-				return true;
+				return false;
 			}
 
 			#endregion

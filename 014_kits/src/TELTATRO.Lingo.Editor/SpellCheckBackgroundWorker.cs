@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using TELTATRO.AppKit;
+using TELTATRO.TextUtilitiesKit;
 using TELTATRO.CoreKit;
 using TELTATRO.SpellCheckKit;
 

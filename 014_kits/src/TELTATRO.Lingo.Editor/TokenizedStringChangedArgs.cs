@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using TELTATRO.AppKit;
+using TELTATRO.TextUtilitiesKit;
 using TELTATRO.CoreKit;
 
 namespace TELTATRO.LingoEditorKit

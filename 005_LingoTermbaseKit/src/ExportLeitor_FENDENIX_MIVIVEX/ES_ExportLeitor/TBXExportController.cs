@@ -3,7 +3,6 @@ using System.Linq;
 using TELTATRO.CoreKit;
 using TELTATRO.SqlServerCompactKit;
 using TELTATRO.XmlKit;
-using TELTATRO.XmlEditorKit;
 using TELTATRO.SqlKit;
 using TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel;
 using TELTATRO.LingoTermbaseKit.DatabaseModel;

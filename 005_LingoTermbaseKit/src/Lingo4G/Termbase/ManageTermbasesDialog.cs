@@ -35,7 +35,7 @@ public class ManageTermbasesDialog : Dialog
 		LoadColumns();
 	}
 
-	public ITermbaseAdminController TermbaseManager { get; set; }
+	public ITermbaseAdminController TermbaseAdminController { get; set; }
 
 	protected ITermbase CurrentTermbase
 	{
@@ -130,13 +130,13 @@ public class ManageTermbasesDialog : Dialog
 			using (var dialog = new NewTermbaseDialog())
 			{
 				dialog.UsedNames = new StringList(
-					from tb in TermbaseManager.Termbases 
-					select tb.Name);
+					from t in TermbaseAdminController.Termbases 
+					select t.Name);
 				var result = dialog.Run(this);
 				if (result == DialogResult.Cancel)
 					return true;
 
-				var tb = TermbaseManager.AddTermbaseWithName(dialog.NewTermbaseName);
+				var tb = TermbaseAdminController.AddTermbaseWithName(dialog.NewTermbaseName);
 				AddRow(tb);
 			}
 			return true;
@@ -149,7 +149,7 @@ public class ManageTermbasesDialog : Dialog
 			{
 				dialog.NewTermbaseName = this.CurrentTermbase.Name;
 				dialog.UsedNames = new StringList(
-					from tb in TermbaseManager.Termbases 
+					from tb in TermbaseAdminController.Termbases 
 					select tb.Name);
 				var result = dialog.Run(this);
 				if (result == DialogResult.Cancel)
@@ -159,7 +159,7 @@ public class ManageTermbasesDialog : Dialog
 			if (newName == this.CurrentTermbase.Name)
 				return true;
 
-			this.CurrentTermbase = TermbaseManager.RenameTermbase(CurrentTermbase, newName);
+			this.CurrentTermbase = TermbaseAdminController.RenameTermbase(CurrentTermbase, newName);
 			mTable.SelectedRows[0].Cells["Name"].Value = newName;
 			return true;
 		}
@@ -188,7 +188,7 @@ public class ManageTermbasesDialog : Dialog
 		{
 			using (var dialog = new TBXExportDialog())
 			{
-				dialog.TermbaseAdminController = this.TermbaseManager;
+				dialog.TermbaseAdminController = this.TermbaseAdminController;
 				var result = dialog.Run(this);
 				if (result == DialogResult.Cancel)
 					return true;
@@ -199,7 +199,7 @@ public class ManageTermbasesDialog : Dialog
 		{
 			using(var dialog = new TBXImportDialog())
 			{
-				dialog.TermbaseManager = this.TermbaseManager;
+				dialog.TermbaseAdminController = this.TermbaseAdminController;
 				dialog.Run(this);
 				var source = dialog.DestinationTermbase.SourceUrl;
 				var caller = this.FindCallerEditor();
@@ -232,7 +232,7 @@ public class ManageTermbasesDialog : Dialog
 		{
 			mTable.Rows.Clear();
 
-			foreach (var tb in TermbaseManager.Termbases)
+			foreach (var tb in TermbaseAdminController.Termbases)
 				AddRow(tb);
 		}
 		finally
@@ -281,7 +281,7 @@ public class ManageTermbasesDialog : Dialog
 		foreach (DataGridViewRow row in mTable.SelectedRows)
 		{
 			var tb = row.Tag as ITermbase;
-			TermbaseManager.RemoveTermbase(tb);
+			TermbaseAdminController.RemoveTermbase(tb);
 		}
 		mTable.RemoveSelectedRows();
 	}

@@ -7,7 +7,6 @@ using TELTATRO.CoreKit;
 using TELTATRO.XmlKit;
 using System.Data.Linq.Mapping;
 using System.Data.Linq;
-using TELTATRO.CoreKit.Interfaces;
 using System.Text.RegularExpressions;
 using TELTATRO.SqlKit;
 

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 using TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel;
-using TELTATRO.LingoTermbaseKit.Properties;
 using TELTATRO.SqlKit;
 
 

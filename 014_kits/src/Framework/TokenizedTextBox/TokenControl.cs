@@ -8,6 +8,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 
 using TELTATRO.AppKit;
+using TELTATRO.TextUtilitiesKit;
 using TELTATRO.CoreKit;
 
 namespace TELTATRO.LingoEditorKit

@@ -15,6 +15,7 @@ namespace TELTATRO.LingoEditorKit
     using TELTATRO.LingoProjectUserInterfaceKit;
 	using TELTATRO.LingoTranslationMemoryInterfaceKit;
 	using TELTATRO.SpellCheckKit;
+	using TELTATRO.TextUtilitiesKit;
 	using TELTATRO.XmlKit;
 	using TELTATRO.XmlTextKit;
 	using Application = TELTATRO.AppKit.Application;

@@ -159,7 +159,7 @@ namespace TELTATRO.LingoEditorKit
                 }
                 else
                 {
-                    if (dwrapper.GetLanguagePairs().Count() == 0)
+                    if (dwrapper.GetLanguagePairs().Count() > 0)
                         LanguagePairFilter = dwrapper.GetLanguagePairs().FirstOrDefault();
 
                     if (LanguagePairFilter != null)

@@ -249,6 +249,20 @@ namespace TELTATRO.LingoEditorKit
             mTopicView.BoxView.SelectText(sel);
             mSourceTopicView.BoxView.SelectText(sel);
 		}
+
+		// Selects the first occurrence of text in the translated document (and the same place in the source).
+		protected void Find(string text)
+		{
+			XmlNodeList nodes = mTopicView.BoxDocument.XmlDocument.SelectNodes("//text()");
+			foreach (XmlNode node in nodes)
+			{
+				int index = node.Value.IndexOf(text, StringComparison.CurrentCultureIgnoreCase);
+				if (index < 0)
+					continue;
+				SelectText(new XmlNodeRange(XmlNodePath.FromPosition(node, index), XmlNodePath.FromPosition(node, index + text.Length)));
+				return;
+			}
+		}
 		#endregion
 
 		private void OperationManager_Reload(object sender, OperationEventArgs e)

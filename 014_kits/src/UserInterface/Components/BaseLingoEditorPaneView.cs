@@ -8,6 +8,7 @@ using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XliffKit;
 using TELTATRO.XmlTextKit;
+using TranslationUnit = TELTATRO.LingoTranslationMemoryInterfaceKit.TranslationUnit;
 
 using System;
 using System.Collections.Generic;
@@ -21,7 +22,7 @@ using System.Text;
 using TELTATRO.XmlTextApi;
 
 namespace TELTATRO.LingoEditorKit {
-  public abstract class BaseLingoEditorPaneView : UserControl, ILingoEditorPaneView
+  public abstract class BaseLingoEditorPaneView : UserControl, ILingoEditorPaneView, ITokenizedSelectedTextProvider
   {
     #region Properties
 
@@ -454,8 +455,21 @@ namespace TELTATRO.LingoEditorKit {
     protected virtual bool OnEditRetrieveTermbaseTermCommand(CommandContext cc) 
     { return true;}
 
+    // Looks the selected text (or the word at the cursor) of the focused segment up in the Concordance Search pane.
     protected virtual bool OnViewConcordanceLookupCommand(CommandContext cc) 
-    { return true;}
+    {
+      var concordance = TELTATRO.AppKit.Application.Shared.PrimaryEditor.FindPaneView("Concordance Search") as TELTATRO.LingoControlsKit.ConcordancePaneView;
+      var segment = SegmentTable == null ? null : SegmentTable.SelectedSegmentControl;
+      if (cc.InUpdate) {
+        cc.Enabled = concordance != null && segment != null;
+        return true;
+      }
+      string text = segment.TextBox.Selection.Text.Trim();
+      if (text.Length == 0)
+        text = segment.TextBox.StringWithCursorOn;
+      concordance.LookupHighlighted(text, segment.IsSource);
+      return true;
+    }
 
     protected virtual bool OnEditSpellingReplaceWithThisTextCommand(CommandContext cc)
     {

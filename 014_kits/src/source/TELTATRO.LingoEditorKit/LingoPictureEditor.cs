@@ -158,7 +158,7 @@ namespace TELTATRO.LingoEditorKit
             base.Init();
             if (IsWorker) return;
 
-            PreviewPane = new PreviewPaneView(primary: true)
+            PreviewPane = new PreviewPaneView(showMarkers: true)
                           {
                               Visible = false,
                               Dock = DockStyle.Fill,
@@ -187,6 +187,13 @@ namespace TELTATRO.LingoEditorKit
         {
             System.IO.MemoryStream ms = XmlDocumentWrapper.SaveToMemory(Document, System.Text.Encoding.UTF8);
             return ms;
+        }
+
+        // Leaves preview mode: hides the preview and shows the segment table again.
+        public void ClearUI()
+        {
+            PreviewPane.Visible = false;
+            PaneView.Visible = true;
         }
 
         // Trickery with TELTATRO.AppKit.Editor.RootEditor

@@ -141,7 +141,7 @@ namespace TELTATRO.LingoEditorKit
             base.Init();
             if (IsWorker) return;
 
-            PreviewPane = new PreviewPaneView(primary: true)
+            PreviewPane = new PreviewPaneView(showMarkers: true)
                           {
                               Visible = false,
                               Dock = DockStyle.Fill,
@@ -179,6 +179,13 @@ namespace TELTATRO.LingoEditorKit
             string firstTitle = XliffFile.TranslationUnits.Where(tu => tu.Restype.ContainsIgnoreCase("title")).Select(tu => tu.Target.OutputContent).FirstOrDefault();
             if (firstTitle != null)
                 Project.SetFileProperty(CurrentUrl, "title", firstTitle);
+        }
+
+        // Leaves preview mode: hides the preview and shows the segment table again.
+        public void ClearUI()
+        {
+            PreviewPane.Visible = false;
+            PaneView.Visible = true;
         }
 
         // Trickery with TELTATRO.AppKit.Editor.RootEditor

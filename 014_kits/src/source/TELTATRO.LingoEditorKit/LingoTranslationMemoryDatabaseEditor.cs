@@ -8,6 +8,7 @@ using TELTATRO.CoreKit;
 using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.LingoProjectKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
+using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XliffKit;
 using TELTATRO.XmlKit;
 
@@ -144,6 +145,20 @@ namespace TELTATRO.LingoEditorKit
             return defValue;
         }
 
+        // The memory's translated units, as suggestions to upload elsewhere.
+        public override IEnumerable<ITranslationSuggestion> Translations
+        {
+            get
+            {
+                int num = 0;
+                foreach (TranslationUnit unit in SegmentTable.TranslationUnits)
+                {
+                    if (unit.Count > 1 && unit[1].TokenizedString != null && !unit[1].TokenizedString.IsEmpty)
+                        yield return new TranslationSuggestion(unit[0].TokenizedString, unit[1].TokenizedString, unit.Context ?? "", unit.PostContext ?? "", num++, "");
+                }
+            }
+        }
+
         protected override string CreateNewItemSource()
         {
             string sourceLanguage = Registry.Shared.GetString("DefaultLanguages/SourceLanguage", SourceLanguage);
@@ -153,9 +168,9 @@ namespace TELTATRO.LingoEditorKit
 
         public void ReloadSearch(string updatedSearch, string displayString)
         {
-            Registry.SetAttribute("filter", updatedSearch);
+            Registry.SetAttribute("Filter", updatedSearch);
             LoadNodes();
-            Registry.SetAttribute("filter", displayString);
+            Registry.SetAttribute("Filter", displayString);
         }
 
         public override bool Save()

@@ -22,6 +22,7 @@ using TELTATRO.XliffKit;
 using TELTATRO.XmlTextKit;
 using TELTATRO.XmlTextApi;
 using TELTATRO.XmlKit;
+using TranslationUnit = TELTATRO.XliffKit.TranslationUnit;
 
 #endregion
 
@@ -331,11 +332,11 @@ namespace TELTATRO.LingoEditorKit
 				//If we're waiting for a status change, catch it before we attempt to save
 				if(SegmentTable != null && (!SegmentTable.ValidateCurSegmentPair() || SegmentTable.HasErrors)) {
 					UA.ReportException("Segment errors must be corrected before saving");
-					return true;
+					return false;
 				}
 				if(SegmentTable != null && SegmentTable.HasWarnings) {
 					if(!UA.ConfirmYesNo("This file has segment warnings. Do you still want to save?")) {
-						return true;
+						return false;
 					}
 				}
 				if(Modified > 0 && Project.GetTranslationStatus(CurrentUrl).Equals(FileTranslationStatus.Untranslated)) {

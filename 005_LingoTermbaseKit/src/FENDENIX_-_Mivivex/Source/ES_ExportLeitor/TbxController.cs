@@ -2,7 +2,6 @@ using TELTATRO.CoreKit;
 using TELTATRO.AppKit;
 using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.XmlKit;
-using TELTATRO.XmlEditorKit;
 using TELTATRO.LingoTermbaseKit.DatabaseModel;
 using TELTATRO.LingoTermbaseKit;
 

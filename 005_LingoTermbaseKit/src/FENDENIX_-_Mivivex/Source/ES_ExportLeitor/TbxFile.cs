@@ -7,6 +7,7 @@ using System.Xml;
 using TELTATRO.CoreKit;
 using TELTATRO.XmlKit;
 using TELTATRO.LingoTermbaseKit.DatabaseModel;
+using TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel;
 using TELTATRO.LingoMdiEditorApi;
 
 

@@ -79,7 +79,7 @@ namespace TELTATRO.LingoTermbaseKit
 				{
 
 
-					mtb.TermbaseManager = this;
+					mtb.TermbaseAdminController = this;
 					DialogResult result = mtb.Run(Editor);
 					if (result == DialogResult.Cancel)
 					{
@@ -99,7 +99,7 @@ namespace TELTATRO.LingoTermbaseKit
 			}
 			else
 			{
-				using (var qat = new QuickAddTermsDialog())
+				using (var qat = new AddTermDialog())
 				{
 					qat.TermbaseAdminController = this;
 					qat.DestinationTermbase = WritableTermbase;

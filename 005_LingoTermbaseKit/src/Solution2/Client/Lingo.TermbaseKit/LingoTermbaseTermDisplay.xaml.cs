@@ -17,7 +17,6 @@ using System.Windows.Media.Imaging;
 
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
-using TELTATRO.CoreKit.Diagnostics;
 using TELTATRO.LingoTermbaseKit;
 using TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel;
 using TELTATRO.XmlKit;

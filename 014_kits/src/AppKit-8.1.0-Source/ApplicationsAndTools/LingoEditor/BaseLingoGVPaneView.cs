@@ -25,6 +25,7 @@ using Application = System.Windows.Application;
 using Keyboard = System.Windows.Input.Keyboard;
 using Point = System.Windows.Point;
 using TreeView = System.Windows.Controls.TreeView;
+using TranslationUnit = TELTATRO.LingoTranslationMemoryInterfaceKit.TranslationUnit;
 using TELTATRO.XmlKit;
 
 namespace TELTATRO.LingoEditorKit
@@ -102,6 +103,13 @@ namespace TELTATRO.LingoEditorKit
                 mTargetLanguage = value;
                 LanguageChanged();
             }
+        }
+
+        /// <summary>
+        /// Called when the source or target language changes: views adapt to the languages here.
+        /// </summary>
+        protected virtual void LanguageChanged()
+        {
         }
 
         public bool CanSpellCheck

@@ -272,6 +272,7 @@ namespace TELTATRO.LingoEditorKit
 			StringWithCursorOn = string.Empty;
             //Initialize SpellCheck
             SpellDictionaryManager = new SpellDictionaryManager();
+            Resources["Squiggler"] = new TextDecoration(TextDecorationLocation.Underline, new Pen(Brushes.Red, 1), 1, TextDecorationUnit.FontRecommended, TextDecorationUnit.FontRecommended);
 		}
 		#endregion
 
@@ -596,7 +597,7 @@ namespace TELTATRO.LingoEditorKit
         {
             StringWithCursorOn = DetermineStringCursorIsOn(CaretPosition);
 
-            IUIUpdateConsumer w = TELTATRO.AppKit.Application.Shared.PrimaryEditor.FindPaneView("Dictionary") as IUIUpdateConsumer;
+            IUIUpdateConsumer w = TELTATRO.AppKit.Application.Shared.PrimaryEditor.FindPaneView("Termbase") as IUIUpdateConsumer;
             if (w != null) { w.InitiateUpdate(); }
 
             Editor _e = TELTATRO.AppKit.Application.Shared.PrimaryEditor.FindActiveEditor();

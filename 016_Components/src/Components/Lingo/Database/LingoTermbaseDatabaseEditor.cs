@@ -60,7 +60,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
 
 			using (TBXImportDialog dlg = new TBXImportDialog())
 			{
-				dlg.TermbaseManager = TermbaseAdminController;
+				dlg.TermbaseAdminController = TermbaseAdminController;
 				dlg.DestinationTermbase = Termbase as TELTATRO.LingoTermbaseKit.Termbase;
 				dlg.Run(this);
 				CommandRouter.TryInvoke(this, this, new FileReloadCommand());

@@ -6,6 +6,7 @@ using TELTATRO.CoreKit;
 using TELTATRO.AppKit;
 using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.LingoTermbaseKit;
+using TELTATRO.TextUtilitiesKit;
 
 namespace TELTATRO.LingoDatabaseEditorKit
 {
@@ -79,7 +80,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
 				return true;
 			}
 
-			using (QuickAddTermsDialog dlg = new QuickAddTermsDialog())
+			using (AddTermDialog dlg = new AddTermDialog())
 			{
 				dlg.TermbaseAdminController = TermbaseAdminController;
 				dlg.DestinationTermbase = Termbase;

@@ -12,6 +12,7 @@ using System.Linq;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using TELTATRO.AppKit;
+using TELTATRO.TextUtilitiesKit;
 using TELTATRO.ControlsKit;
 
 
@@ -31,7 +32,7 @@ namespace TELTATRO.LingoEditorKit
         private SolidColorBrush curForeColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(0, 0, 0));
         private SolidColorBrush curBackColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
 
-        public InlineWYSIWYGTagFinder(TELTATRO.AppKit.ITokenizedString sourceTS)
+        public InlineWYSIWYGTagFinder(TELTATRO.TextUtilitiesKit.ITokenizedString sourceTS)
         {
             mTagSource = sourceTS;
             IdentifyActiveAndRemoved();

@@ -1,10 +1,8 @@
-using B3.AppKit;
+using TELTATRO.AppKit;
 using TELTATRO.LingoControlsKit;
 using System.Windows.Forms;
 using System.Drawing;
-using TELTATRO.LingoControlsKit.Properties;
 using System.Windows.Forms.Integration;
-using B3.LingoTranslationMemoryInterfaceKit.TranslationMemoryKit;
 namespace TELTATRO.LingoEditorKit
 {
     partial class LingoDatabaseEditorPaneView

@@ -42,6 +42,7 @@ namespace TELTATRO.LingoEditorKit
 
             for(int i = mUndoNodes.Count - 1; i >= 0; i--)
             {
+                ((LingoTranslationMemoryDatabaseEditor)Operation.Originator).UnitsToRemove.Remove(mUndoNodes[i]);
                 if((mUndoNodes[i].Index - 1 - dbEditor.Offset) >= dbEditor.SegmentTable.TranslationUnits.Count)
                     dbEditor.SegmentTable.TranslationUnits.Add(mUndoNodes[i]);
                 else
@@ -55,7 +56,6 @@ namespace TELTATRO.LingoEditorKit
             }
             
             mUndoNodes.Clear();
-            mUndoNodes = null;
         }
     }
 }

@@ -29,7 +29,7 @@ namespace TELTATRO.LingoEditorKit
 
             After = new ISplittable[]
             {  
-                beforeMalleable,
+                (ISplittable) beforeMalleable,
                 ((ISplittable) beforeMalleable).Split(SplitIndex)
             };
         }

@@ -256,11 +256,11 @@ namespace TELTATRO.LingoEditorKit
                             divStrTargetTu = Pairs[j].XliffTranslationUnit.Translation;
                         }
                         // check the start and end in each segment
-                        foreach (TELTATRO.AppKit.ITagToken t in Pairs[j].TargetSegment.TokenizedString.Tags)
+                        foreach (TELTATRO.TextUtilitiesKit.ITagToken t in Pairs[j].TargetSegment.TokenizedString.Tags)
                         {
                             if (t.Type == TagType.End)
                             {
-                                foreach (TELTATRO.AppKit.ITagToken start in Pairs[j].TargetSegment.TokenizedString.Tags)
+                                foreach (TELTATRO.TextUtilitiesKit.ITagToken start in Pairs[j].TargetSegment.TokenizedString.Tags)
                                 {
                                     if (start.IsPartnerOf(t) && ((ISubTagToken)t).Location < ((ISubTagToken)start).Location)
                                     {
@@ -280,7 +280,7 @@ namespace TELTATRO.LingoEditorKit
                                 // with source language, set error. Note self close tags are ignored.
                                 List<ITagToken> tags = new List<ITagToken>();
                                 bool addtag = false;
-                                foreach (TELTATRO.AppKit.ITagToken tb in Pairs[j].TargetSegment.TokenizedString.Tags)
+                                foreach (TELTATRO.TextUtilitiesKit.ITagToken tb in Pairs[j].TargetSegment.TokenizedString.Tags)
                                 {
                                     if (tb == t)
                                     {

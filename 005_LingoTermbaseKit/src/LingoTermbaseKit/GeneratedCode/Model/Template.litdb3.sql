@@ -1,0 +1,17 @@
+CREATE TABLE "Admin" ("Version" int NOT NULL PRIMARY KEY);
+CREATE TABLE "Concept" ("id" integer PRIMARY KEY AUTOINCREMENT, "subject_id" integer, "reference_id" integer, "creator_id" integer, "editor_id" integer, "CreationDate" datetime, "EditDate" datetime, "xref_id" integer, "image_id" integer, "reference_term_id" integer);
+CREATE TABLE "Customer" ("id" integer PRIMARY KEY AUTOINCREMENT, "Name" nvarchar);
+CREATE TABLE "Definition" ("id" integer PRIMARY KEY AUTOINCREMENT, "Content" nvarchar, "Source" nvarchar, "language_id" integer, "concept_id" integer);
+CREATE TABLE "ExternalReference" ("id" integer PRIMARY KEY AUTOINCREMENT, "TermType" nvarchar, "Target" nvarchar, "DisplayText" nvarchar);
+CREATE TABLE "Gender" ("Name" nvarchar NOT NULL, "Code" nvarchar NOT NULL, "id" integer PRIMARY KEY AUTOINCREMENT);
+CREATE TABLE "Language" ("id" integer PRIMARY KEY AUTOINCREMENT, "Code" nvarchar NOT NULL, "Name" nvarchar);
+CREATE TABLE "Location" ("id" integer PRIMARY KEY AUTOINCREMENT, "Name" nvarchar, "Code" nvarchar NOT NULL);
+CREATE TABLE "PartOfSpeech" ("Name" nvarchar NOT NULL, "Code" nvarchar NOT NULL, "id" integer PRIMARY KEY AUTOINCREMENT);
+CREATE TABLE "Project" ("id" integer PRIMARY KEY AUTOINCREMENT, "Name" nvarchar, "customer_id" integer);
+CREATE TABLE "Subject" ("id" integer PRIMARY KEY AUTOINCREMENT, "Name" nvarchar, "Description" nvarchar);
+CREATE TABLE "Term" ("id" integer PRIMARY KEY AUTOINCREMENT, "language_id" integer NOT NULL, "part_of_speech_id" integer, "gender_id" integer, "creator_id" integer, "CreationDate" datetime, "editor_id" integer, "EditDate" datetime, "type_id" integer, "usage_id" integer, "reference_id" integer, "xref_id" integer, "Phrase" nvarchar NOT NULL, "Context" nvarchar, "reference_concept_id" integer, "Geography" nvarchar, "location_id" integer, "Source" nvarchar, "customer_id" integer, "project_id" integer);
+CREATE TABLE "TermType" ("id" integer PRIMARY KEY AUTOINCREMENT, "Code" nvarchar NOT NULL, "Name" nvarchar);
+CREATE TABLE "Usage" ("id" integer PRIMARY KEY AUTOINCREMENT, "Code" nvarchar NOT NULL, "Name" nvarchar);
+CREATE TABLE "User" ("id" integer PRIMARY KEY AUTOINCREMENT, "TeamServerID" integer, "Name" nvarchar, "Email" nvarchar, "Role" nvarchar);
+CREATE TABLE "ConceptTerm" ("concept_id" integer NOT NULL REFERENCES "Concept"("id") ON DELETE CASCADE, "term_id" integer NOT NULL REFERENCES "Term"("id") ON DELETE CASCADE, PRIMARY KEY ("concept_id", "term_id"));
+INSERT INTO "Admin" ("Version") VALUES (1);

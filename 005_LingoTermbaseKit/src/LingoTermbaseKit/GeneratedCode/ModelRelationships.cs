@@ -1,0 +1,30 @@
+using System.Data.Metadata.Edm;
+using System.Data.Objects.DataClasses;
+using TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel;
+
+// The relationships of the termbase model (LingoTermbaseModelLiteTest.csdl), as Entity Framework reads them from the assembly.
+[assembly: EdmSchema]
+[assembly: EdmRelationship("TemplateModel", "FK_Concept_0", "ExternalReference", RelationshipMultiplicity.ZeroOrOne, typeof(ExternalReference), "Concept", RelationshipMultiplicity.Many, typeof(Concept), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Concept_1", "Subject", RelationshipMultiplicity.ZeroOrOne, typeof(Subject), "Concept", RelationshipMultiplicity.Many, typeof(Concept), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Concept_2", "Term", RelationshipMultiplicity.ZeroOrOne, typeof(Term), "Concept", RelationshipMultiplicity.Many, typeof(Concept), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Concept_3", "Concept", RelationshipMultiplicity.ZeroOrOne, typeof(Concept), "Concept1", RelationshipMultiplicity.Many, typeof(Concept), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Concept_4", "ExternalReference", RelationshipMultiplicity.ZeroOrOne, typeof(ExternalReference), "Concept", RelationshipMultiplicity.Many, typeof(Concept), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Concept_5", "User", RelationshipMultiplicity.ZeroOrOne, typeof(User), "Concept", RelationshipMultiplicity.Many, typeof(Concept), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Concept_6", "User", RelationshipMultiplicity.ZeroOrOne, typeof(User), "Concept", RelationshipMultiplicity.Many, typeof(Concept), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Definition_0", "Language", RelationshipMultiplicity.ZeroOrOne, typeof(Language), "Definition", RelationshipMultiplicity.Many, typeof(Definition), false)]
+[assembly: EdmRelationship("TemplateModel", "FK_Definition_1", "Concept", RelationshipMultiplicity.ZeroOrOne, typeof(Concept), "Definition", RelationshipMultiplicity.Many, typeof(Definition), false)]
+[assembly: EdmRelationship("TemplateModel", "FK_Project_0", "Customer", RelationshipMultiplicity.ZeroOrOne, typeof(Customer), "Project", RelationshipMultiplicity.Many, typeof(Project), false)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_0", "Usage", RelationshipMultiplicity.ZeroOrOne, typeof(Usage), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_1", "TermType", RelationshipMultiplicity.ZeroOrOne, typeof(TermType), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_2", "Term", RelationshipMultiplicity.ZeroOrOne, typeof(Term), "Term1", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_3", "Concept", RelationshipMultiplicity.ZeroOrOne, typeof(Concept), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_4", "Project", RelationshipMultiplicity.ZeroOrOne, typeof(Project), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_5", "PartOfSpeech", RelationshipMultiplicity.ZeroOrOne, typeof(PartOfSpeech), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_6", "Location", RelationshipMultiplicity.ZeroOrOne, typeof(Location), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_7", "Language", RelationshipMultiplicity.One, typeof(Language), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_8", "Gender", RelationshipMultiplicity.ZeroOrOne, typeof(Gender), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_9", "ExternalReference", RelationshipMultiplicity.ZeroOrOne, typeof(ExternalReference), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_10", "User", RelationshipMultiplicity.ZeroOrOne, typeof(User), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_11", "Customer", RelationshipMultiplicity.ZeroOrOne, typeof(Customer), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "FK_Term_12", "User", RelationshipMultiplicity.ZeroOrOne, typeof(User), "Term", RelationshipMultiplicity.Many, typeof(Term), true)]
+[assembly: EdmRelationship("TemplateModel", "ConceptTerm", "Concept", RelationshipMultiplicity.Many, typeof(Concept), "Term", RelationshipMultiplicity.Many, typeof(Term))]

@@ -1,0 +1,7 @@
+namespace TELTATRO.CoreKit {
+	/// <summary>';'-separated extension lists of file kinds, for file dialogs and file searches.</summary>
+	public static class FileExtensions {
+		/// <summary>Image files.</summary>
+		public const string Image = "png;jpg;jpeg;gif;bmp;tif;tiff;ico";
+	}
+}
