@@ -9,7 +9,6 @@ using TELTATRO.CoreKit;
 using TELTATRO.LingoControlsKit;
 using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.LingoProjectKit;
-using TELTATRO.LingoProjectUserInterfaceKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.MsWordInteropKit;
 using TELTATRO.MsPowerPointInteropKit;

@@ -10,9 +10,7 @@ namespace TELTATRO.LingoEditorKit
 	using TELTATRO.ControlsKit;
 	using TELTATRO.CoreKit;
 	using TELTATRO.LingoControlsKit;
-    using TELTATRO.LingoDatabaseEditorKit;
 	using TELTATRO.LingoProjectKit;
-    using TELTATRO.LingoProjectUserInterfaceKit;
 	using TELTATRO.LingoTranslationMemoryInterfaceKit;
 	using TELTATRO.SpellCheckKit;
 	using TELTATRO.TextUtilitiesKit;

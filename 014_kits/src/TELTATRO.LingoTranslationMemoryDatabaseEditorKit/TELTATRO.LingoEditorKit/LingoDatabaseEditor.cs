@@ -16,7 +16,6 @@ using TELTATRO.LingoControlsKit;
 using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.LingoProjectKit;
 using TELTATRO.TextUtilitiesKit;
-using TELTATRO.LingoProjectUserInterfaceKit;
 using TELTATRO.LexiconKit;
 using TELTATRO.MsPowerPointInteropKit;
 using TELTATRO.MsWordInteropKit;

@@ -22,7 +22,6 @@ using TELTATRO.XmlKit;
 using TELTATRO.XmlTextKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.LingoMdiEditorApi;
-using TELTATRO.AppKit.Extensions;
 
 namespace TELTATRO.LingoEditorKit
 {

@@ -2,7 +2,6 @@ using System.Windows.Forms.Integration;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoControlsKit;
-using TELTATRO.LingoDatabaseEditorKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XmlKit;

@@ -3,7 +3,6 @@ using TELTATRO.CoreKit;
 using TELTATRO.LingoControlsKit;
 using TELTATRO.LingoMachineTranslationKit;
 using TELTATRO.LingoProjectKit;
-using TELTATRO.LingoTermbaseKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XmlKit;
