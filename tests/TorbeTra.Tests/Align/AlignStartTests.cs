@@ -3,6 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using App.Align;
+using TELTATRO.AlignFileEditorKit;
+using TELTATRO.AlignMdiEditorApi;
+using TELTATRO.LingoMdiEditorApi;
+using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.AlignFileMapKit;
 using TELTATRO.AlignMdiEditorKit;
 using TELTATRO.AppKit;
@@ -11,13 +15,36 @@ using Xunit;
 
 namespace TorbeTra.Tests.Align {
 	/// <summary>
-	/// Job A1 from Align's start: the main window's title and menus, and a .lialign opened into the file map.
+	/// Jobs A1, A3 and A6 from Align's start: the main window's title and menus, a .lialign opened into the file map
+	/// (filtered by file type, a pair opened), and a local translation memory created and put on the memories' list.
 	/// </summary>
 	public class AlignStartTests : IDisposable {
 		private readonly string mFolder = Path.Combine(Path.GetTempPath(), "alignstart-" + Guid.NewGuid().ToString("N"));
 
+		private AlignMdiEditor mEditor;
+		private Action<Form> mDriver;
+
 		public void Dispose() {
 			Directory.Delete(mFolder, true);
+		}
+
+		// answers the next modal dialog the editor shows
+		private void OnIdle(object sender, EventArgs e) {
+			Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !(f is ThreadProgressDialog));
+			if (dialog == null || mDriver == null)
+				return;
+			Action<Form> driver = mDriver;
+			mDriver = null;
+			driver(dialog);
+		}
+
+		private void Invoke(Command command, Action<Form> driver) {
+			mDriver = driver;
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += OnIdle;
+			timer.Start();
+			Assert.True(CommandRouter.TryInvoke(mEditor, mEditor, command));
+			timer.Dispose();
 		}
 
 		[Fact]
@@ -30,8 +57,12 @@ namespace TorbeTra.Tests.Align {
 			File.WriteAllText(lialign, "<AlignProject SourceLanguage=\"en-US\" xml:lang=\"de-DE\" Source=\"Source/\" Target=\"Target/\"><FileMap>"
 				+ "<Map Type=\"htm\"><Source Url=\"a_1.htm.liseg\" Count=\"1\"/><Target Url=\"a_2.htm.liseg\" Count=\"1\"/></Map></FileMap></AlignProject>");
 
+			File.WriteAllText(Path.Combine(mFolder, "Source", "b_3.txt.liseg"), "<SegmentList xml:lang=\"en-US\" Category=\"Source\"><Segment>One.</Segment></SegmentList>");
+			File.WriteAllText(Path.Combine(mFolder, "Target", "b_4.txt.liseg"), "<SegmentList xml:lang=\"de-DE\" Category=\"Target\"><Segment>Eins.</Segment></SegmentList>");
+			File.WriteAllText(lialign, File.ReadAllText(lialign).Replace("</FileMap>", "<Map Type=\"txt\"><Source Url=\"b_3.txt.liseg\" Count=\"1\"/><Target Url=\"b_4.txt.liseg\" Count=\"1\"/></Map></FileMap>"));
+
 			new AlignApplication().StartUpShared();
-			using (var editor = new AlignMdiEditor()) {
+			using (var editor = mEditor = new AlignMdiEditor()) {
 				editor.Init();
 
 				Assert.Equal("TorbeTra Align", editor.Text);
@@ -44,6 +75,23 @@ namespace TorbeTra.Tests.Align {
 				DataGridView grid = map.EditorBody.Controls.OfType<AlignMapPaneView>().Single().GridView;
 				Assert.Equal(1, grid.RowCount);
 				Assert.Equal(1, grid["SourceCount", 0].Value);
+
+				Assert.True(CommandRouter.TryInvoke(map, map, new ViewFilterFilesCommand(), "txt"));
+				Assert.Equal("b.txt", grid["Source", 0].Value);
+				Assert.True(editor.OpenContainedEditor(new Url(Path.Combine(mFolder, "Source", "b_3.txt.liseg"))));
+				Assert.Single(editor.ContainedEditors.OfType<AlignFileEditor>());
+
+				StringList providers = Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey);
+				string name = "AlignTest" + Guid.NewGuid().ToString("N");
+				try {
+					Invoke(new ToolsCreateLocalTranslationMemoryCommand(), f => { ((NewLiteDatabaseDialog)f).DatabaseName = name; ((IButtonControl)f.AcceptButton).PerformClick(); });
+					IUrl local = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
+					Assert.Equal(name, local.NameWithoutExtension);
+					Assert.True(local.DoesFileExist());
+					File.Delete(local.ToFileSystemPath());
+				} finally {
+					Registry.SharedTorbeTra.SetProtectedList(GlobalVariables.TranslationMemoryProvidersKey, providers);
+				}
 				editor.CloseCurrentProject();
 			}
 		}
