@@ -153,7 +153,7 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 				if (source.ComparisonString == key)
 					rank = u.Context == (preContext ?? "") && u.PostContext == (postContext ?? "") && (preContext + postContext).Length > 0 ? 101 : 100;
 				else
-					rank = Math.Min(99, Similarity(key, source.ComparisonString));
+					rank = Math.Min(99, (int)TextSimilarity.Percent(key, source.ComparisonString));
 				if (rank >= threshold)
 					result.Add(new TranslationSuggestion(0, source, u[1].TokenizedString, u.Context, u.PostContext, rank, tmUrl));
 			}
@@ -327,24 +327,6 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 			return units;
 		}
 
-		/// <summary>How alike a and b are in percent: 100 less the edit distance in percent of the longer one.</summary>
-		static int Similarity(string a, string b) {
-			int max = Math.Max(a.Length, b.Length);
-			if (max == 0)
-				return 100;
-			int[] previous = new int[b.Length + 1], current = new int[b.Length + 1];
-			for (int j = 0; j <= b.Length; j++)
-				previous[j] = j;
-			for (int i = 1; i <= a.Length; i++) {
-				current[0] = i;
-				for (int j = 1; j <= b.Length; j++)
-					current[j] = Math.Min(Math.Min(previous[j] + 1, current[j - 1] + 1), previous[j - 1] + (a[i - 1] == b[j - 1] ? 0 : 1));
-				int[] swap = previous;
-				previous = current;
-				current = swap;
-			}
-			return 100 * (max - previous[b.Length]) / max;
-		}
 
 		#endregion
 	}

@@ -285,7 +285,7 @@ namespace TELTATRO.XliffKit {
 					foreach (TranslationUnit candidate in old) {
 						string a = source.DisplayString, b = candidate.Source.DisplayString;
 						if (100.0 * Math.Min(a.Length, b.Length) / Math.Max(1, Math.Max(a.Length, b.Length)) < Math.Max(threshold, match == null ? 0 : percent)) continue;
-						double similarity = Similarity(a, b);
+						double similarity = TextSimilarity.Percent(a, b);
 						if (similarity >= threshold && (match == null || similarity > percent)) {
 							match = candidate;
 							percent = similarity;
@@ -297,23 +297,6 @@ namespace TELTATRO.XliffKit {
 				unit.Target.Status = percent < 100 ? SegmentStatus.FuzzyMatch : match.Target.Status;
 				unit.Target.MatchPercent = percent < 100 ? Math.Floor(percent) : match.Target.MatchPercent;
 			}
-		}
-
-		// 100 less the edit distance in percent of the longer text
-		private static double Similarity(string a, string b) {
-			int longer = Math.Max(a.Length, b.Length);
-			if (longer == 0) return 100;
-			int[] row = Enumerable.Range(0, b.Length + 1).ToArray();
-			for (int i = 1; i <= a.Length; i++) {
-				int diagonal = row[0];
-				row[0] = i;
-				for (int j = 1; j <= b.Length; j++) {
-					int above = row[j];
-					row[j] = Math.Min(Math.Min(row[j] + 1, row[j - 1] + 1), diagonal + (a[i - 1] == b[j - 1] ? 0 : 1));
-					diagonal = above;
-				}
-			}
-			return 100.0 * (longer - row[b.Length]) / longer;
 		}
 
 		#endregion
