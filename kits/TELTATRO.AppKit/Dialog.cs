@@ -141,6 +141,7 @@ namespace TELTATRO.AppKit {
 			page.TopLevel = false;
 			page.FormBorderStyle = FormBorderStyle.None;
 			page.Dock = DockStyle.Fill;
+			page.AutoSize = false;
 			page.MinimumSize = Size.Empty;
 			page.MaximumSize = Size.Empty;
 		}

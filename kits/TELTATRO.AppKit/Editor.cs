@@ -31,6 +31,7 @@ namespace TELTATRO.AppKit {
 		Label mEmptyNote;
 		NotifyIcon mNotifyIcon;
 		OperationManager mOperationManager;
+		ITermbaseAdminController mTermbaseAdminController;
 
 		/// <summary>An empty editor; <see cref="Init"/> builds its window.</summary>
 		public Editor() {
@@ -128,6 +129,11 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Whether the program has termbases.</summary>
 		public bool SupportsTermbase { get; set; }
+
+		/// <summary>The termbases of the program (see <see cref="LoadTermbaseAdminController"/>): this editor's, else those of the editor holding it; null when none were loaded.</summary>
+		public ITermbaseAdminController TermbaseAdminController {
+			get { return mTermbaseAdminController ?? (ParentEditor == null ? null : ParentEditor.TermbaseAdminController); }
+		}
 
 		/// <summary>Whether the program hyphenates.</summary>
 		public bool SupportsHyphenation { get; set; }
@@ -227,6 +233,8 @@ namespace TELTATRO.AppKit {
 			mInitialized = true;
 			if (IsWorker)
 				return;
+			if (SupportsTermbase)
+				LoadTermbaseAdminController();
 			BuildDocks();
 			BuildInfoBar();
 			BuildStatusBar();
@@ -240,6 +248,31 @@ namespace TELTATRO.AppKit {
 			if (CanUseNotifyIcon && !Modal && TopLevel)
 				BuildNotifyIcon();
 			ReloadToolStrips();
+		}
+
+		/// <summary>
+		/// Loads the termbases (the TermbaseManager of TELTATRO.LingoTermbaseKit, serving the main window) unless this editor or one
+		/// holding it has them; the main window hands the termbase commands to it.
+		/// </summary>
+		protected void LoadTermbaseAdminController() {
+			if (TermbaseAdminController != null)
+				return;
+			Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("TELTATRO.LingoTermbaseKit.TermbaseManager", false)).FirstOrDefault(x => x != null);
+			if (t == null)
+				return;
+			mTermbaseAdminController = (ITermbaseAdminController)Activator.CreateInstance(t, (IResponder)RootEditor);
+			MdiEditor main = RootEditor as MdiEditor;
+			if (main != null && mTermbaseAdminController is IResponderController)
+				main.ResponderControllers.Add((IResponderController)mTermbaseAdminController);
+		}
+
+		/// <summary>Loads the hyphenation rules of the program: the base has none.</summary>
+		protected virtual void LoadHyphenationController() {
+		}
+
+		/// <summary>Makes dlg pick an image to replace image with: images of the same type.</summary>
+		protected static void InitReplaceImageDialog(IUrl image, FileDialog dlg) {
+			Dialog.AddFilterExtension(dlg, "Images", image.Extension);
 		}
 
 		/// <summary>Sets the capabilities (CanSave...) once <see cref="Init"/> ran.</summary>
@@ -782,6 +815,7 @@ namespace TELTATRO.AppKit {
 				UA.ReportException(string.Format("There is no editor for {0}.", url.ToUIString()));
 				return false;
 			}
+			e.CurrentUrl = url;
 			AddContainedEditor(e);
 			if (!e.Open(url)) {
 				e.Close();
@@ -801,6 +835,7 @@ namespace TELTATRO.AppKit {
 				e = NewContainedEditor(url);
 				if (e == null)
 					return false;
+				e.CurrentUrl = url;
 				AddContainedEditor(e);
 				if (!e.Open(url)) {
 					e.Close();
@@ -899,6 +934,27 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Above 0 while <see cref="CloseAllContainedEditors"/> runs.</summary>
 		protected int WithinCloseAll { get; private set; }
+
+		/// <summary>
+		/// As <see cref="SaveDirtyContainedEditors(bool)"/>; with askOnce (and not silent) one question covers all the changed
+		/// editors, and result is its answer (left as it was when nothing had changed).
+		/// </summary>
+		public bool SaveDirtyContainedEditors(bool askOnce, bool silent, ref DialogResult result) {
+			if (!askOnce || silent)
+				return SaveDirtyContainedEditors(silent);
+			List<Editor> dirty = RootEditor.mContainedEditors.Where(e => e.HasChangesToSave()).ToList();
+			if (dirty.Count == 0)
+				return true;
+			UA.Format("Save the changes to {0} open documents?", dirty.Count);
+			result = UA.ConfirmYesNoCancel();
+			return result != DialogResult.Cancel && (result != DialogResult.Yes || dirty.All(e => e.Save()));
+		}
+
+		/// <summary>See <see cref="SaveDirtyContainedEditors(bool, bool, ref DialogResult)"/>.</summary>
+		public bool SaveDirtyContainedEditors(bool askOnce, bool silent) {
+			DialogResult result = DialogResult.None;
+			return SaveDirtyContainedEditors(askOnce, silent, ref result);
+		}
 
 		/// <summary>Saves the changed editors of the main window, asking first unless silent; false when cancelled or failed.</summary>
 		public bool SaveDirtyContainedEditors(bool silent = false) {
@@ -1231,11 +1287,13 @@ namespace TELTATRO.AppKit {
 			}
 		}
 
-		/// <summary>Stores the settings and stops the workers.</summary>
+		/// <summary>Stores the settings, stops the workers and lets go of the termbases.</summary>
 		protected override void OnFormClosed(FormClosedEventArgs e) {
 			if (!IsWorker && mInitialized)
 				SaveSettings();
 			AbortBackgroundWorkers();
+			if (mTermbaseAdminController is IDisposable)
+				((IDisposable)mTermbaseAdminController).Dispose();
 			if (mNotifyIcon != null) {
 				mNotifyIcon.Dispose();
 				mNotifyIcon = null;

@@ -30,5 +30,8 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Where to look in a source/target view: true the source, false the target, null both.</summary>
 		public bool? SearchSource { get; set; }
+
+		/// <summary>Where a find in files lists its matches.</summary>
+		public FindResultsPane ResultsPane { get; set; }
 	}
 }

@@ -354,13 +354,15 @@ namespace TELTATRO.AppKit {
 			return OpenContainedEditor(url);
 		}
 
-		/// <summary>A new editor for url from the <see cref="IEditorLoader"/> controllers, or null.</summary>
+		/// <summary>A new editor for url from the <see cref="IEditorLoader"/> controllers, a browser for a url opened as html, or null.</summary>
 		protected override Editor NewContainedEditor(IUrl url) {
 			foreach (IEditorLoader loader in ResponderControllers.OfType<IEditorLoader>()) {
 				Editor e = loader.CreateEditor(url);
 				if (e != null)
 					return e;
 			}
+			if (url.OpenAs == "html")
+				return new WebBrowserEditor();
 			return base.NewContainedEditor(url);
 		}
 
@@ -400,6 +402,21 @@ namespace TELTATRO.AppKit {
 			string name = string.Format("{0} {1:yyyyMMdd HHmmss}{2}", url.NameWithoutExtension, DateTime.Now,
 				string.IsNullOrEmpty(url.Extension) ? "" : "." + url.Extension);
 			FileSystem.Shared.TryCopyFile(url, BackupsFolder.AddFile(name));
+		}
+
+		/// <summary>
+		/// Makes files ready for action: with <see cref="SupportsSourceControl"/>, the read-only ones (not checked out) are made
+		/// writable once the user agrees for all of them. No leaves them read-only.
+		/// </summary>
+		protected DialogAllResult TryCheckOut(UrlList files, CheckOutAction action) {
+			List<IUrl> locked = SupportsSourceControl ? files.Where(u => FileSystem.Shared.IsReadOnly(u)).Cast<IUrl>().ToList() : new List<IUrl>();
+			if (locked.Count == 0)
+				return DialogAllResult.Yes;
+			UA.Format("{0} files are read-only, possibly not checked out from source control. Make them writable?", locked.Count);
+			DialogResult answer = UA.ConfirmYesNoCancel();
+			if (answer == DialogResult.Yes)
+				locked.ForEach(u => FileSystem.Shared.SetReadOnly(u, false));
+			return answer == DialogResult.Yes ? DialogAllResult.Yes : answer == DialogResult.No ? DialogAllResult.No : DialogAllResult.Cancel;
 		}
 
 		#endregion

@@ -3,5 +3,7 @@ namespace TELTATRO.CoreKit {
 	public static class FileExtensions {
 		/// <summary>Image files.</summary>
 		public const string Image = "png;jpg;jpeg;gif;bmp;tif;tiff;ico";
+		/// <summary>XHTML (and HTML) files.</summary>
+		public const string XhtmlFile = "htm;html;xhtml";
 	}
 }

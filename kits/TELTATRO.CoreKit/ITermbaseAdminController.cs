@@ -15,6 +15,9 @@ namespace TELTATRO.CoreKit {
 		/// <summary>The termbase that new terms go to.</summary>
 		ITermbase WritableTermbase { get; set; }
 
+		/// <summary>The number of termbases.</summary>
+		int Count { get; }
+
 		/// <summary>The termbases that lookups use.</summary>
 		IEnumerable<ITermbase> ReferenceTermbases { get; set; }
 

@@ -34,6 +34,11 @@ namespace TELTATRO.CoreKit {
 			get { return mTokens.Length; }
 		}
 
+		/// <summary>The token at index.</summary>
+		public string this[int index] {
+			get { return mTokens[index]; }
+		}
+
 		/// <summary>The last token, or null.</summary>
 		public string Last {
 			get { return TryGetAt(Count - 1); }

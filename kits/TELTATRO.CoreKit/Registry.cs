@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -215,12 +216,15 @@ namespace TELTATRO.CoreKit {
 				key.Close();
 		}
 
+		static byte[] mKeyAndIV;
+
 		static SymmetricAlgorithm NewCipher() {
+			if (mKeyAndIV == null)
+				using (Rfc2898DeriveBytes key = new Rfc2898DeriveBytes(Environment.UserName + "@" + Environment.MachineName, mSalt, 1000))
+					mKeyAndIV = key.GetBytes(48);
 			Rijndael cipher = Rijndael.Create();
-			using (Rfc2898DeriveBytes key = new Rfc2898DeriveBytes(Environment.UserName + "@" + Environment.MachineName, mSalt, 1000)) {
-				cipher.Key = key.GetBytes(32);
-				cipher.IV = key.GetBytes(16);
-			}
+			cipher.Key = mKeyAndIV.Take(32).ToArray();
+			cipher.IV = mKeyAndIV.Skip(32).ToArray();
 			return cipher;
 		}
 

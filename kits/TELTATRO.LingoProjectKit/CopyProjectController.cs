@@ -27,7 +27,7 @@ namespace TELTATRO.LingoProjectKit {
 		/// <summary>As above; ignoreXliff leaves out XLIFF files lying among the files.</summary>
 		public CopyProjectController(IUrl originalFolder, IEnumerable<Url> sourceFiles, IUrl targetFolder, string languageCode, bool ignoreXliff) {
 			OriginalFolder = originalFolder;
-			OriginalFiles = new UrlList(sourceFiles);
+			OriginalFiles = sourceFiles as UrlList ?? new UrlList(sourceFiles);
 			TargetFolder = targetFolder;
 			LanguageCode = languageCode;
 			mIgnoreXliff = ignoreXliff;
@@ -42,7 +42,7 @@ namespace TELTATRO.LingoProjectKit {
 
 		/// <summary>The folder the files are copied from.</summary>
 		public IUrl OriginalFolder { get; private set; }
-		/// <summary>The files to copy.</summary>
+		/// <summary>The files to copy (the list given, when it is one: a copier may take the files another has still to copy).</summary>
 		public UrlList OriginalFiles { get; private set; }
 		/// <summary>The folder the files are copied to.</summary>
 		public IUrl TargetFolder { get; private set; }

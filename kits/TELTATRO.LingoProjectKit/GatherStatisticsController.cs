@@ -28,6 +28,14 @@ namespace TELTATRO.LingoProjectKit {
 		/// <summary>The report made by the last run, or null.</summary>
 		public XmlDocument Report { get; private set; }
 
+		/// <summary>The files counted, of those to translate (null: all the project's files).</summary>
+		public IEnumerable<IUrl> GatheredFiles { get; set; }
+
+		/// <summary>Counts the files and makes <see cref="Report"/>.</summary>
+		public void Process() {
+			DoThreadedJob(null);
+		}
+
 		/// <summary>Counts the files and makes <see cref="Report"/>.</summary>
 		public override object DoThreadedJob(object argument) {
 			XmlDocument doc = new XmlDocument();
@@ -36,7 +44,7 @@ namespace TELTATRO.LingoProjectKit {
 			int[,] total = new int[Rows.Length, 2];
 			HashSet<string> seen = new HashSet<string>();
 			List<KeyValuePair<IUrl, int[,]>> files = new List<KeyValuePair<IUrl, int[,]>>();
-			foreach (IUrl url in mProject.CollectFiles()) {
+			foreach (IUrl url in GatheredFiles == null ? mProject.CollectFiles() : GatheredFiles.Where(mProject.CanTranslate)) {
 				ExecContext.SetStatus(url.ToUIString());
 				int[,] counts = CountFile(url, seen);
 				for (int i = 0; i < Rows.Length; i++)
@@ -48,6 +56,7 @@ namespace TELTATRO.LingoProjectKit {
 			foreach (KeyValuePair<IUrl, int[,]> file in files) {
 				XmlElement div = (XmlElement)body.AddChild("div");
 				div.SetAttribute("title", file.Key.ToRelative(mProject.BaseUrl).ToString());
+				div.SetAttributeNode(doc.CreateAttribute("MadCap", "originalUrl", XmlDocumentWrapper.TorbeTraURI)).Value = file.Key.ToRelative(mProject.BaseUrl).ToString();
 				div.AddChild("h2").InnerText = mProject.GetDisplayName(file.Key);
 				AddTable(div, null, file.Value);
 			}

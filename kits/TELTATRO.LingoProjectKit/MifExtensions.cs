@@ -10,5 +10,10 @@ namespace TELTATRO.LingoProjectKit {
 		public static MifDocument LoadMifDocument(this IUrl url) {
 			return new MifDocument(url);
 		}
+
+		/// <summary>Whether url is a FrameMaker book saved as MIF.</summary>
+		public static bool IsMifBook(this IUrl url) {
+			return url.HasExtensionIn("mif") && url.DoesFileExist() && url.LoadMifDocument().IsBook;
+		}
 	}
 }

@@ -25,12 +25,17 @@ namespace TELTATRO.MifKit {
 			mText = File.ReadAllText(url.ToFileSystemPath(), Encoding.GetEncoding("iso-8859-1"));
 		}
 
+		/// <summary>Whether the document is a book.</summary>
+		public bool IsBook {
+			get { return smBook.IsMatch(mText); }
+		}
+
 		/// <summary>
 		/// The files of a book's components, in book order (relative names taken from the MIF file's folder);
 		/// generated files (table of contents, index, ...) only when includeGenerated. A document that is no book has none.
 		/// </summary>
 		public IEnumerable<IUrl> GetChapters(bool includeGenerated) {
-			if (!smBook.IsMatch(mText)) yield break;
+			if (!IsBook) yield break;
 			foreach (Match m in smComponent.Matches(mText)) {
 				string component = Statement(m.Index);
 				Match name = smFileName.Match(component);

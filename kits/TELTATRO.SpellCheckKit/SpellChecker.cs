@@ -9,7 +9,6 @@ namespace TELTATRO.SpellCheckKit {
 	/// Texts in a language without an installed dictionary have no errors.
 	/// </summary>
 	public class SpellChecker {
-		const int MaxSuggestions = 5;
 		static readonly Regex smWord = new Regex(@"[\p{L}\p{M}]+(?:['\u2019][\p{L}\p{M}]+)*", RegexOptions.Compiled);
 		readonly Stack<string> mLanguages = new Stack<string>();
 
@@ -58,7 +57,7 @@ namespace TELTATRO.SpellCheckKit {
 			SpellDictionary dictionary = DictionaryManager.GetDictionary(Language);
 			if (dictionary == null || dictionary.Contains(word) || (IgnoredWords != null && IgnoredWords.ContainsKey(word)) || DictionaryManager.IsIgnoredByUser(word))
 				return null;
-			return new SpellError(word, position, Language, dictionary.Suggest(word, MaxSuggestions));
+			return new SpellError(word, position, Language, dictionary);
 		}
 	}
 }

@@ -3,11 +3,15 @@ using System.Collections.Generic;
 namespace TELTATRO.SpellCheckKit {
 	/// <summary>A word that no dictionary of its language knows, with the words it may have meant.</summary>
 	public class SpellError {
-		internal SpellError(string word, int startPosition, string language, IList<string> suggestions) {
+		const int MaxSuggestions = 5;
+		readonly SpellDictionary mDictionary;
+
+		internal SpellError(string word, int startPosition, string language, SpellDictionary dictionary) {
 			Word = word;
 			StartPosition = startPosition;
 			Language = language;
-			Suggestions = suggestions;
+			mDictionary = dictionary;
+			LoadSuggestions();
 		}
 
 		/// <summary>The misspelled word.</summary>
@@ -21,5 +25,10 @@ namespace TELTATRO.SpellCheckKit {
 
 		/// <summary>Dictionary words close to the word, best first.</summary>
 		public IList<string> Suggestions { get; private set; }
+
+		/// <summary>Looks the <see cref="Suggestions"/> up again (the dictionary may have gained words since the check).</summary>
+		public void LoadSuggestions() {
+			Suggestions = mDictionary.Suggest(Word, MaxSuggestions);
+		}
 	}
 }

@@ -202,7 +202,8 @@ namespace TELTATRO.XliffKit {
 		}
 
 		/// <summary>
-		/// Writes the original file from the skeleton with each text replaced by its target (its source where there is no target);
+		/// Writes the original file from the skeleton with each text replaced by its target (its source where there is no target,
+		/// sentence by sentence in a divided unit);
 		/// without skeleton (the original is XLIFF), writes the XLIFF to it. In trial mode (GlobalVariables.InTrial) the letters of
 		/// the targets are scrambled.
 		/// </summary>
@@ -224,8 +225,7 @@ namespace TELTATRO.XliffKit {
 			foreach (XmlElement reference in doc.GetElementsByTagName("tu", XmlDocumentWrapper.TorbeTraURI).Cast<XmlElement>().ToList()) {
 				TranslationUnit unit;
 				if (units.TryGetValue(reference.GetAttribute("id"), out unit)) {
-					bool translated = !unit.Target.TokenizedString.IsEmpty;
-					string markup = (translated ? unit.Target : unit.Source).Output(translated ? scramble : null, false);
+					string markup = Output(unit, scramble, false);
 					foreach (XmlNode node in ParseInContext(markup, reference.ParentNode)) reference.ParentNode.InsertBefore(node, reference);
 				}
 				reference.ParentNode.RemoveChild(reference);
@@ -234,11 +234,20 @@ namespace TELTATRO.XliffKit {
 				a.Value = smAttributeUnitRegex.Replace(a.Value, m => {
 					TranslationUnit unit;
 					if (!units.TryGetValue(m.Groups[1].Value, out unit)) return string.Empty;
-					bool translated = !unit.Target.TokenizedString.IsEmpty;
-					return (translated ? unit.Target : unit.Source).Output(translated ? scramble : null, true);
+					return Output(unit, scramble, true);
 				});
 			}
 			doc.Save(Original.ToFileSystemPath());
+		}
+
+		// the unit's target (each sentence of a divided one, where translated) as Restore writes it, else its source
+		private static string Output(TranslationUnit unit, Random scramble, bool plainText) {
+			IList<Segment> sources = unit.Source.Segments, targets = unit.Target.Segments;
+			if (targets.Count == 0 || targets.Count != sources.Count) {
+				bool translated = !unit.Target.TokenizedString.IsEmpty;
+				return (translated ? unit.Target : unit.Source).Output(translated ? scramble : null, plainText);
+			}
+			return string.Concat(sources.Select((s, i) => targets[i].TokenizedString.IsEmpty ? s.Output(null, plainText) : targets[i].Output(scramble, plainText)));
 		}
 
 		// the nodes of markup read with the namespace declarations in scope at parent

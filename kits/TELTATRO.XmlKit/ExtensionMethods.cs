@@ -199,6 +199,19 @@ namespace TELTATRO.XmlKit {
 
 		#endregion
 
+		/// <summary>
+		/// Points the background of an image's property file (its first attribute naming an image file) at image;
+		/// false when the document names no image.
+		/// </summary>
+		public static bool ReplaceBackgroundImage(this XmlDocument doc, IUrl image) {
+			string[] extensions = { ".bmp", ".gif", ".jpg", ".jpeg", ".png", ".tif", ".tiff", ".emf", ".wmf" };
+			XmlAttribute background = doc.SelectNodes("//@*").Cast<XmlAttribute>()
+				.FirstOrDefault(a => extensions.Any(e => a.Value.EndsWith(e, StringComparison.OrdinalIgnoreCase)));
+			if (background == null) return false;
+			background.Value = image.ToFileSystemPath();
+			return true;
+		}
+
 		/// <summary>Loads the file at url into doc and returns doc.</summary>
 		public static XDocument Load(this XDocument doc, IUrl url) {
 			XDocument loaded = XDocument.Load(url.ToFileSystemPath());

@@ -89,6 +89,10 @@ namespace TELTATRO.MsPowerPointInteropKit {
       return PptEffect.Unknown;
     }
 
+    internal static int ToInt32(bool value) {
+      return System.Convert.ToInt32(value);
+    }
+
     internal static int ToPixels(double points) {
       return (int) Math.Round((points * 4) / 3);
     }

@@ -90,7 +90,7 @@ namespace TELTATRO.LingoTermbaseKit
         private Concept FindCommonConcept(GeneratedDatabaseModel.Term t1, GeneratedDatabaseModel.Term t2)
         {
             return TermbaseDataContext.Concepts
-                        .Where(ct => t1.ConceptTerms.Contains(ct) && t2.ConceptTerms.Contains(ct))
+                        .Where(ct => ct.ConceptTerms.Any(t => t.id == t1.id) && ct.ConceptTerms.Any(t => t.id == t2.id))
                         .FirstOrDefault();
         }
 

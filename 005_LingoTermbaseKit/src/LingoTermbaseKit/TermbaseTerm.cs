@@ -1,3 +1,4 @@
+using System.Linq;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel;
 
@@ -24,6 +25,14 @@ namespace TELTATRO.LingoTermbaseKit {
 				term.PartOfSpeech == null ? (int?)null : (int)term.PartOfSpeech.id,
 				term.TermType == null ? (int?)null : (int)term.TermType.id) {
 			ParentConcept = parentConcept;
+			Location = term.Location?.Name;
+			Customer = term.Customer?.Name;
+			Gender = term.Gender?.Name;
+			GeographicalUsage = term.Geography;
+			Project = term.Project?.Name;
+			Source = term.Source;
+			Usage = term.Usage?.Name;
+			Definition = parentConcept?.Definitions.FirstOrDefault(d => d.Language != null && d.Language.Code == Language);
 		}
 
 		/// <inheritdoc/>
@@ -40,6 +49,30 @@ namespace TELTATRO.LingoTermbaseKit {
 
 		/// <inheritdoc/>
 		public int? Type { get; private set; }
+
+		/// <summary>Where the term is used (a term read from a termbase), or null.</summary>
+		public string Location { get; private set; }
+
+		/// <summary>The customer the term is for, or null.</summary>
+		public string Customer { get; private set; }
+
+		/// <summary>The grammatical gender, or null.</summary>
+		public string Gender { get; private set; }
+
+		/// <summary>The region the term is used in, or null.</summary>
+		public string GeographicalUsage { get; private set; }
+
+		/// <summary>The project the term is for, or null.</summary>
+		public string Project { get; private set; }
+
+		/// <summary>Where the term comes from, or null.</summary>
+		public string Source { get; private set; }
+
+		/// <summary>The usage (preferred, admitted, ...), or null.</summary>
+		public string Usage { get; private set; }
+
+		/// <summary>The concept's definition in the term's language, or null.</summary>
+		public Definition Definition { get; private set; }
 
 		/// <summary>The concept the term was read from (null for a term typed in).</summary>
 		public Concept ParentConcept { get; private set; }

@@ -655,7 +655,7 @@ namespace TELTATRO.LingoControlsKit
                     }
                     else
                     {
-                        element.SetAttributeString("Connection", CoreKit.DataProtectionHelper.Encrypt(tmc2.ConnectionUrl.ToString()));
+                        element.SetAttributeString("Connection", tmc2.ConnectionUrl.ToString());
                     }
 
                     element.SetAttribute("ReadOnly", tmc2.IsReadOnly);

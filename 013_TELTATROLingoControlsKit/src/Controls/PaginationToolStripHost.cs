@@ -1,5 +1,6 @@
 using TELTATRO.CoreKit;
 using TELTATRO.AppKit;
+using TELTATRO.LingoMdiEditorApi;
 using System.Windows.Forms;
 
 namespace TELTATRO.LingoControlsKit

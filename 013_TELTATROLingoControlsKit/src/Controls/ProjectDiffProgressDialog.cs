@@ -45,6 +45,160 @@ namespace TELTATRO.LingoControlsKit
 		public IUrl VariableOverrideSource { get; set; }
 		#endregion
 
+		#region Update
+
+		/// <summary>
+		/// Updates the project from the newer version of its original: each changed or new file gets a new XLIFF that keeps
+		/// the translations of the old one, files gone from the newer version leave the file list, and the index and concept
+		/// maps take in the new entries.
+		/// </summary>
+		public override void Do()
+		{
+			this.ExecContext = new ExecContext(this);
+			FileSystem fs = new FileSystem();
+			if (this.NewerOriginalFile.HasExtensionIn("idml"))
+			{
+				this.MakeTempFolderForIDMLAndMatchTheName();
+			}
+
+			IUrl newRoot = this.NewerOriginalFile.ToFolder();
+			IUrl temporaryFolder = Url.GenerateTemporaryDirectory("LingoDiff");
+			IUrl stagingFolder = newRoot;
+			try
+			{
+				this.ExecContext.SetStatus("Collecting the updated files...");
+				this.RelevantFiles = this.CollectRelevantFiles(ref newRoot).Where(u => u.DoesFileExist()).ToList();
+				stagingFolder = newRoot;
+				if (this.RelevantFiles.Count == 0)
+				{
+					this.ReportNothingToTranslate();
+					return;
+				}
+
+				bool totalUpdate = this.DetermineTotalUpdate(this.RelevantFiles, this.Project.CollectSourceFiles(), newRoot);
+				if (this.ReplaceVariables)
+				{
+					using (VariableReplacementController v = new VariableReplacementController(this.VariableOverrideSource, newRoot) { ExecContext = this.ExecContext })
+					{
+						v.ReplaceVariables();
+					}
+				}
+
+				this.SetProgress(0, this.RelevantFiles.Count);
+				foreach (IUrl updated in this.RelevantFiles.ToList())
+				{
+					this.ExecContext.ThrowOnAborted();
+					this.ExecContext.SetStatus(updated.Name);
+					this.UpdateFile(newRoot, updated, temporaryFolder);
+					this.IncProgress(1);
+				}
+
+				this.StupidDelegateCancelDisabler();
+				var deleted = this.GetDeletedFiles(newRoot, this.RelevantFiles).ToList();
+				if (deleted.Count > 0)
+				{
+					this.ExecContext.LogStandard("Removed {0} files that the newer version no longer has.", deleted.Count);
+					this.Project.RemoveFilesFromList(deleted);
+				}
+
+				if (this.Project.SupportsKeywords)
+				{
+					foreach (IUrl source in this.RelevantFiles.Where(u => u.CouldHaveKeywordsOrConcepts()))
+					{
+						this.Project.UpdateIndexCache(source);
+						this.Project.UpdateAlinkCache(source);
+					}
+
+					this.NewIndexEntries = this.UpdateMap(this.Project, this.Project.IndexMap, this.Project.IndexMapUrl, totalUpdate);
+					this.NewConceptEntries = this.UpdateMap(this.Project, this.Project.ConceptMap, this.Project.ConceptMapUrl, totalUpdate);
+				}
+
+				this.Project.SetBasisInformation(new UrlList { this.NewerOriginalFile.ToUrl() });
+				this.StupidDelegateCancelEnabler();
+				foreach (IUrl corrupted in this.CorruptedFiles)
+				{
+					this.ExecContext.LogException("The XML markup of {0} is invalid; it was not updated.", corrupted.ToUIString());
+				}
+
+				this.ExecContext.SetStatus("Done.");
+				this.ExecContext.LogStandard("Found {0} new and {1} changed files.", this.NewFiles, this.DiffFiles);
+			}
+			finally
+			{
+				this.Cleanup(fs, stagingFolder, temporaryFolder);
+			}
+		}
+
+		// brings the project's copy of updated (below newRoot) up to date through a staged copy in temporaryFolder
+		private void UpdateFile(IUrl newRoot, IUrl updated, IUrl temporaryFolder)
+		{
+			IUrl target = updated.ToReplacedPrefix(newRoot, this.Project.TargetFolder);
+			bool known = this.Project.CanTranslate(target);
+			if (!known && !(updated.HasExtensionIn(LingoProject.TranslationCandidateExtensions) && XmlDocumentWrapper.IsXmlFile(updated)))
+			{
+				if (updated.HasExtensionIn(CatapultProject.AllExtensionList))
+				{
+					return;
+				}
+
+				this.SmartCopy(newRoot, updated, this.Project.SourceFolder, true, false, this.SourceLanguage);
+				this.SmartCopy(newRoot, updated, this.Project.TargetFolder, true, false, this.TargetLanguage);
+				return;
+			}
+
+			IUrl staged = this.SmartCopy(newRoot, updated, temporaryFolder, true, false, this.TargetLanguage);
+			if (staged == null || this.CorruptedFiles.Contains(updated))
+			{
+				return;
+			}
+
+			staged = updated.ToReplacedPrefix(newRoot, temporaryFolder);
+			XliffFile newXliff = XliffFile.GetXliff(staged, this.SourceLanguage, this.TargetLanguage);
+			XliffFile oldXliff = known ? XliffFile.GetXliff(target) : null;
+			if (oldXliff != null && oldXliff.Count == newXliff.Count && oldXliff.TranslationUnits.Zip(newXliff.TranslationUnits, (a, b) => a.Source.DisplayString == b.Source.DisplayString).All(same => same))
+			{
+				return;
+			}
+
+			if (oldXliff != null)
+			{
+				newXliff.ApplyOldXliff(oldXliff, this.Project.ProjectTMController == null ? 100 : this.Project.ProjectTMController.SuggestionThreshold, false);
+				newXliff.Save();
+			}
+
+			this.SmartCopy(newRoot, updated, this.Project.SourceFolder, true, false, this.SourceLanguage);
+			FileSystem.Shared.CopyFile(staged, target);
+			FileSystem.Shared.CopyFile(newXliff.SourceUrl, target.AddExtension(XliffFile.Extension));
+			if (newXliff.Skeleton.DoesFileExist())
+			{
+				FileSystem.Shared.CopyFile(newXliff.Skeleton, target.AddExtension(XliffFile.SkeletonExtension));
+			}
+
+			IUrl props = FileSystem.Shared.GetFilePropertyFile(staged);
+			if (props.DoesFileExist())
+			{
+				FileSystem.Shared.CopyFile(props, FileSystem.Shared.GetFilePropertyFile(target));
+			}
+
+			if (known)
+			{
+				this.DiffFiles++;
+				this.Project.SetFileProperty(target, "segmentCount", newXliff.Count);
+				this.Project.SetFileDiffStatus(target, XmlDiffStatus.Updated);
+			}
+			else
+			{
+				this.NewFiles++;
+				this.Project.AddFiles(this.Project.SourceFolder, new[] { new KeyValuePair<IUrl, int>(target, newXliff.Count) }, null);
+				this.Project.SetFileDiffStatus(target, XmlDiffStatus.Inserted);
+			}
+
+			int completed = newXliff.TranslationUnits.Count(tu => tu.Target.State == TargetState.Completed);
+			this.Project.SetTranslationStatus(target, completed == newXliff.Count ? FileTranslationStatus.Completed : completed > 0 || oldXliff != null ? FileTranslationStatus.InProgress : FileTranslationStatus.Untranslated);
+		}
+
+		#endregion
+
 		#region Members
 
 		protected override string LogDescription

@@ -36,9 +36,6 @@ namespace TELTATRO.LingoEditorKit
 		public XmlDocument SourceDocument { 
 			get
 			{ 
-				if (mSourceDocument != null) return mSourceDocument;
-				// in case this gets called in OnClosed
-				FileSystem.Shared.Delete(SourceCurrentUrl);
 				return mSourceDocument; 
 			}
 		}
@@ -47,9 +44,6 @@ namespace TELTATRO.LingoEditorKit
 		{
 			get
 			{
-				if (mTargetDocument != null) return mTargetDocument;
-				// in case this gets called in OnClosed
-				FileSystem.Shared.Delete(TargetCurrentUrl);
 				return mTargetDocument;
 			}
 		}

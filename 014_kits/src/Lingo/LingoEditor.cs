@@ -792,6 +792,21 @@ namespace TELTATRO.LingoEditorKit
 
 		#endregion
 
+		#region ISegmentManipulator
+
+		// The rows of a Lingo editor are the segments of its file: no row is blank or added blank.
+		public void AddBlankRows(int count)
+		{
+			throw new NotSupportedException();
+		}
+
+		public int RemoveBlankRows()
+		{
+			throw new NotSupportedException();
+		}
+
+		#endregion
+
 		#region Correct Document
 
 		public ILingoTranslationMemoryDatabaseWrapper DatabaseWrapper { get; set; }

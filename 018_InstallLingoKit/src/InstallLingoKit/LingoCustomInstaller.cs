@@ -128,10 +128,10 @@ namespace TELTATRO.InstallLingoKit
 					UA.Format("Lingo is uninstalling its FrameMaker plugin.\n\nPlease exit FrameMaker so that the uninstall can proceed.");
 					UA.ConfirmOK();
 				}
+				framePlugin.UninstallFrameMakerPlugin();
 			}
-			framePlugin.UninstallFrameMakerPlugin();
 			DeactivateProduct();
-			string pathName=InstallDirectory+"\\TELTATRO.InstallLingoKit.InstallState";
+			string pathName=Path.Combine(InstallDirectory,"TELTATRO.InstallLingoKit.InstallState");
 			if (File.Exists(pathName))
 			{
 				FileSystem.Shared.TryDeleteFile(new Url(pathName), true);

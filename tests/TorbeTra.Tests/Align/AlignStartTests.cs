@@ -88,6 +88,10 @@ namespace TorbeTra.Tests.Align {
 					IUrl local = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
 					Assert.Equal(name, local.NameWithoutExtension);
 					Assert.True(local.DoesFileExist());
+
+					Assert.True(CommandRouter.TryInvoke(editor, editor, new ToolsComputeStatisticsCommand()));
+					Assert.Single(Directory.GetFiles(mFolder, "Statistics.html", SearchOption.AllDirectories));
+					Assert.Single(editor.ContainedEditors.OfType<WebBrowserEditor>());
 					File.Delete(local.ToFileSystemPath());
 				} finally {
 					Registry.SharedTorbeTra.SetProtectedList(GlobalVariables.TranslationMemoryProvidersKey, providers);

@@ -515,7 +515,7 @@ namespace TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel {
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             int i = 0;
-            foreach (Term t in this.GetTerms())
+            foreach (Term t in this.ConceptTerms)
             {
                 if (i > 0)
                     sb.Append(", ");

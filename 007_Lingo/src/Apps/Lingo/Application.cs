@@ -1,12 +1,12 @@
 #region
 
 using System;
-using B3.AppKit;
+using TELTATRO.AppKit;
 using B3.CheckForUpdatesKit;
-using B3.CoreKit;
+using TELTATRO.CoreKit;
 using B3.ExceptionReportingKit;
 using TELTATRO.InstallLingoKit;
-using B3.LicensingKit;
+using TELTATRO.LicensingKit;
 using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.LingoMdiEditorKit;
 

@@ -1,7 +1,8 @@
 #region
 
 using System.Windows;
-using B3.AppKit;
+using TELTATRO.AppKit;
+using TELTATRO.RibbonKit;
 using TELTATRO.LingoMdiEditorKit;
 using Microsoft.Windows.Controls.Ribbon;
 
@@ -18,7 +19,7 @@ namespace App.Lingo
         {
             new LingoApplication().StartUpShared();
             InitializeComponent();
-            Initialize<LingoMdiEditor>(B3.AppKit.Application.Shared, mRibbon, mFormsHost);
+            Initialize<LingoMdiEditor>(TELTATRO.AppKit.Application.Shared, mRibbon, mFormsHost);
             CommonViewModel.UpdateRecentProjects();
         }
     }

@@ -108,12 +108,8 @@ namespace TELTATRO.LingoEditorKit
             string sourceLangPropName = "SourceLanguage";
             string targetLangPropName = "Language";
 
-            Url url = new Url(String.Format("app:{0}.dll", lingoProjAssemName));
-
-            if (!url.DoesFileExist())
-                throw new ApplicationException();
-
-            Assembly lingoProjAssem = Assembly.LoadFile(url.ToFileSystemPath());
+            // LingoProjectKit is built into the assembly that holds LingoProject.
+            Assembly lingoProjAssem = typeof(LingoProject).Assembly;
             Type tmProjType = lingoProjAssem.GetType(String.Format("{0}.{1}", lingoProjAssemName, tmProjClassName));
 
             PropertyInfo sourceLangProp = tmProjType.GetProperty(sourceLangPropName);

@@ -342,13 +342,7 @@ namespace TELTATRO.LingoEditorKit
 			// mSourceTopicView
 			// 
             this.mSourceTopicView.Dock = System.Windows.Forms.DockStyle.Fill;
-			execContext1.Abort = false;
-			execContext1.DisableExceptions = false;
-			execContext1.EnableTaskbarProgress = false;
-			execContext1.IConsole = null;
 			execContext1.LastException = null;
-			execContext1.LogOptions = null;
-			execContext1.PipeProgressToProgress2 = false;
             this.mSourceTopicView.ExecContext = execContext1;
             this.mSourceTopicView.FileArchive = null;
             this.mSourceTopicView.IsPreview = false;
@@ -452,13 +446,7 @@ namespace TELTATRO.LingoEditorKit
 			// mTopicView
 			// 
 			this.mTopicView.Dock = System.Windows.Forms.DockStyle.Fill;
-			execContext2.Abort = false;
-			execContext2.DisableExceptions = false;
-			execContext2.EnableTaskbarProgress = false;
-			execContext2.IConsole = null;
 			execContext2.LastException = null;
-			execContext2.LogOptions = null;
-			execContext2.PipeProgressToProgress2 = false;
             this.mTopicView.ExecContext = execContext2;
 			this.mTopicView.FileArchive = null;
             this.mTopicView.IsPreview = false;

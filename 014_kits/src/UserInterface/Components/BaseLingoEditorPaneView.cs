@@ -449,11 +449,37 @@ namespace TELTATRO.LingoEditorKit {
         return true;
     }
     
+    // Puts suggestion number cc.Argument (0 the best) of the selected segment (translation memory and machine translation) into its translation.
     protected virtual bool OnEditRetrieveSuggestionCommand(CommandContext cc) 
-    { return true;}
+    {
+      int row = SegmentTable == null || SegmentTable.Pairs == null || SegmentTable.SelectedRows.Count != 1 ? -1 : SegmentTable.FirstSelectedRowIndex;
+      int index = Value.GetIntValue(cc.Argument, 0);
+      IList<ITranslationSuggestion> suggestions = null;
+      if (row >= 0) {
+        string pre = row > 0 ? SegmentTable.Pairs[row - 1].SourceSegment.TokenizedString.DisplayString : TokenizedString.Empty.DisplayString;
+        string post = row + 1 < SegmentTable.Pairs.Count ? SegmentTable.Pairs[row + 1].SourceSegment.TokenizedString.DisplayString : TokenizedString.Empty.DisplayString;
+        Editor.TranslationCache.TryGetValue(pre + " " + Original.ComparisonString + " " + post, out suggestions);
+      }
+      if (cc.InUpdate) {
+        cc.Enabled = !ReadOnly && suggestions != null && index < suggestions.Count;
+        return true;
+      }
+      WorkingTokenizedString = Original.ApplyTokensTo(suggestions[index].TargetSegment);
+      return true;
+    }
     
+    // Puts term number cc.Argument of the Termbase pane (the terms found in the selected segment) into the translation, as a double click on it does.
     protected virtual bool OnEditRetrieveTermbaseTermCommand(CommandContext cc) 
-    { return true;}
+    {
+      var termbase = TELTATRO.AppKit.Application.Shared.PrimaryEditor.FindPaneView("Termbase") as TELTATRO.LingoControlsKit.TermbaseMainPaneView;
+      ITokenizedString term = termbase == null ? null : termbase.GridViewPaneView[Value.GetIntValue(cc.Argument, 0)];
+      if (cc.InUpdate) {
+        cc.Enabled = !ReadOnly && term != null && !term.IsEmpty;
+        return true;
+      }
+      WorkingTokenizedString = term;
+      return true;
+    }
 
     // Looks the selected text (or the word at the cursor) of the focused segment up in the Concordance Search pane.
     protected virtual bool OnViewConcordanceLookupCommand(CommandContext cc) 

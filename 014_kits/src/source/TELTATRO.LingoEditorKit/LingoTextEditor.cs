@@ -97,8 +97,8 @@ namespace TELTATRO.LingoEditorKit
                 return;
             }
             bool? wasSource = IsSource;
-            XmlSegmenter segmenter = XmlSegmenter.Create(((LingoFile)Project).SourceLanguage);
-            Document = segmenter != null ? segmenter.Segment(testValidXmlDoc) : testValidXmlDoc;
+            // Segmented into sentences (SRX rules of the source language) when reopened for translation: XliffFile.GetXliff.
+            Document = testValidXmlDoc;
             //If this was a source, make it a target and copy it to the target folder
             if (wasSource != null)
             {

@@ -111,7 +111,7 @@ namespace TELTATRO.LingoEditorKit
         public override Dictionary<int, SegmentStatus> InsertTranslation(bool propagate)
         {
             Dictionary<int, SegmentStatus> ret = new Dictionary<int, SegmentStatus>();
-            if (SegmentTable.SelectedRows.Count != 1 || SegmentTable.SelectedRows.Count != 1)
+            if (SegmentTable.SelectedRows.Count != 1 || SegmentTable.TranslationUnits[SegmentTable.FirstSelectedRowIndex].Count < 2)
                 return ret;
             ITokenizedString Org = SegmentTable.TranslationUnits[SegmentTable.FirstSelectedRowIndex][0].TokenizedString;
             ITokenizedString Trns = SegmentTable.TranslationUnits[SegmentTable.FirstSelectedRowIndex][1].TokenizedString;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using System.Windows.Integration;
 
 using TELTATRO.CoreKit;
 using TELTATRO.AppKit;

@@ -20,7 +20,7 @@ using TELTATRO.LingoTermbaseKit.DatabaseModel;
 namespace TELTATRO.LingoTermbaseKit
 {
 	#region TermbaseManager
-	public class TermbaseManager : ResponderController, ITermbaseAdminController, IDisposable
+	public class TermbaseManager : ResponderController, IResponderController, ITermbaseAdminController, IDisposable
 	{
 		#region fields shlared globally for all instance
 		private static readonly IUrl smLocalDatabaseFolder = Url.CompanyUserApplicationDataPath.AddFolder("Termbases");

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using TELTATRO.GridViewEditorKit;
 using TELTATRO.AppKit;
 using TELTATRO.LingoMdiEditorApi;
+using TELTATRO.TextUtilitiesKit;
 
 namespace TELTATRO.LingoDatabaseEditorKit
 {

@@ -8,11 +8,12 @@ namespace TELTATRO.LingoDatabaseEditorKit {
 		/// <summary>The editor shown on the page.</summary>
 		public Editor GridViewEditor { get; set; }
 
-		/// <summary>Places the editor on the page.</summary>
+		/// <summary>Places the editor on the page, held by the editor showing the page.</summary>
 		protected override void OnDialogInit(EventArgs e) {
 			base.OnDialogInit(e);
 			if (GridViewEditor == null)
 				return;
+			GridViewEditor.ParentEditor = FindCallerEditor();
 			GridViewEditor.EnsureInit();
 			GridViewEditor.TopLevel = false;
 			GridViewEditor.FormBorderStyle = FormBorderStyle.None;

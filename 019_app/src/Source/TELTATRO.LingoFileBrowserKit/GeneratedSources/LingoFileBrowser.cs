@@ -636,7 +636,7 @@ namespace TELTATRO.LingoFileBrowserKit
       if (cc.InUpdate)
       {
         cc.Enabled = (Project != null && Project.CanBundle && Selection.Nodes.Count > 0);
-        return cc.Enabled;
+        return true;
       }
       DialogResult saveResults = DialogResult.None;
       if(!RootEditor.SaveDirtyContainedEditors(true, false, ref saveResults))
@@ -644,7 +644,7 @@ namespace TELTATRO.LingoFileBrowserKit
         cc.Aborted = true;
         return true;
       }
-      if(saveResults != DialogResult.Yes)
+      if(saveResults == DialogResult.No)
       {
         cc.Aborted = true;
         return true;

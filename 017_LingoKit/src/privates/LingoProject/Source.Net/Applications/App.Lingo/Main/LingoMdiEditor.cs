@@ -602,6 +602,8 @@ namespace TELTATRO.LingoMdiEditorKit
 			Command.AddSeparatorTo( menu );
 
 			new ViewOpenFileListCommand().AddTo( this, menu );
+			new ViewOpenIndexEditorCommand().AddTo( this, menu );
+			new ViewOpenConceptEditorCommand().AddTo( this, menu );
 			if ( SupportsTermbase )
 				new ViewOpenTermbasePaneCommand().AddTo( this, menu );
 			new ViewOpenConcordancePaneCommand().AddTo( this, menu );
@@ -683,9 +685,11 @@ namespace TELTATRO.LingoMdiEditorKit
 			new ToolsCreateLocalTranslationMemoryCommand().AddTo( this, create );
 			new ToolsInstallServerTranslationMemoryCommand().AddTo( this, create );
 			new ToolsPickProviderCommand().AddTo( this, menu );
+			new ToolsPickMTProviderCommand().AddTo( this, menu );
 
 			Command.AddSeparatorTo( menu );
 			new ToolsSuggestProjectStringsCommand().AddTo( this, menu );
+			new ToolsMTProjectStringsCommand().AddTo( this, menu );
 			new ToolsUploadStringsCommand().AddTo( this, menu );
 			Command.AddSeparatorTo( menu );
 			new ToolsImportTMXCommand().AddTo( this, menu );
@@ -1503,6 +1507,9 @@ namespace TELTATRO.LingoMdiEditorKit
 			Command.AddSeparatorTo( strip );
 			new EditCopySourceCommand().AddTo( this, strip );
 			new EditRetrieveTagCommand().AddTo( this, strip );
+			ToolStripDropDownButton tags = new MenuAvailableTagsCommand().GetDropDownButton( this );
+			strip.Items.Add( tags );
+			new EditRetrieveTagCommand().AddTo( this, tags );
 			new EditRetrieveNumberCommand().AddTo( this, strip );
 			new EditSplitSegmentCommand().AddTo( this, strip );
 			new EditJoinSegmentsCommand().AddTo( this, strip );
@@ -1581,7 +1588,7 @@ namespace TELTATRO.LingoMdiEditorKit
 				return true;
 				}
 
-			if ( Modified != DialogResult.None )
+			if ( Modified != 0 )
 				{
 				DialogResult dr = SaveBeforeClose();
 
@@ -1775,6 +1782,7 @@ namespace TELTATRO.LingoMdiEditorKit
 					tmc = d.TranslationMemory;
 					replaceVariables = d.ReplaceVariables;
 					useMT = d.UseMT;
+					mtc = d.MTController;
 
 					if ( replaceVariables )
 						{

@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+
+namespace TELTATRO.AppKit {
+	/// <summary>
+	/// Window system helpers.
+	/// </summary>
+	public static class Win32Wrapper {
+		/// <summary>The control holding the keyboard focus (its nearest control when the focus is inside a hosted window), or null.</summary>
+		public static Control NearestFocusedControl {
+			get {
+				Control c = Form.ActiveForm;
+				if (c is Form && ((Form)c).ActiveMdiChild != null)
+					c = ((Form)c).ActiveMdiChild;
+				while (c is ContainerControl && ((ContainerControl)c).ActiveControl != null)
+					c = ((ContainerControl)c).ActiveControl;
+				return c;
+			}
+		}
+	}
+}

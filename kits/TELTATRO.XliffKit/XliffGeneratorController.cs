@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Xml;
+using TELTATRO.CoreKit;
+using TELTATRO.LingoProjectKit;
+using TELTATRO.XmlKit;
+
+namespace TELTATRO.XliffKit {
+	/// <summary>
+	/// Makes the internal XLIFF files (see <see cref="XliffFile.GetXliff(IUrl, string, string)"/>) of the files to translate
+	/// in a folder: the XML files of the translation candidate types and the property files the filters name.
+	/// </summary>
+	public class XliffGeneratorController : Controller {
+		readonly IUrl mFolder;
+		readonly string mSourceLanguage;
+		readonly string mTargetLanguage;
+		readonly string mFilters;
+
+		/// <summary>A generator for the files in folder, segmented for sourceLanguage; filters are more name patterns (";"-separated).</summary>
+		public XliffGeneratorController(IUrl folder, string sourceLanguage, string targetLanguage, string filters) {
+			mFolder = folder;
+			mSourceLanguage = sourceLanguage;
+			mTargetLanguage = targetLanguage;
+			mFilters = filters;
+		}
+
+		/// <summary>Each file given an XLIFF (a property file's owner when it exists), with its number of units.</summary>
+		public IDictionary<IUrl, int> XliffsWithCounts { get; } = new Dictionary<IUrl, int>();
+
+		/// <summary>Makes the XLIFF files (in sub folders too if recursive); files whose XML does not parse are logged and left.</summary>
+		public void Generate(bool recursive) {
+			string patterns = LingoProject.TranslationCandidatePatterns + (string.IsNullOrEmpty(mFilters) ? "" : ";" + mFilters);
+			foreach (Url url in FileSystem.Shared.CollectFiles(mFolder, patterns, recursive ? FileTreeOperation.Recursive : FileTreeOperation.SingleLevel)) {
+				ExecContext.ThrowOnAborted();
+				if (url.IsInternalXliff() || !XmlDocumentWrapper.IsXmlFile(url))
+					continue;
+				IUrl file = url.HasExtensionIn(FileSystem.PropertyFileExtension) && url.RemoveExtension().DoesFileExist() ? url.RemoveExtension() : url;
+				ExecContext.SetStatus2(file.Name);
+				try {
+					XliffsWithCounts[file] = XliffFile.GetXliff(url, mSourceLanguage, mTargetLanguage).Count;
+				} catch (XmlException e) {
+					ExecContext.LogException("{0}: {1}", url.ToUIString(), e.Message);
+				}
+			}
+		}
+	}
+}
