@@ -15,10 +15,15 @@ namespace TELTATRO.AlignControlsKit
 	public class NewAlignProjectSelectLanguageDialogPage : Dialog
 	{
 		private System.ComponentModel.IContainer components = null;
-		private System.Windows.Forms.Label label1;
+		/// <summary>The captions of the two language boxes.</summary>
+		protected System.Windows.Forms.Label label1;
 		private System.Windows.Forms.ComboBox sync_attribute_SourceLanguage;
-		private System.Windows.Forms.Label label2;
+		protected System.Windows.Forms.Label label2;
 		private System.Windows.Forms.ComboBox sync_attribute_TargetLanguage;
+
+		/// <summary>The wizard's subheading on this page, and the message when the two languages are the same.</summary>
+		protected string Subheading = "Select the languages of the original and the translated version...";
+		protected string SameLanguagesMessage = "Select two different languages for the original and the translated version.";
 
 		public NewAlignProjectSelectLanguageDialogPage()
 		{
@@ -46,7 +51,7 @@ namespace TELTATRO.AlignControlsKit
 		{
 			base.OnDialogActivated(e);
 
-			WizardDialog.WizardSubheading = "Select the languages of the original and the translated version...";
+			WizardDialog.WizardSubheading = Subheading;
 			WizardDialog.SetNextPage("Folder");
 
 			sync_attribute_SourceLanguage.Select();
@@ -65,7 +70,7 @@ namespace TELTATRO.AlignControlsKit
 
 			if (string.IsNullOrEmpty(source) || string.IsNullOrEmpty(target) || source.Equals(target, StringComparison.OrdinalIgnoreCase))
 			{
-				UA.ReportException("Select two different languages for the original and the translated version.");
+				UA.ReportException(SameLanguagesMessage);
 				ShowValidationError(string.IsNullOrEmpty(source) ? sync_attribute_SourceLanguage : sync_attribute_TargetLanguage);
 				e.Cancel = true;
 				return;
