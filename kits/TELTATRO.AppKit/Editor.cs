@@ -150,7 +150,7 @@ namespace TELTATRO.AppKit {
 		/// <summary>While above 0, <see cref="UpdateUI"/> does nothing.</summary>
 		public int DisableUIUpdates { get; set; }
 
-		/// <summary>Above 0 while the editor closes.</summary>
+		/// <summary>Above 0 while the editor closes, or closes its contained editors.</summary>
 		public int WithinClosing { get; protected set; }
 
 		/// <summary>Above 0 while the editor updates from outside changes.</summary>
@@ -918,6 +918,7 @@ namespace TELTATRO.AppKit {
 		/// <summary>Closes every contained editor except except; false when one refused.</summary>
 		public bool CloseAllContainedEditors(Editor except = null) {
 			WithinCloseAll++;
+			WithinClosing++; // the editors closed with the project do not ask to close it
 			try {
 				foreach (Editor e in mContainedEditors.ToArray()) {
 					if (e == except)
@@ -928,6 +929,7 @@ namespace TELTATRO.AppKit {
 				}
 				return true;
 			} finally {
+				WithinClosing--;
 				WithinCloseAll--;
 			}
 		}

@@ -2436,11 +2436,11 @@ namespace TELTATRO.LingoMdiEditorKit
 			{
 			if ( cc.InUpdate )
 				{
-				cc.Enabled = cc.Value != null;
+				cc.Enabled = cc.Argument != null;
 				return true;
 				}
 
-			var conn = cc.Value as ITranslationMemoryConnection;
+			var conn = cc.Argument as ITranslationMemoryConnection;
 			var re = new Regex(@"(?<base>.*?)_(?<oldVersion>V[\d]+)$");
 			string oldName = conn.DatabaseName;
 			var m = re.Match(oldName);

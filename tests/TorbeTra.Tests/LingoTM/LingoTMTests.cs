@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using App.Lingo;
+using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
+using TELTATRO.LingoControlsKit;
+using TELTATRO.LingoMachineTranslationKit;
+using TELTATRO.LingoMdiEditorApi;
+using TELTATRO.LingoMdiEditorKit;
+using TELTATRO.LingoProjectKit;
+using TELTATRO.LingoTermbaseKit;
+using TELTATRO.LingoTranslationMemoryInterfaceKit;
+using TELTATRO.TextUtilitiesKit;
+using TELTATRO.XliffKit;
+using Xunit;
+using Timer = System.Windows.Forms.Timer;
+
+namespace TorbeTra.Tests.LingoTM {
+	/// <summary>
+	/// Jobs L9, L10, L12 and L13 from Lingo's start, through LingoMdiEditor's own handlers: apply a translation memory to a
+	/// project, TMX export and import, Update Database (a server memory copied to a new version), machine translation of a
+	/// project through the MyMemory stand-in, TBX export then import from Manage Termbases, and an old .litdb migrated.
+	/// </summary>
+	public class LingoTMTests : IDisposable {
+		private readonly string mFolder = Path.Combine(Path.GetTempPath(), "lingotm-" + Guid.NewGuid().ToString("N"));
+		private readonly Queue<KeyValuePair<Type, Action<Form>>> mDrivers = new Queue<KeyValuePair<Type, Action<Form>>>();
+		private readonly List<string> mMessages = new List<string>();
+		private readonly StringList mProviders;
+		private LingoMdiEditor mEditor;
+		private bool mPending;
+
+		public LingoTMTests() {
+			Directory.CreateDirectory(Path.Combine(mFolder, "src"));
+			new LingoApplication().StartUpShared();
+			mProviders = Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey);
+		}
+
+		public void Dispose() {
+			if (mEditor != null) {
+				mEditor.CloseCurrentProject();
+				mEditor.Dispose();
+			}
+			Registry.SharedTorbeTra.SetProtectedList(GlobalVariables.TranslationMemoryProvidersKey, mProviders);
+			Directory.Delete(mFolder, true);
+		}
+
+		// answers the modal dialogs the handlers show, in turn (not the progress dialogs, which run by themselves); message boxes are noted and closed
+		private void OnTick(object sender, EventArgs e) {
+			Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !(f is ThreadProgressDialog) && !(f is GenerateDialog) && !(f is TbxProgressDialog));
+			if (dialog == null || mPending)
+				return;
+			if (dialog.GetType().DeclaringType == typeof(MessageBox)) {
+				var text = dialog.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				mMessages.Add(text == null ? dialog.Text : (string)text.GetValue(dialog));
+				dialog.DialogResult = DialogResult.OK;
+			} else if (mDrivers.Count > 0 && mDrivers.Peek().Key.IsInstanceOfType(dialog)) {
+				Action<Form> driver = mDrivers.Dequeue().Value;
+				mPending = true;
+				dialog.BeginInvoke((Action)(() => {
+					mPending = false;
+					try {
+						driver(dialog);
+					} catch (Exception x) {
+						mMessages.Add(x.ToString());
+						dialog.Close();
+					}
+				}));
+			}
+		}
+
+		// a driver answering the next dialog once it is a T
+		private static KeyValuePair<Type, Action<Form>> On<T>(Action<T> driver) where T : Form {
+			return new KeyValuePair<Type, Action<Form>>(typeof(T), f => driver((T)f));
+		}
+
+		private bool Invoke(Command command, object argument, params KeyValuePair<Type, Action<Form>>[] drivers) {
+			foreach (var d in drivers)
+				mDrivers.Enqueue(d);
+			using (var timer = new Timer { Interval = 100 }) {
+				timer.Tick += OnTick;
+				timer.Start();
+				bool handled = CommandRouter.TryInvoke(mEditor, mEditor, command, argument);
+				Assert.True(mDrivers.Count == 0, "dialogs left unanswered; messages: " + string.Join(" || ", mMessages));
+				return handled;
+			}
+		}
+
+		private static void Accept(Form f) {
+			((IButtonControl)f.AcceptButton).PerformClick();
+		}
+
+		private static T Find<T>(Control c, string name = null) where T : Control {
+			return c.Controls.OfType<T>().FirstOrDefault(x => name == null || x.Name == name) ?? c.Controls.Cast<Control>().Select(x => Find<T>(x, name)).FirstOrDefault(x => x != null);
+		}
+
+		private LingoTranslationMemoryController NewLocalMemory(string name) {
+			using (var installer = new DatabaseInstallerLite { DatabaseName = Path.Combine(mFolder, name + ".db") }) {
+				installer.SetupDatabase();
+				return LingoTranslationMemoryController.Create(new List<IUrl> { installer.ConnectionUrl }, new List<bool> { false });
+			}
+		}
+
+		private static void Upload(ITranslationMemoryController tm, string source, string target) {
+			tm.Upload("en-US", "de-DE", new TranslationSuggestion(TokenizedString.Create(source), TokenizedString.Create(target), "", "", 0, (IUrl)null), OverwriteMode.Always);
+		}
+
+		// a project of one HTML file, made by GenerateDialog as the new-project wizard does, opened in a new main window
+		private LingoProject OpenProject(ITranslationMemoryController tm) {
+			string file = Path.Combine(mFolder, "src", "a.htm");
+			File.WriteAllText(file, "<html><body><p>The printer is ready.</p><p>Click OK to continue.</p></body></html>");
+			IUrl projectUrl;
+			using (var g = new GenerateDialog("en-US", "de-DE", new UrlList { new Url(file) }, Path.Combine(mFolder, "out"), "P", "", false, false) { TranslationMemory = tm }) {
+				g.Show();
+				for (DateTime until = DateTime.Now.AddSeconds(60); g.Visible && DateTime.Now < until; Thread.Sleep(20))
+					System.Windows.Forms.Application.DoEvents();
+				projectUrl = g.NewProjectUrl;
+			}
+			mEditor = new LingoMdiEditor();
+			mEditor.Init();
+			Assert.True(mEditor.OpenContainedEditor(projectUrl));
+			return LingoProject.Create(projectUrl);
+		}
+
+		private static string[] Targets(LingoProject project) {
+			return XliffFile.GetXliff(project.CollectFiles().Single(u => u.Name == "a.htm")).TranslationUnits.Select(u => u.Target.DisplayString).ToArray();
+		}
+
+		[Fact]
+		public void ApplyTranslationMemoryToTheProject() {
+			var tm = NewLocalMemory("apply");
+			Upload(tm, "The printer is ready.", "Der Drucker ist bereit.");
+			LingoProject project = OpenProject(tm);
+			Assert.DoesNotContain("Der Drucker ist bereit.", Targets(project));
+
+			Assert.True(Invoke(new ToolsSuggestProjectStringsCommand(), null));
+
+			Assert.Contains("Der Drucker ist bereit.", Targets(project));
+			tm.Dispose();
+		}
+
+		[Fact]
+		public void TmxExportAndImportThroughTheToolsCommands() {
+			var tm = NewLocalMemory("tmx");
+			Upload(tm, "The printer is ready.", "Der Drucker ist bereit.");
+			OpenProject(tm);
+			string exported = Path.Combine(mFolder, "out.tmx"), imported = Path.Combine(mFolder, "in.tmx");
+
+			Assert.True(Invoke(new ToolsExportTMXCommand(), null, On<TMXExportDialog>(f => { Find<TextBox>(f).Text = exported; Accept(f); })));
+			Assert.Contains("<seg>Der Drucker ist bereit.</seg>", File.ReadAllText(exported));
+
+			File.WriteAllText(imported, File.ReadAllText(exported).Replace("The printer is ready.", "Close it.").Replace("Der Drucker ist bereit.", "Schließen Sie es."));
+			Assert.True(Invoke(new ToolsImportTMXCommand(), null, On<TMXImportDialog>(f => { Find<TextBox>(f).Text = imported; Accept(f); })));
+			Assert.Equal("Schließen Sie es.", tm.GetSuggestions("en-US", "de-DE", TokenizedString.Create("Close it."), "", "").First().TargetSegment.DisplayString);
+			Assert.Empty(mMessages);
+			tm.Dispose();
+		}
+
+		[Fact]
+		public void UpdateDatabaseCopiesAServerMemoryToANewVersion() {
+			IUrl old;
+			using (var installer = new DatabaseInstaller { ServerName = "127.0.0.1", DatabaseName = "lingo_upd_" + Guid.NewGuid().ToString("N"), Username = "lingo", Password = "lingo" }) {
+				installer.SetupDatabase();
+				old = installer.ConnectionUrl;
+			}
+			IUrl copy = null;
+			try {
+				using (var tm = LingoTranslationMemoryController.Create(new List<IUrl> { old }, new List<bool> { false }))
+					Upload(tm, "Close it.", "Schließen Sie es.");
+				mEditor = new LingoMdiEditor();
+				mEditor.Init();
+
+				Assert.True(Invoke(new ToolsUpdateDatabaseCommand(), new LingoTranslationMemoryConnection(old)));
+
+				copy = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
+				Assert.Equal(old.Name + "_" + GlobalVariables.ProgramVersion, copy.Name);
+				using (var tm = LingoTranslationMemoryController.Create(new List<IUrl> { copy }, new List<bool> { false }))
+					Assert.Equal("Schließen Sie es.", tm.GetSuggestions("en-US", "de-DE", TokenizedString.Create("Close it."), "", "").Single().TargetSegment.DisplayString);
+			} finally {
+				foreach (IUrl url in new[] { old, copy }.Where(u => u != null))
+					Drop(url);
+			}
+		}
+
+		// drops a server memory, ending the connections the handler leaves open
+		private static void Drop(IUrl url) {
+			using (var c = new Npgsql.NpgsqlConnection("Host=127.0.0.1;Username=lingo;Password=lingo;Database=postgres")) {
+				c.Open();
+				new Npgsql.NpgsqlCommand("SELECT pg_terminate_backend(pid) FROM pg_stat_activity WHERE datname = '" + url.Name + "'", c).ExecuteNonQuery();
+			}
+			LingoTranslationMemoryDatabaseWrapper.Drop(url.ToString(), url.Name);
+		}
+
+		[Fact]
+		public void MachineTranslateTheProjectThroughMyMemory() {
+			string tmx = Path.Combine(mFolder, "mymemory.tmx");
+			File.WriteAllText(tmx, "<tmx version=\"1.4\"><header srclang=\"en-US\"/><body>"
+				+ "<tu><tuv xml:lang=\"en-US\"><seg>Click OK to continue.</seg></tuv><tuv xml:lang=\"de-DE\"><seg>Klicken Sie auf OK, um fortzufahren.</seg></tuv></tu></body></tmx>");
+			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MyMemoryServer.exe");
+			string oldUrl = Registry.Shared.GetString("MT/MyMemoryUrl", null);
+			using (Process server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + tmx + "\" " + port) { UseShellExecute = false, RedirectStandardOutput = true })) {
+				try {
+					server.StandardOutput.ReadLine();
+					Registry.Shared.SetAttribute("MT/MyMemoryUrl", "http://127.0.0.1:" + port + "/");
+					LingoProject project = OpenProject(null);
+
+					Assert.True(Invoke(new ToolsPickMTProviderCommand(), null, On<MTProviderDialog>(f => { Find<CheckedListBox>(f).SetItemChecked(2, true); Accept(f); })));
+					Assert.True(Invoke(new ToolsMTProjectStringsCommand(), null));
+
+					Assert.Contains("Klicken Sie auf OK, um fortzufahren.", Targets(project));
+					Assert.Contains("Machine translate 1 segments with 4 words", mMessages);
+				} finally {
+					Registry.Shared.SetAttribute("MT/MyMemoryUrl", oldUrl);
+					server.Kill();
+					server.WaitForExit();
+				}
+			}
+		}
+
+		[Fact]
+		public void TbxExportThenImportFromManageTermbases() {
+			mEditor = new LingoMdiEditor();
+			mEditor.Init();
+			var manager = (TermbaseManager)mEditor.TermbaseAdminController;
+			var from = (Termbase)manager.AddTermbaseWithName("tbx-" + Guid.NewGuid().ToString("N"));
+			var into = (Termbase)manager.AddTermbaseWithName("tbx-" + Guid.NewGuid().ToString("N"));
+			string tbx = Path.Combine(mFolder, "terms.tbx");
+			try {
+				from.Add(new TermbaseTerm("en-US", "printer", null), new TermbaseTerm("de-DE", "Drucker", null));
+				Action<Form, Termbase> fill = (f, tb) => {
+					ComboBox termbases = Find<ComboBox>(f, "mTermbases");
+					termbases.SelectedItem = termbases.Items.Cast<DialogItem>().Single(i => i.Value == tb);
+					Find<ComboBox>(f, "sync_attribute_TBXFile").Text = tbx;
+					Accept(f);
+				};
+
+				Assert.True(Invoke(new ToolsManageTermbasesCommand(), null,
+					On<ManageTermbasesDialog>(f => Find<Button>(f, "mExport").PerformClick()), On<TBXExportDialog>(f => fill(f, from)),
+					On<ManageTermbasesDialog>(f => Find<Button>(f, "mImport").PerformClick()), On<TBXImportDialog>(f => fill(f, into)),
+					On<ManageTermbasesDialog>(f => ((IButtonControl)f.CancelButton).PerformClick())));
+
+				Assert.Contains("<term>Drucker</term>", File.ReadAllText(tbx));
+				Assert.Equal(1, into.ConceptCount);
+				Assert.Equal(new[] { "Exported 1 Concepts with 2 Terms", "Imported 1 Concepts with 2 Terms" }, mMessages.Select(m => m.Substring(0, 32)));
+			} finally {
+				manager.RemoveTermbase(from);
+				manager.RemoveTermbase(into);
+			}
+		}
+
+		[Fact]
+		public void OldTermbaseIsMigratedWhenLingoStarts() {
+			string name = "old-" + Guid.NewGuid().ToString("N");
+			string folder = Url.CompanyUserApplicationDataPath.AddFolder("Termbases").ToFileSystemPath();
+			Directory.CreateDirectory(folder);
+			string old = Path.Combine(folder, name + ".litdb");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "resources", "Templates", "Template.litdb3"), old);
+			using (var c = new System.Data.SQLite.SQLiteConnection("Data Source=" + old)) {
+				c.Open();
+				var cmd = c.CreateCommand();
+				cmd.CommandText = "INSERT INTO Language (id, Code) VALUES (1, 'en-US'), (2, 'de-DE'); INSERT INTO Term (id, language_id, Phrase) VALUES (1, 1, 'file'), (2, 2, 'Datei');"
+					+ " INSERT INTO Concept (id) VALUES (1); INSERT INTO ConceptTerm VALUES (1, 1), (1, 2);";
+				cmd.ExecuteNonQuery();
+			}
+			mEditor = new LingoMdiEditor();
+			mEditor.Init();
+			var manager = (TermbaseManager)mEditor.TermbaseAdminController;
+			var migrated = manager.Termbases.Cast<Termbase>().SingleOrDefault(t => t.Name == name);
+			try {
+				Assert.NotNull(migrated);
+				Assert.Equal(1, migrated.ConceptCount);
+				migrated.IsActive = true;
+				manager.LeftLanguage = "en-US";
+				manager.RightLanguage = "de-DE";
+				Assert.Equal(new[] { "de-DE:Datei", "en-US:file" }, manager.SearchInTermbases("Save the file").Single().Value.Terms.Select(t => t.Language + ":" + t.Text).OrderBy(s => s));
+			} finally {
+				if (migrated != null)
+					manager.RemoveTermbase(migrated);
+				File.Delete(old);
+			}
+		}
+	}
+}
