@@ -15,7 +15,7 @@ namespace TELTATRO.LingoProjectKit {
 		readonly ITranslationMemoryController mTM;
 		readonly IEnumerable<IUrl> mFiles;
 
-		/// <summary>An uploader of files (null: all files to translate) of project to tm.</summary>
+		/// <summary>An uploader of files (folders: the files in them; null: all files to translate) of project to tm.</summary>
 		public SelectionUploadController(LingoProject project, ITranslationMemoryController tm, IEnumerable<IUrl> files) {
 			mProject = project;
 			mTM = tm;
@@ -33,7 +33,7 @@ namespace TELTATRO.LingoProjectKit {
 		/// <summary>Uploads the files' translations.</summary>
 		public void Process() {
 			UploadedTranslations = 0;
-			foreach (IUrl url in (mFiles ?? mProject.CollectFiles()).Where(mProject.CanTranslate).ToList()) {
+			foreach (IUrl url in (mFiles ?? mProject.CollectFiles()).SelectMany(u => u.IsFolderPath ? FileSystem.Shared.CollectFiles(u, FileTreeOperation.Recursive).Cast<IUrl>() : new[] { u }).Where(mProject.CanTranslate).ToList()) {
 				ExecContext.ThrowOnAborted();
 				ExecContext.SetStatus(url.ToUIString());
 				XliffFile xliff = XliffFile.GetXliff(url);

@@ -9,6 +9,7 @@ using App.Lingo;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoControlsKit;
+using TELTATRO.LingoFileBrowserKit;
 using TELTATRO.LingoMachineTranslationKit;
 using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.LingoMdiEditorKit;
@@ -23,8 +24,9 @@ using Timer = System.Windows.Forms.Timer;
 namespace TorbeTra.Tests.LingoTM {
 	/// <summary>
 	/// Jobs L9, L10, L12 and L13 from Lingo's start, through LingoMdiEditor's own handlers: apply a translation memory to a
-	/// project, TMX export and import, Update Database (a server memory copied to a new version), machine translation of a
-	/// project through the MyMemory stand-in, TBX export then import from Manage Termbases, and an old .litdb migrated.
+	/// project, upload a folder chosen in the file list, TMX export and import, a server memory installed then copied to a new
+	/// version (Update Database), machine translation of a project through the MyMemory stand-in, TBX export then import from
+	/// Manage Termbases, and an old .litdb migrated.
 	/// </summary>
 	public class LingoTMTests : IDisposable {
 		private readonly string mFolder = Path.Combine(Path.GetTempPath(), "lingotm-" + Guid.NewGuid().ToString("N"));
@@ -78,13 +80,13 @@ namespace TorbeTra.Tests.LingoTM {
 			return new KeyValuePair<Type, Action<Form>>(typeof(T), f => driver((T)f));
 		}
 
-		private bool Invoke(Command command, object argument, params KeyValuePair<Type, Action<Form>>[] drivers) {
+		private bool Invoke(object responder, Command command, object argument, params KeyValuePair<Type, Action<Form>>[] drivers) {
 			foreach (var d in drivers)
 				mDrivers.Enqueue(d);
 			using (var timer = new Timer { Interval = 100 }) {
 				timer.Tick += OnTick;
 				timer.Start();
-				bool handled = CommandRouter.TryInvoke(mEditor, mEditor, command, argument);
+				bool handled = CommandRouter.TryInvoke(responder, responder, command, argument);
 				Assert.True(mDrivers.Count == 0, "dialogs left unanswered; messages: " + string.Join(" || ", mMessages));
 				return handled;
 			}
@@ -137,9 +139,29 @@ namespace TorbeTra.Tests.LingoTM {
 			LingoProject project = OpenProject(tm);
 			Assert.DoesNotContain("Der Drucker ist bereit.", Targets(project));
 
-			Assert.True(Invoke(new ToolsSuggestProjectStringsCommand(), null));
+			Assert.True(Invoke(mEditor, new ToolsSuggestProjectStringsCommand(), null));
 
 			Assert.Contains("Der Drucker ist bereit.", Targets(project));
+			tm.Dispose();
+		}
+
+		[Fact]
+		public void UploadTheFolderSelectedInTheFileList() {
+			var tm = NewLocalMemory("upload");
+			LingoProject project = OpenProject(tm);
+			XliffFile xliff = XliffFile.GetXliff(project.CollectFiles().Single(u => u.Name == "a.htm"));
+			var unit = xliff.TranslationUnits.First(u => u.Source.DisplayString == "The printer is ready.");
+			unit.Target.TokenizedString = TokenizedString.Create("Der Drucker ist bereit.");
+			unit.Target.Status = SegmentStatus.Confirmed;
+			xliff.Save();
+
+			Assert.True(Invoke(mEditor, new ViewOpenFileListCommand(), null));
+			var list = (LingoFileBrowser)mEditor.FindPaneView("FileList");
+			list.ListView.SelectAll();
+			Assert.True(Invoke(list, new ToolsUploadStringsCommand(), null));
+
+			Assert.Equal("Der Drucker ist bereit.", tm.GetSuggestions("en-US", "de-DE", TokenizedString.Create("The printer is ready."), "", "").Single().TargetSegment.DisplayString);
+			Assert.Equal("Uploaded translations from 1 selected files", mMessages.Single());
 			tm.Dispose();
 		}
 
@@ -150,31 +172,35 @@ namespace TorbeTra.Tests.LingoTM {
 			OpenProject(tm);
 			string exported = Path.Combine(mFolder, "out.tmx"), imported = Path.Combine(mFolder, "in.tmx");
 
-			Assert.True(Invoke(new ToolsExportTMXCommand(), null, On<TMXExportDialog>(f => { Find<TextBox>(f).Text = exported; Accept(f); })));
+			Assert.True(Invoke(mEditor, new ToolsExportTMXCommand(), null, On<TMXExportDialog>(f => { Find<TextBox>(f).Text = exported; Accept(f); })));
 			Assert.Contains("<seg>Der Drucker ist bereit.</seg>", File.ReadAllText(exported));
 
 			File.WriteAllText(imported, File.ReadAllText(exported).Replace("The printer is ready.", "Close it.").Replace("Der Drucker ist bereit.", "Schließen Sie es."));
-			Assert.True(Invoke(new ToolsImportTMXCommand(), null, On<TMXImportDialog>(f => { Find<TextBox>(f).Text = imported; Accept(f); })));
+			Assert.True(Invoke(mEditor, new ToolsImportTMXCommand(), null, On<TMXImportDialog>(f => { Find<TextBox>(f).Text = imported; Accept(f); })));
 			Assert.Equal("Schließen Sie es.", tm.GetSuggestions("en-US", "de-DE", TokenizedString.Create("Close it."), "", "").First().TargetSegment.DisplayString);
 			Assert.Empty(mMessages);
 			tm.Dispose();
 		}
 
 		[Fact]
-		public void UpdateDatabaseCopiesAServerMemoryToANewVersion() {
-			IUrl old;
-			using (var installer = new DatabaseInstaller { ServerName = "127.0.0.1", DatabaseName = "lingo_upd_" + Guid.NewGuid().ToString("N"), Username = "lingo", Password = "lingo" }) {
-				installer.SetupDatabase();
-				old = installer.ConnectionUrl;
-			}
+		public void InstallServerMemoryThenUpdateDatabaseCopiesIt() {
+			string name = "lingo_upd_" + Guid.NewGuid().ToString("N");
+			mEditor = new LingoMdiEditor();
+			mEditor.Init();
+			Assert.True(Invoke(mEditor, new ToolsInstallServerTranslationMemoryCommand(), null, On<NewServerTranslationMemoryDialog>(d => {
+				d.DatabaseName = name;
+				d.TrustedAuthentication = false;
+				d.Username = d.Password = "lingo";
+				Accept(d);
+			})));
+			IUrl old = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
+			Assert.Equal(name, old.Name);
 			IUrl copy = null;
 			try {
 				using (var tm = LingoTranslationMemoryController.Create(new List<IUrl> { old }, new List<bool> { false }))
 					Upload(tm, "Close it.", "Schließen Sie es.");
-				mEditor = new LingoMdiEditor();
-				mEditor.Init();
 
-				Assert.True(Invoke(new ToolsUpdateDatabaseCommand(), new LingoTranslationMemoryConnection(old)));
+				Assert.True(Invoke(mEditor, new ToolsUpdateDatabaseCommand(), new LingoTranslationMemoryConnection(old)));
 
 				copy = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
 				Assert.Equal(old.Name + "_" + GlobalVariables.ProgramVersion, copy.Name);
@@ -212,8 +238,8 @@ namespace TorbeTra.Tests.LingoTM {
 					Registry.Shared.SetAttribute("MT/MyMemoryUrl", "http://127.0.0.1:" + port + "/");
 					LingoProject project = OpenProject(null);
 
-					Assert.True(Invoke(new ToolsPickMTProviderCommand(), null, On<MTProviderDialog>(f => { Find<CheckedListBox>(f).SetItemChecked(2, true); Accept(f); })));
-					Assert.True(Invoke(new ToolsMTProjectStringsCommand(), null));
+					Assert.True(Invoke(mEditor, new ToolsPickMTProviderCommand(), null, On<MTProviderDialog>(f => { Find<CheckedListBox>(f).SetItemChecked(2, true); Accept(f); })));
+					Assert.True(Invoke(mEditor, new ToolsMTProjectStringsCommand(), null));
 
 					Assert.Contains("Klicken Sie auf OK, um fortzufahren.", Targets(project));
 					Assert.Contains("Machine translate 1 segments with 4 words", mMessages);
@@ -242,7 +268,7 @@ namespace TorbeTra.Tests.LingoTM {
 					Accept(f);
 				};
 
-				Assert.True(Invoke(new ToolsManageTermbasesCommand(), null,
+				Assert.True(Invoke(mEditor, new ToolsManageTermbasesCommand(), null,
 					On<ManageTermbasesDialog>(f => Find<Button>(f, "mExport").PerformClick()), On<TBXExportDialog>(f => fill(f, from)),
 					On<ManageTermbasesDialog>(f => Find<Button>(f, "mImport").PerformClick()), On<TBXImportDialog>(f => fill(f, into)),
 					On<ManageTermbasesDialog>(f => ((IButtonControl)f.CancelButton).PerformClick())));
