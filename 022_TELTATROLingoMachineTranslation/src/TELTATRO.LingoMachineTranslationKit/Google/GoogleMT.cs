@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Web;
 
 namespace TELTATRO.LingoMachineTranslationKit {
 	/// <summary>
@@ -10,8 +11,8 @@ namespace TELTATRO.LingoMachineTranslationKit {
 	public class GoogleMT : MTWrapper {
 		/// <summary>Google's translation of source.</summary>
 		public override List<string> MTString(string source, string sourceLanguage, string targetLanguage) {
-			string query = "https://translation.googleapis.com/language/translate/v2?format=html&key=" + WebUtility.UrlEncode(MTKey) +
-				"&q=" + WebUtility.UrlEncode(source) + "&source=" + sourceLanguage.Substring(0, 2) + "&target=" + targetLanguage.Substring(0, 2);
+			string query = "https://translation.googleapis.com/language/translate/v2?format=html&key=" + HttpUtility.UrlEncode(MTKey) +
+				"&q=" + HttpUtility.UrlEncode(source) + "&source=" + sourceLanguage.Substring(0, 2) + "&target=" + targetLanguage.Substring(0, 2);
 			return GetJson((HttpWebRequest)WebRequest.Create(query), null).Descendants("translatedText").Select(e => WebUtility.HtmlDecode(e.Value)).ToList();
 		}
 

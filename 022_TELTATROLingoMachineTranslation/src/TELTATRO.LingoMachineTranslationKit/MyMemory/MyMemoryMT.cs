@@ -51,13 +51,13 @@ namespace TELTATRO.LingoMachineTranslationKit
         public override List<string> MTString(string source, string sourceLang, string targetLang)
         {
             StringBuilder query = new StringBuilder(Registry.Shared.GetString("MT/MyMemoryUrl", "https://api.mymemory.translated.net/").TrimEnd('/') + "/get?");
-            query.Append("q=" + WebUtility.UrlEncode(source));
+            query.Append("q=" + HttpUtility.UrlEncode(source));
             query.Append("&langpair=" + sourceLang.Substring(0, 2) + "|" + targetLang.Substring(0, 2));
 
             if (!String.IsNullOrEmpty(MTUser)) 
             {
-                query.Append("&user=" + WebUtility.UrlEncode(MTUser));
-                query.Append("&key=" + WebUtility.UrlEncode(MTKey));
+                query.Append("&user=" + HttpUtility.UrlEncode(MTUser));
+                query.Append("&key=" + HttpUtility.UrlEncode(MTKey));
             }
             
             HttpWebRequest request = HttpWebRequest.Create(query.ToString())as HttpWebRequest;
