@@ -17,6 +17,7 @@ namespace TorbeTra.Tests.Lingo {
 		private readonly string mFolder = Path.Combine(Path.GetTempPath(), "lingoinstall-" + Guid.NewGuid().ToString("N"));
 		private readonly object mApplicationPath;
 		private readonly string[] mClasses;
+		private readonly bool mHadAdobe = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Adobe") != null;
 
 		public LingoInstallerTests() {
 			using (var lingo = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\TorbeTra\Lingo"))
@@ -26,7 +27,7 @@ namespace TorbeTra.Tests.Lingo {
 		}
 
 		public void Dispose() {
-			Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(FrameMakerKey, false);
+			Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(mHadAdobe ? FrameMakerKey : @"SOFTWARE\Adobe", false);
 			using (var lingo = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\TorbeTra\Lingo")) {
 				if (mApplicationPath == null)
 					lingo.DeleteValue("ApplicationPath", false);

@@ -125,20 +125,5 @@ namespace TorbeTra.Tests.Lingo {
 			}
 			Assert.Equal(new[] { "Suggestions", "Dictionaries" }, pages);
 		}
-
-		[Fact]
-		public void SegmentationRulesProbe() {
-			using (StartLingo(null)) {
-				bool r = Invoke(new ToolsSegmentationRuleEditorCommand(), f => {
-					File.AppendAllText("/tmp/T4/dbg.txt", f.GetType() + " " + f.Text + " | " + string.Join(" / ", f.Controls.Cast<Control>().Select(x => x.Text)) + "\n");
-					if (f.GetType().Name != "SRXEditorDialog") { var mf = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance); File.AppendAllText("/tmp/T4/dbg.txt", (mf == null ? "?" : mf.GetValue(f)) + "\n"); f.Close(); return; }
-					var fld = f.GetType().GetField("srxEcSimple", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-					object c = fld.GetValue(f);
-					File.AppendAllText("/tmp/T4/dbg.txt", f.GetType() + " control=" + (c == null ? "null" : c.GetType().ToString()) + "\n");
-					f.Close();
-				});
-				File.AppendAllText("/tmp/T4/dbg.txt", "returned " + r + "\n");
-			}
-		}
 	}
 }
