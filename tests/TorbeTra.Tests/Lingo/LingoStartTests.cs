@@ -17,6 +17,7 @@ namespace TorbeTra.Tests.Lingo {
 	/// Jobs L1, L4 and L21 from Lingo's start: the main window in trial mode with its title, menus, tool strips and file
 	/// extensions, a .liprj named on the command line opened; the project properties page; the Options dialog's pages.
 	/// </summary>
+	[Collection("Runs alone")]
 	public class LingoStartTests : IDisposable {
 		private readonly string mFolder = Path.Combine(Path.GetTempPath(), "lingostart-" + Guid.NewGuid().ToString("N"));
 		private readonly string[] mClasses = ClassKeys();

@@ -12,6 +12,7 @@ namespace TorbeTra.Tests.Lingo {
 	/// Job L19 (its WPF rule grids followed through the code): the segmentation rule editor keeps the user's rules in
 	/// documents:LingoSRX/SegmentationRules.srx, starting from the factory rules, and segmentation follows the rules saved there.
 	/// </summary>
+	[Collection("Runs alone")]
 	public class SegmentationRulesTests : IDisposable {
 		private readonly string mRules = new Url("documents:LingoSRX/SegmentationRules.srx").ToFileSystemPath();
 		private readonly string mSaved;
