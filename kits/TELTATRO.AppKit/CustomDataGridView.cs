@@ -259,6 +259,8 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Draws the empty note and the frame.</summary>
 		protected override void OnPaint(PaintEventArgs e) {
+			if (DefaultCellStyle.Font == null)
+				DefaultCellStyle.Font = Font; // a default cell style set without a font takes the grid's, as on .NET (not on Mono)
 			base.OnPaint(e);
 			if (mEmptyNote != null && Rows.Count == 0) {
 				Rectangle r = DisplayRectangle;

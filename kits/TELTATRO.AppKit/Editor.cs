@@ -38,6 +38,7 @@ namespace TELTATRO.AppKit {
 			CanSave = true;
 			CanSaveAs = true;
 			CanSaveTo = true;
+			CanAutoReload = true; // editors that must not reload turn it off
 			CanUseMenuStrip = true;
 			AutoSelectOnOpen = true;
 			KeyPreview = true;

@@ -271,7 +271,11 @@ namespace TELTATRO.CoreKit {
 		#region Shell and packages
 		/// <summary>Hands the file or folder to the desktop with verb ("default" opens it).</summary>
 		public void SendFile(string verb, IUrl url) {
-			Process.Start(new ProcessStartInfo(url.ToFileSystemPath()) { UseShellExecute = true, Verb = verb == "default" ? "" : verb });
+			try {
+				Process.Start(new ProcessStartInfo(url.ToFileSystemPath()) { UseShellExecute = true, Verb = verb == "default" ? "" : verb });
+			} catch (System.ComponentModel.Win32Exception ex) {
+				Trace.TraceWarning("No program opens {0}: {1}", url.ToFileSystemPath(), ex.Message); // a desktop without a file opener (xdg-open)
+			}
 		}
 
 		/// <summary>Opens a zip package for reading.</summary>
