@@ -21,6 +21,7 @@ namespace TELTATRO.AppKit {
 		const int RecentCount = 10;
 		const string StartPaneName = "StartPage";
 		const string OutputPaneName = "Output";
+		const string FindPaneName = "FindAndReplace";
 		readonly Timer mUpdateTimer = new Timer();
 		OutputTabControl mOutput;
 		string mLockFile;
@@ -255,7 +256,7 @@ namespace TELTATRO.AppKit {
 			new FileExitCommand().AddTo(this, menu);
 		}
 
-		/// <summary>Undo, redo and the clipboard commands.</summary>
+		/// <summary>Undo, redo, the clipboard commands and find and replace.</summary>
 		protected virtual void BuildEditMenuItems(ToolStripMenuItem menu) {
 			new EditUndoCommand().AddTo(this, menu);
 			new EditRedoCommand().AddTo(this, menu);
@@ -266,6 +267,10 @@ namespace TELTATRO.AppKit {
 			new EditDeleteCommand().AddTo(this, menu);
 			Command.AddSeparatorTo(menu);
 			new EditSelectAllCommand().AddTo(this, menu);
+			if (SupportsFind) {
+				Command.AddSeparatorTo(menu);
+				new ToolsFindAndReplacePaneCommand().AddTo(this, menu);
+			}
 		}
 
 		/// <summary>Tool bars, start page, output, status bar.</summary>
@@ -621,7 +626,7 @@ namespace TELTATRO.AppKit {
 				loader.AddDefaultPanes(podDock);
 		}
 
-		/// <summary>The view of the start page, the output or a pane of the <see cref="IPaneLoader"/> controllers.</summary>
+		/// <summary>The view of the start page, the output, find and replace, or a pane of the <see cref="IPaneLoader"/> controllers.</summary>
 		protected override IPaneView NewPaneView(Pane pane) {
 			if (pane.Name == StartPaneName)
 				return NewStartPaneView(pane);
@@ -630,6 +635,10 @@ namespace TELTATRO.AppKit {
 				PaneView v = new PaneView();
 				v.Controls.Add(OutputControl);
 				return v;
+			}
+			if (pane.Name == FindPaneName) {
+				pane.InitFromCommand(new ToolsFindAndReplacePaneCommand());
+				return new FindAndReplacePaneView(this);
 			}
 			foreach (IPaneLoader loader in ResponderControllers.OfType<IPaneLoader>()) {
 				IPaneView view = loader.NewPaneView(pane);
@@ -743,6 +752,8 @@ namespace TELTATRO.AppKit {
 				return OnOpenPaneCommand(cc, StartPaneName, DockStyle.Right, 400);
 			if (c is ViewOpenOutputCommand)
 				return OnOpenPaneCommand(cc, OutputPaneName, DockStyle.Bottom, 150);
+			if (c is ToolsFindAndReplacePaneCommand && SupportsFind)
+				return OnOpenPaneCommand(cc, FindPaneName, DockStyle.Right, 300);
 			if (c is ViewToggleShowStatusBarCommand)
 				return OnViewToggleShowStatusBarCommand(cc);
 			if (c is ViewOpenToolStripCommand)
