@@ -19,7 +19,7 @@ namespace TELTATRO.XmlKit {
 
 		private static void Load(XmlDocument doc, IUrl url, DtdProcessing dtd) {
 			XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = dtd, XmlResolver = null };
-			using (Stream stream = File.OpenRead(url.ToFileSystemPath()))
+			using (Stream stream = new FileStream(url.ToFileSystemPath(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)) // a reload never blocks the program's own save
 			using (XmlReader reader = XmlReader.Create(stream, settings, url.ToString())) {
 				doc.Load(reader);
 			}
@@ -104,7 +104,7 @@ namespace TELTATRO.XmlKit {
 		private static string RootName(IUrl url) {
 			if (!url.DoesFileExist()) return null;
 			try {
-				using (Stream stream = File.OpenRead(url.ToFileSystemPath()))
+				using (Stream stream = new FileStream(url.ToFileSystemPath(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)) // a reload never blocks the program's own save
 				using (XmlReader reader = XmlReader.Create(stream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null })) {
 					return reader.MoveToContent() == XmlNodeType.Element ? reader.LocalName : null;
 				}
