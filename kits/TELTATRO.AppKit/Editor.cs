@@ -868,12 +868,18 @@ namespace TELTATRO.AppKit {
 			return e;
 		}
 
-		/// <summary>Makes e a contained editor of this one and builds its window.</summary>
+		/// <summary>Builds the window of e and makes it a contained editor of this one; an editor that fails to build is
+		/// disposed and not kept, so that the window goes on as before.</summary>
 		protected virtual void AddContainedEditor(Editor e) {
 			e.ParentEditor = this;
+			try {
+				e.EnsureInit();
+			} catch {
+				e.Dispose();
+				throw;
+			}
 			mContainedEditors.Add(e);
 			e.FormClosed += delegate { OnContainedEditorClosed(e); };
-			e.EnsureInit();
 		}
 
 		/// <summary>Shows e.</summary>

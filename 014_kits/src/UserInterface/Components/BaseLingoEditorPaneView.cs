@@ -279,6 +279,12 @@ namespace TELTATRO.LingoEditorKit {
         return OnEditMoveUpCommand(cc);
       } else if (cc.Command is EditMoveDownCommand) {
         return OnEditMoveDownCommand(cc);
+      } else if (cc.Command is EditInsertTranslationMoveDownCommand) {
+        return OnEditInsertTranslationMoveCommand(cc, true, false);
+      } else if (cc.Command is EditInsertTranslationMoveNextCommand) {
+        return OnEditInsertTranslationMoveCommand(cc, true, true);
+      } else if (cc.Command is EditInsertTranslationMoveUpCommand) {
+        return OnEditInsertTranslationMoveCommand(cc, false, false);
       } else if (cc.Command is EditCopySourceCommand) {
         return OnEditCopySourceCommand(cc);
       } else if (cc.Command is EditRetrieveSuggestionCommand) {
@@ -679,6 +685,19 @@ namespace TELTATRO.LingoEditorKit {
         return true;
       }
       InsertTranslation(false);
+      return true;
+    }
+
+    /// <summary>Confirms the translation as <see cref="OnEditInsertTranslationCommand"/> does, then moves as
+    /// <see cref="Highlight"/> does; nextAccepted skips the segments already accepted.</summary>
+    protected virtual bool OnEditInsertTranslationMoveCommand(CommandContext cc, bool forward, bool nextAccepted)
+    {
+      if (cc.InUpdate) {
+        cc.Enabled = SegmentTable.RowCount > 0;
+        return true;
+      }
+      InsertTranslation(false);
+      Highlight(forward, nextAccepted);
       return true;
     }
 
