@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -441,7 +442,7 @@ namespace TELTATRO.AppKit {
 			try {
 				bool handled = CommandRouter.Route(b.Responder, cc);
 				ToolStripDropDownItem owner = b.Owner ? (ToolStripDropDownItem)item : null;
-				bool container = owner != null && owner.DropDownItems.Count > 0 && !(owner.DropDownItems[0] is Placeholder);
+				bool container = owner != null && owner.DropDownItems.Cast<ToolStripItem>().Any(i => !(i is Placeholder));
 				cc.Enabled = handled ? cc.Enabled : container;
 				command.Enabled = cc.Enabled;
 				if (!(item is LabeledNumericUpDownToolStripHost))
@@ -459,7 +460,7 @@ namespace TELTATRO.AppKit {
 				else {
 					string title = cc.Checked && command.CheckedMenuTitle != null ? command.CheckedMenuTitle : command.MenuTitle;
 					item.Text = cc.Caption ?? b.Caption ?? command.Caption ?? title;
-					if (owner == null && item is ToolStripMenuItem && item.Owner != null)
+					if (owner != null ? !owner.DropDown.Visible : item is ToolStripMenuItem && item.Owner != null)
 						Expand(item, b, cc.Items);
 				}
 				if (owner != null)
@@ -492,9 +493,12 @@ namespace TELTATRO.AppKit {
 				combo.Text = (string)cc.Value;
 		}
 
-		/// <summary>Shows one menu item per entry of entries in place of item (item itself, disabled, when there are none).</summary>
+		/// <summary>
+		/// Shows one menu item per entry of entries in place of item (item itself, disabled, when there are none); a submenu
+		/// item that owns its drop-down shows them in its drop-down.
+		/// </summary>
 		static void Expand(ToolStripItem item, Binding b, System.Collections.IEnumerable entries) {
-			ToolStripItemCollection items = item.Owner.Items;
+			ToolStripItemCollection items = b.Owner ? ((ToolStripDropDownItem)item).DropDownItems : item.Owner.Items;
 			foreach (ToolStripItem old in b.Expanded)
 				items.Remove(old);
 			b.Expanded.Clear();
@@ -502,7 +506,7 @@ namespace TELTATRO.AppKit {
 				item.Available = true;
 				return;
 			}
-			int index = items.IndexOf(item);
+			int index = b.Owner ? -1 : items.IndexOf(item);
 			foreach (object entry in entries) {
 				ToolStripMenuItem generated = new ToolStripMenuItem(entry.ToString());
 				Binding g = b.Command.Bind(generated, b.Responder, ValueOf(entry), null);
@@ -511,6 +515,8 @@ namespace TELTATRO.AppKit {
 				items.Insert(++index, generated);
 				b.Expanded.Add(generated);
 			}
+			if (b.Owner)
+				return;
 			item.Available = b.Expanded.Count == 0;
 			if (item.Available)
 				item.Enabled = false;

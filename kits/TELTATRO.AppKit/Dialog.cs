@@ -699,9 +699,9 @@ namespace TELTATRO.AppKit {
 			ItemsOf(c).Add(new DialogItem(value, label));
 		}
 
-		/// <summary>Adds item to the list of c.</summary>
+		/// <summary>Adds item to the list of c, as an entry (<see cref="DialogItem"/>) showing it unless it is one.</summary>
 		public void AddList(Control c, object item) {
-			ItemsOf(c).Add(item);
+			ItemsOf(c).Add(item as DialogItem ?? new DialogItem(item, item.ToString()));
 		}
 
 		/// <summary>Adds the entry value shown as label unless the list of c has that value.</summary>

@@ -1093,6 +1093,17 @@ namespace TELTATRO.AppKit {
 			return true;
 		}
 
+		/// <summary>Lists the server translation memories (not the local files) as the items of cc, for a submenu of them.</summary>
+		protected bool ListServerTranslationMemories(CommandContext cc) {
+			DialogItemList items = new DialogItemList();
+			foreach (string tm in Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey))
+				if (!new Url(tm).IsLocalFile)
+					items.Add(new DialogItem(new Url(tm), tm));
+			cc.Items = items;
+			cc.Enabled = SupportsTranslationMemory && items.Count > 0;
+			return true;
+		}
+
 		/// <summary>Shows the help.</summary>
 		protected bool OnHelpContentsCommand(CommandContext cc) {
 			if (cc.InUpdate) {

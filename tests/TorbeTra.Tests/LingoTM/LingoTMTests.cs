@@ -35,6 +35,8 @@ namespace TorbeTra.Tests.LingoTM {
 		private readonly StringList mProviders;
 		private LingoMdiEditor mEditor;
 		private bool mPending;
+		private Form mWaiting;
+		private int mWaitingTicks;
 
 		public LingoTMTests() {
 			Directory.CreateDirectory(Path.Combine(mFolder, "src"));
@@ -51,7 +53,8 @@ namespace TorbeTra.Tests.LingoTM {
 			Directory.Delete(mFolder, true);
 		}
 
-		// answers the modal dialogs the handlers show, in turn (not the progress dialogs, which run by themselves); message boxes are noted and closed
+		// answers the modal dialogs the handlers show, in turn (not the progress dialogs, which run by themselves); message boxes
+		// are noted and closed, and a dialog that the next driver has not expected for 5 s is noted and cancelled
 		private void OnTick(object sender, EventArgs e) {
 			Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !(f is ThreadProgressDialog) && !(f is GenerateDialog) && !(f is TbxProgressDialog));
 			if (dialog == null || mPending)
@@ -72,6 +75,12 @@ namespace TorbeTra.Tests.LingoTM {
 						dialog.Close();
 					}
 				}));
+			} else if (dialog != mWaiting) {
+				mWaiting = dialog;
+				mWaitingTicks = 0;
+			} else if (++mWaitingTicks == 50) {
+				mMessages.Add("unanswered " + dialog.GetType().Name);
+				dialog.DialogResult = DialogResult.Cancel;
 			}
 		}
 
@@ -81,15 +90,40 @@ namespace TorbeTra.Tests.LingoTM {
 		}
 
 		private bool Invoke(object responder, Command command, object argument, params KeyValuePair<Type, Action<Form>>[] drivers) {
+			return Run(() => CommandRouter.TryInvoke(responder, responder, command, argument), drivers);
+		}
+
+		// runs action (a command, a click), answering the dialogs it shows with drivers
+		private bool Run(Func<bool> action, params KeyValuePair<Type, Action<Form>>[] drivers) {
 			foreach (var d in drivers)
 				mDrivers.Enqueue(d);
 			using (var timer = new Timer { Interval = 100 }) {
 				timer.Tick += OnTick;
 				timer.Start();
-				bool handled = CommandRouter.TryInvoke(responder, responder, command, argument);
+				bool handled = action();
 				Assert.True(mDrivers.Count == 0, "dialogs left unanswered; messages: " + string.Join(" || ", mMessages));
 				return handled;
 			}
+		}
+
+		// clicks the menu item at path in the main menu (the last title one it lists), opening each menu before it as a user does
+		private bool ClickMenu(params string[] path) {
+			ToolStripItemCollection items = mEditor.MainMenuStrip.Items;
+			foreach (string title in path.Take(path.Length - 1)) {
+				var menu = items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == title);
+				menu.ShowDropDown();
+				items = menu.DropDownItems;
+			}
+			ToolStripItem item = items.Cast<ToolStripItem>().Single(i => i.Text.Replace("&", "") == path.Last());
+			Assert.True(item.Enabled, path.Last());
+			item.PerformClick();
+			return true;
+		}
+
+		// picks termbase in the termbase list of f
+		private static void Choose(Form f, Termbase termbase) {
+			ComboBox termbases = Find<ComboBox>(f, "mTermbases");
+			termbases.SelectedItem = termbases.Items.Cast<DialogItem>().Single(i => i.Value == termbase);
 		}
 
 		private static void Accept(Form f) {
@@ -200,7 +234,7 @@ namespace TorbeTra.Tests.LingoTM {
 				using (var tm = LingoTranslationMemoryController.Create(new List<IUrl> { old }, new List<bool> { false }))
 					Upload(tm, "Close it.", "Schließen Sie es.");
 
-				Assert.True(Invoke(mEditor, new ToolsUpdateDatabaseCommand(), new LingoTranslationMemoryConnection(old)));
+				Assert.True(Run(() => ClickMenu("Translate", "Update Translation Memory Schema...", old.ToString())));
 
 				copy = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
 				Assert.Equal(old.Name + "_" + GlobalVariables.ProgramVersion, copy.Name);
@@ -252,6 +286,58 @@ namespace TorbeTra.Tests.LingoTM {
 		}
 
 		[Fact]
+		public void QuickAddTermsFromTheTranslateMenuGoesIntoTheTermbase() {
+			mEditor = new LingoMdiEditor();
+			mEditor.Init();
+			var manager = (TermbaseManager)mEditor.TermbaseAdminController;
+			var termbase = (Termbase)manager.AddTermbaseWithName("quick-" + Guid.NewGuid().ToString("N"));
+			string[] languages = null;
+			try {
+				Assert.True(Run(() => ClickMenu("Translate", "Quick Add Terms..."), On<AddTermDialog>(f => {
+					Choose(f, termbase);
+					Find<TextBox>(f, "mSource").Text = "printer";
+					Find<TextBox>(f, "mTarget").Text = "Drucker";
+					languages = new[] { f.Language1, f.Language2 };
+					Accept(f);
+				})));
+
+				Assert.Equal("Drucker", termbase.Lookup(languages[0], languages[1], "The printer is ready.").Single().Value.Terms.Single(t => t.Language == languages[1]).Text);
+			} finally {
+				manager.RemoveTermbase(termbase);
+			}
+		}
+
+		[Fact]
+		public void AdvancedOpensTheConceptAndItsLanguageSets() {
+			mEditor = new LingoMdiEditor();
+			mEditor.Init();
+			var manager = (TermbaseManager)mEditor.TermbaseAdminController;
+			var termbase = (Termbase)manager.AddTermbaseWithName("concept-" + Guid.NewGuid().ToString("N"));
+			var phrases = new List<string>();
+			try {
+				Assert.True(Run(() => ClickMenu("Translate", "Quick Add Terms..."), On<AddTermDialog>(f => {
+					Choose(f, termbase);
+					Find<TextBox>(f, "mSource").Text = "lid";
+					Find<TextBox>(f, "mTarget").Text = "Deckel";
+					Find<Button>(f, "mAdvanced").PerformClick();
+				}), On<EditTermbaseConceptDialog>(f => {
+					var sets = Find<DataGridView>(f, "mLangSets");
+					phrases.AddRange(sets.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value));
+					Find<Button>(f, "mEdit").PerformClick();
+				}), On<EditLanguageSetDialog>(f => {
+					phrases.Add(Find<TextBox>(f, "mContext").Text);
+					((IButtonControl)f.CancelButton).PerformClick();
+					mDrivers.Enqueue(On<EditTermbaseConceptDialog>(Accept));
+				})));
+
+				Assert.Equal(new[] { "lid", "Deckel", "lid" }, phrases);
+				Assert.Equal(1, termbase.ConceptCount);
+			} finally {
+				manager.RemoveTermbase(termbase);
+			}
+		}
+
+		[Fact]
 		public void TbxExportThenImportFromManageTermbases() {
 			mEditor = new LingoMdiEditor();
 			mEditor.Init();
@@ -262,8 +348,7 @@ namespace TorbeTra.Tests.LingoTM {
 			try {
 				from.Add(new TermbaseTerm("en-US", "printer", null), new TermbaseTerm("de-DE", "Drucker", null));
 				Action<Form, Termbase> fill = (f, tb) => {
-					ComboBox termbases = Find<ComboBox>(f, "mTermbases");
-					termbases.SelectedItem = termbases.Items.Cast<DialogItem>().Single(i => i.Value == tb);
+					Choose(f, tb);
 					Find<ComboBox>(f, "sync_attribute_TBXFile").Text = tbx;
 					Accept(f);
 				};

@@ -199,6 +199,7 @@ namespace TELTATRO.AlignMdiEditorKit {
             new ToolsPickProviderCommand ().AddTo (this, menu);
             new ToolsCreateLocalTranslationMemoryCommand ().AddTo (this, menu);
             new ToolsInstallServerTranslationMemoryCommand ().AddTo (this, menu);
+            new ToolsUpdateDatabaseCommand ().AddMenuTo (this, menu);
         }
 
         protected override void BuildMainMenu (MenuStrip menu) {
@@ -595,6 +596,7 @@ namespace TELTATRO.AlignMdiEditorKit {
                 }
                 if (Project != null) {
                     Project.ProjectTMController = dlg.TranslationMemory;
+                    Project.Save ();
                 }
             }
 
@@ -741,10 +743,12 @@ namespace TELTATRO.AlignMdiEditorKit {
 
         protected bool OnToolsUpdateDatabaseCommand (CommandContext cc) {
             if (cc.InUpdate) {
+                if (cc.Argument == null) // the submenu of the server memories
+                    return ListServerTranslationMemories (cc);
                 cc.Enabled = cc.Argument != null;
                 return true;
             }
-            ITranslationMemoryConnection oldTM = cc.Argument as ITranslationMemoryConnection;
+            ITranslationMemoryConnection oldTM = cc.Argument as ITranslationMemoryConnection ?? new LingoTranslationMemoryConnection ((IUrl)cc.Argument);
             Regex regx = new Regex (@"(?<base>.*?)_(?<oldVersion>V[\d]+)$");
             string baseName = oldTM.DatabaseName;
             Match m = regx.Match (baseName);

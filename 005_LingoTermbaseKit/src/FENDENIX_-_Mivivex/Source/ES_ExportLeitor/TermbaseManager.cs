@@ -110,6 +110,7 @@ namespace TELTATRO.LingoTermbaseKit
 					{
 						return true;
 					}
+					qat.DestinationTermbase.Add(new TermbaseTerm(qat.Language1, qat.SourceTerm, qat.SourceContext), new TermbaseTerm(qat.Language2, qat.TargetTerm, qat.TargetContext));
 					var editor = Editor.FindContainedEditor(qat.DestinationTermbase.SourceUrl);
 					if (editor != null)
 					{

@@ -681,6 +681,7 @@ namespace TELTATRO.LingoMdiEditorKit
 			Command.AddSeparatorTo( menu );
 
 			new EditDatabaseCommand().AddMenuTo( this, menu );
+			new ToolsUpdateDatabaseCommand().AddMenuTo( this, menu );
 			ToolStripMenuItem create = new CreateTranslationMemoryCommand().AddMenuTo( this, menu );
 			new ToolsCreateLocalTranslationMemoryCommand().AddTo( this, create );
 			new ToolsInstallServerTranslationMemoryCommand().AddTo( this, create );
@@ -2436,11 +2437,13 @@ namespace TELTATRO.LingoMdiEditorKit
 			{
 			if ( cc.InUpdate )
 				{
+				if ( cc.Argument == null ) // the submenu of the server memories
+					return ListServerTranslationMemories( cc );
 				cc.Enabled = cc.Argument != null;
 				return true;
 				}
 
-			var conn = cc.Argument as ITranslationMemoryConnection;
+			var conn = cc.Argument as ITranslationMemoryConnection ?? new LingoTranslationMemoryConnection( (IUrl)cc.Argument );
 			var re = new Regex(@"(?<base>.*?)_(?<oldVersion>V[\d]+)$");
 			string oldName = conn.DatabaseName;
 			var m = re.Match(oldName);
