@@ -1,12 +1,15 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
+using System.Xml.Linq;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
+using TELTATRO.TextUtilitiesKit;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace TELTATRO.MsWordInteropKit {
@@ -23,9 +26,9 @@ namespace TELTATRO.MsWordInteropKit {
 			return true;
 		}
 
-		/// <summary>Whether doc and rtf files can be handled: always, by the same writer as docx.</summary>
+		/// <summary>Whether doc and rtf files can be handled: never, they need Microsoft Word (the writer reads docx only).</summary>
 		public bool IsMinimumWordMLVersionInstalled(Dialog dlg) {
-			return true;
+			return false;
 		}
 
 		/// <summary>Opens url (a docx) as the current document, held in memory.</summary>
@@ -47,6 +50,49 @@ namespace TELTATRO.MsWordInteropKit {
 				run.Remove();
 				mChanged = true;
 			}
+		}
+
+		/// <summary>
+		/// The text of each paragraph of the current document that has some (in the body, tables included), as tagged text: a run
+		/// formatted unlike the paragraph's first text run is a span, a run holding more than text (a tab, a picture) a run tag,
+		/// each with its number (rid) among the paragraph's runs.
+		/// </summary>
+		public IList<ITokenizedString> GetFormattedParagraphs() {
+			return TextParagraphs().Select(p => {
+				List<W.Run> runs = p.Elements<W.Run>().ToList();
+				string format = FormatOf(runs.First(IsText));
+				return (ITokenizedString)TokenizedString.CreateFromTagged(string.Concat(runs.Select((r, i) => !IsText(r) ? "<run rid=\"" + (i + 1) + "\"/>" :
+					FormatOf(r) == format ? new XText(r.InnerText).ToString() : "<span rid=\"" + (i + 1) + "\">" + new XText(r.InnerText) + "</span>")));
+			}).ToList();
+		}
+
+		/// <summary>
+		/// Replaces, in order, the runs of the paragraphs <see cref="GetFormattedParagraphs"/> reads by replacements, tagged text as
+		/// XML: its text in runs formatted as the paragraph's first text run or as the span's run, its run tags the runs they stand for.
+		/// </summary>
+		public void ReplaceParagraphTexts(IList<string> replacements) {
+			List<W.Paragraph> paragraphs = TextParagraphs().ToList();
+			for (int i = 0; i < paragraphs.Count && i < replacements.Count; i++) {
+				List<W.Run> runs = paragraphs[i].Elements<W.Run>().ToList();
+				OpenXmlElement previous = runs[0].PreviousSibling();
+				runs.ForEach(r => r.Remove());
+				foreach (XNode node in XElement.Parse("<p>" + replacements[i] + "</p>", LoadOptions.PreserveWhitespace).Nodes()) {
+					XElement e = node as XElement;
+					W.Run run = runs[e == null ? runs.FindIndex(IsText) : int.Parse(e.Attribute("rid").Value) - 1];
+					if (IsText(run)) {
+						run = (W.Run)run.CloneNode(true);
+						run.RemoveAllChildren<W.Text>();
+						run.AppendChild(new W.Text(e == null ? ((XText)node).Value : e.Value) { Space = SpaceProcessingModeValues.Preserve });
+					}
+					previous = previous == null ? paragraphs[i].PrependChild(run) : paragraphs[i].InsertAfter(run, previous);
+				}
+			}
+			mChanged = true;
+		}
+
+		// the paragraphs with text in their runs
+		IEnumerable<W.Paragraph> TextParagraphs() {
+			return mDocument.MainDocumentPart.Document.Body.Descendants<W.Paragraph>().Where(p => p.Elements<W.Run>().Any(r => IsText(r) && r.InnerText.Trim().Length > 0));
 		}
 
 		static bool IsText(W.Run run) {

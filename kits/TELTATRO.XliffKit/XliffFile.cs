@@ -9,6 +9,8 @@ using System.Text.RegularExpressions;
 using System.Xml;
 
 using TELTATRO.CoreKit;
+using TELTATRO.MsPowerPointInteropKit;
+using TELTATRO.MsWordInteropKit;
 using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XmlKit;
 
@@ -16,7 +18,8 @@ namespace TELTATRO.XliffKit {
 	/// <summary>
 	/// The internal XLIFF 1.2 file of an original file "name.ext": "name.ext.xlf", with the skeleton "name.ext.skl" (the
 	/// original with each translatable text replaced by a reference to its trans-unit); an original that is XLIFF itself
-	/// has a copy and no skeleton. Restore writes the original back from them (scrambled in trial mode).
+	/// has a copy and no skeleton; a text, Word or PowerPoint document has a copy of itself as skeleton (a deck's with its runs'
+	/// ids in place of their text). Restore writes the original back from them (scrambled in trial mode).
 	/// </summary>
 	public class XliffFile {
 		/// <summary>The extension of internal XLIFF files.</summary>
@@ -25,12 +28,17 @@ namespace TELTATRO.XliffKit {
 		public const string ExtensionList = "xlf;xliff";
 		/// <summary>The extension of skeleton files.</summary>
 		public const string SkeletonExtension = "skl";
+		/// <summary>The extensions of the documents that are not XML: text (a unit a line), Word and PowerPoint (a unit a paragraph).</summary>
+		internal const string DocumentExtensionList = "txt;docx;pptx";
 
 		private const string XliffNamespace = "urn:oasis:names:tc:xliff:document:1.2";
 		private const char AttributeMark = '\uE110';
 		private static readonly Regex smAttributeUnitRegex = new Regex(AttributeMark + "([^" + AttributeMark + "]*)" + AttributeMark);
 		private static readonly string[] smTextAttributes = { "alt", "title" };
 		private static readonly string[] smSkippedElements = { "script", "style" };
+		private const string RunIdFormat = "[#{0}#]";
+		private static readonly Regex smRunIdRegex = new Regex(@"\[#([0-9]+)#\]");
+		private static readonly Regex smLineRegex = new Regex(@"^([ \t]*)(\S.*?)([ \t\r]*)$", RegexOptions.Multiline);
 
 		private readonly XmlDocument mDocument;
 
@@ -79,7 +87,8 @@ namespace TELTATRO.XliffKit {
 		/// <summary>
 		/// As GetXliff(url), but first makes the internal XLIFF and skeleton of the XML file url (of its property file if url
 		/// is not XML but has one) if there is none: each element holding text becomes a trans-unit (its child elements inline
-		/// tags), as do alt and title attributes; the text is divided into sentence segments by the SRX rules of sourceLanguage.
+		/// tags), as do alt and title attributes; so do each line of a text file and each paragraph of a Word or PowerPoint
+		/// document (its formatted runs tags). The text is divided into sentence segments by the SRX rules of sourceLanguage.
 		/// An XLIFF file gets a copy as its internal XLIFF.
 		/// </summary>
 		public static XliffFile GetXliff(IUrl url, string sourceLanguage, string targetLanguage) {
@@ -93,7 +102,7 @@ namespace TELTATRO.XliffKit {
 				xliff.Save();
 				return xliff;
 			}
-			XmlDocument skeleton = LoadXml(url);
+			XmlDocument skeleton = url.HasExtensionIn(DocumentExtensionList) ? null : LoadXml(url);
 			XmlDocument document = new XmlDocument { PreserveWhitespace = true };
 			document.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><xliff version=\"1.2\" xmlns=\"" + XliffNamespace + "\" xmlns:TorbeTra=\"" +
 				XmlDocumentWrapper.TorbeTraURI + "\"><file datatype=\"xml\"><header><skl><external-file/></skl></header><body/></file></xliff>");
@@ -103,7 +112,10 @@ namespace TELTATRO.XliffKit {
 			if (targetLanguage != null) file.SetAttribute("target-language", targetLanguage);
 			((XmlElement)file.SelectSingleNode("//*[local-name()='external-file']")).SetAttribute("href", url.AddExtension(SkeletonExtension).Name);
 			List<ITokenizedString> sources = new List<ITokenizedString>();
-			Extract(skeleton.DocumentElement, (XmlElement)file.LastChild, sources);
+			if (skeleton == null)
+				ExtractDocument(url, url.AddExtension(SkeletonExtension), (XmlElement)file.LastChild, sources);
+			else
+				Extract(skeleton.DocumentElement, (XmlElement)file.LastChild, sources);
 
 			xliff = new XliffFile(url.AddExtension(Extension), document);
 			SegmentSplitter splitter = string.IsNullOrEmpty(sourceLanguage) ? null : new SegmentSplitter(sourceLanguage);
@@ -119,7 +131,7 @@ namespace TELTATRO.XliffKit {
 					tag += count;
 				}
 			}
-			skeleton.Save(xliff.Skeleton.ToFileSystemPath());
+			if (skeleton != null) skeleton.Save(xliff.Skeleton.ToFileSystemPath());
 			xliff.Save();
 			return xliff;
 		}
@@ -152,6 +164,24 @@ namespace TELTATRO.XliffKit {
 			XmlElement reference = (XmlElement)e.AppendChild(e.OwnerDocument.CreateElement("TorbeTra", "tu", XmlDocumentWrapper.TorbeTraURI));
 			reference.SetAttribute("id", unitId);
 			if (end < text.Length) e.AppendChild(e.OwnerDocument.CreateTextNode(text.Substring(end)));
+		}
+
+		// makes trans-units of the lines of a text or the paragraphs of a Word or PowerPoint document, copying it to skeleton
+		private static void ExtractDocument(IUrl url, IUrl skeleton, XmlElement body, List<ITokenizedString> sources) {
+			FileSystem.Shared.CopyFile(url, skeleton);
+			if (url.HasExtensionIn("docx")) {
+				AsposeWrapper word = new AsposeWrapper();
+				word.OpenCurrentDocument(url, true);
+				foreach (ITokenizedString paragraph in word.GetFormattedParagraphs()) AddUnit(body, "x-paragraph", paragraph, sources);
+				word.Quit(false);
+			} else if (url.HasExtensionIn("pptx")) {
+				PptAspose ppt = new PptAspose();
+				ppt.OpenPresentation(skeleton);
+				foreach (KeyValuePair<string, ITokenizedString> run in ppt.GetFormattedRuns(RunIdFormat)) AddUnit(body, "x-paragraph", run.Value, sources);
+				ppt.CloseAndSave();
+			} else {
+				foreach (Match line in smLineRegex.Matches(File.ReadAllText(url.ToFileSystemPath()))) AddUnit(body, "x-paragraph", new TokenizedString(line.Groups[2].Value), sources);
+			}
 		}
 
 		private static string AddUnit(XmlElement body, string restype, ITokenizedString source, List<ITokenizedString> sources) {
@@ -203,7 +233,7 @@ namespace TELTATRO.XliffKit {
 
 		/// <summary>
 		/// Writes the original file from the skeleton with each text replaced by its target (its source where there is no target,
-		/// sentence by sentence in a divided unit);
+		/// sentence by sentence in a divided unit), a text, Word or PowerPoint document line by line or paragraph by paragraph;
 		/// without skeleton (the original is XLIFF), writes the XLIFF to it. In trial mode (GlobalVariables.InTrial) the letters of
 		/// the targets are scrambled.
 		/// </summary>
@@ -218,6 +248,10 @@ namespace TELTATRO.XliffKit {
 						text.Value = Segment.Scramble(text.Value, scramble);
 				}
 				copy.Save(Original.ToFileSystemPath());
+				return;
+			}
+			if (Original.HasExtensionIn(DocumentExtensionList)) {
+				RestoreDocument(TranslationUnits.Select(u => Output(u, scramble, Original.HasExtensionIn("txt"))).ToList());
 				return;
 			}
 			Dictionary<string, TranslationUnit> units = TranslationUnits.ToDictionary(u => u.ID);
@@ -238,6 +272,25 @@ namespace TELTATRO.XliffKit {
 				});
 			}
 			doc.Save(Original.ToFileSystemPath());
+		}
+
+		// writes the text, Word or PowerPoint original from its skeleton with the units' outputs in order
+		private void RestoreDocument(List<string> outputs) {
+			if (Original.HasExtensionIn("docx")) {
+				AsposeWrapper word = new AsposeWrapper();
+				word.OpenCurrentDocument(Skeleton, false);
+				word.ReplaceParagraphTexts(outputs);
+				word.SaveCurrentDocumentAs(Original, MsWordWrapper.FileFormat.DocX);
+				word.Quit(false);
+			} else if (Original.HasExtensionIn("pptx")) {
+				PptAspose ppt = new PptAspose();
+				ppt.OpenPresentation(Skeleton);
+				ppt.ReplaceRunTexts(outputs, smRunIdRegex, TranslationUnits.ToDictionary(u => u.Number, u => u.Source.TokenizedString.Tags.ToList()));
+				ppt.CloseAndSave(Original);
+			} else {
+				int line = 0;
+				File.WriteAllText(Original.ToFileSystemPath(), smLineRegex.Replace(File.ReadAllText(Skeleton.ToFileSystemPath()), m => m.Groups[1].Value + outputs[line++] + m.Groups[3].Value));
+			}
 		}
 
 		// the unit's target (each sentence of a divided one, where translated) as Restore writes it, else its source
