@@ -36,7 +36,9 @@ namespace TELTATRO.LingoProjectKit {
 				zip.BeginUpdate();
 				foreach (IUrl url in GatheredFiles) {
 					ExecContext.ThrowOnAborted();
-					XliffFile xliff = XliffFile.GetXliff(url, Project.SourceLanguage, Project.Language);
+					XliffFile xliff = XliffFile.TryGetXliff(url, Project.SourceLanguage, Project.Language);
+					if (xliff == null)
+						continue;
 					zip.Add(xliff.SourceUrl.ToFileSystemPath(), xliff.SourceUrl.ToRelative(Project.BaseUrl).ToString());
 					Project.SetTranslationStatus(url, FileTranslationStatus.SentForTranslation);
 				}

@@ -77,7 +77,7 @@ namespace TELTATRO.LingoProjectKit {
 		/// <summary>The segment and word counts of each row for the file url; seen holds the texts met before.</summary>
 		int[,] CountFile(IUrl url, HashSet<string> seen) {
 			int[,] counts = new int[Rows.Length, 2];
-			XliffFile xliff = XliffFile.GetXliff(url, mProject.SourceLanguage, mProject.Language);
+			XliffFile xliff = XliffFile.TryGetXliff(url, mProject.SourceLanguage, mProject.Language);
 			if (xliff == null)
 				return counts;
 			foreach (TranslationUnit unit in xliff.TranslationUnits) {

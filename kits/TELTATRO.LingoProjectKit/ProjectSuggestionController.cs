@@ -50,7 +50,7 @@ namespace TELTATRO.LingoProjectKit {
 			foreach (IUrl url in GatheredFiles.Where(Project.CanTranslate).ToList()) {
 				ExecContext.ThrowOnAborted();
 				ExecContext.SetStatus(url.ToUIString());
-				XliffFile xliff = XliffFile.GetXliff(url, Project.SourceLanguage, Project.Language);
+				XliffFile xliff = XliffFile.TryGetXliff(url, Project.SourceLanguage, Project.Language);
 				if (xliff == null)
 					continue;
 				int segments = ReplacedSegmentCount, words = ReplacedWordCount;

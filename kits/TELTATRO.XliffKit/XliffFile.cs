@@ -136,6 +136,15 @@ namespace TELTATRO.XliffKit {
 			return xliff;
 		}
 
+		/// <summary>As GetXliff(url, sourceLanguage, targetLanguage), but null for a file whose XML does not parse (until it is fixed).</summary>
+		internal static XliffFile TryGetXliff(IUrl url, string sourceLanguage, string targetLanguage) {
+			try {
+				return GetXliff(url, sourceLanguage, targetLanguage);
+			} catch (XmlException) {
+				return null;
+			}
+		}
+
 		private static XmlDocument LoadXml(IUrl url) {
 			XmlDocument doc = new XmlDocument { PreserveWhitespace = true };
 			doc.Load(url);

@@ -40,6 +40,7 @@ namespace TELTATRO.XliffKit {
 					XliffsWithCounts[file] = XliffFile.GetXliff(url, mSourceLanguage, mTargetLanguage).Count;
 				} catch (XmlException e) {
 					ExecContext.LogException("{0}: {1}", url.ToUIString(), e.Message);
+					XliffsWithCounts[file] = 0;
 				}
 			}
 		}

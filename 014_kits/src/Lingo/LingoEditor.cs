@@ -1329,7 +1329,7 @@ namespace TELTATRO.LingoEditorKit
 				return new LingoOfficeFrameEditor(project);
 			}
 			
-			if (url.OpenAs == "text")
+			if (url.OpenAs == "text" || url.OpenAs == "fixxml")
 			{
 				return null;
 			}

@@ -33,7 +33,7 @@ namespace TELTATRO.LingoMachineTranslationKit {
 			foreach (IUrl url in mProject.CollectFiles()) {
 				ExecContext.ThrowOnAborted();
 				ExecContext.SetStatus(url.ToUIString());
-				XliffFile xliff = XliffFile.GetXliff(url, mProject.SourceLanguage, mProject.Language);
+				XliffFile xliff = XliffFile.TryGetXliff(url, mProject.SourceLanguage, mProject.Language);
 				if (xliff == null)
 					continue;
 				int before = ReplacedSegmentCount;

@@ -592,15 +592,11 @@ namespace TELTATRO.LingoFileBrowserKit
           var doc = new XDocument();
           doc.Load(SelectedFile);
         }
-        catch (System.Xml.XmlException ex)
+        catch (System.Xml.XmlException)
         {
-          if(!cc.InUpdate)
-          {
-            UA.Format("{0} contains invalid XML and cannot be opened.\n\n{1}", SelectedFile.Name, ex.Message);
-            UA.ReportException();
-            cc.Aborted = true;
-          }
-          return true;
+          if(cc.InUpdate)
+            return true;
+          cc.Argument = new Url(Project.GetSourceUrl(SelectedFile)) { OpenAs = "fixxml" }; // fixed in the correction editor
         }
         
       return base.OnViewOpenSelectionCommand(cc);
