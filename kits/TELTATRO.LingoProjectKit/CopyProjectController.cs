@@ -6,6 +6,7 @@ using System.Xml;
 
 using TELTATRO.CatapultProjectKit;
 using TELTATRO.CoreKit;
+using TELTATRO.InDesignKit;
 using TELTATRO.XmlKit;
 
 namespace TELTATRO.LingoProjectKit {
@@ -99,9 +100,14 @@ namespace TELTATRO.LingoProjectKit {
 			CopiedFiles.AddRange(FileSystem.CollectFiles(TargetFolder, null, FileTreeOperation.Recursive));
 		}
 
-		/// <summary>Copies an InDesign document.</summary>
+		/// <summary>Copies an InDesign document and unpacks its stories beside it, to be translated (name/Stories/*.xml).</summary>
 		protected virtual void CopyIDML(IUrl source, IUrl target) {
 			CopyOne(source, target);
+			IUrl package = Url.GenerateTemporaryDirectory();
+			new IDMLDocument().ExtractContent(source, package);
+			foreach (Url story in FileSystem.CollectFiles(package.AddFolder("Stories"), "*.xml", FileTreeOperation.SingleLevel))
+				FileSystem.CopyFile(story, target.ToFolder().AddFolder(target.NameWithoutExtension).AddFolder("Stories").AddFile(story.Name));
+			FileSystem.TryDeleteFolder(package);
 		}
 
 		/// <summary>Copies a DITA map and the maps and topics it reaches.</summary>

@@ -6,8 +6,8 @@ using TELTATRO.XliffKit;
 namespace TELTATRO.LingoProjectKit {
 	/// <summary>
 	/// Exports the translated project: the Target folder is copied to the exported folder (a project of one file to the
-	/// exported file), each translated file restored there from its XLIFF to its own format (scrambled in trial mode),
-	/// and, if asked, the export is zipped into <see cref="TargetFile"/>.zip.
+	/// exported file), each translated file restored there from its XLIFF to its own format (scrambled in trial mode), the
+	/// stories of an InDesign document packed back into it, and, if asked, the export is zipped into <see cref="TargetFile"/>.zip.
 	/// </summary>
 	public class ExportProjectController : Controller {
 		readonly LingoProject mProject;
@@ -38,6 +38,8 @@ namespace TELTATRO.LingoProjectKit {
 				files = mProject.CollectFiles().Where(mProject.TargetFolder.IsPrefixOf).Select(u => u.ToReplacedPrefix(mProject.TargetFolder, folder)).ToArray();
 				foreach (IUrl file in files)
 					Restore(file.ToReplacedPrefix(folder, mProject.TargetFolder), file);
+				foreach (Url idml in FileSystem.Shared.CollectFiles(folder, "*.idml", FileTreeOperation.Recursive))
+					PackStories(idml);
 			} else {
 				files = new[] { TargetFile };
 				Restore(mProject.CollectFiles().First(), TargetFile);
@@ -79,6 +81,20 @@ namespace TELTATRO.LingoProjectKit {
 			XliffFile restored = XliffFile.GetXliff(original);
 			restored.Restore();
 			restored.Cleanup();
+		}
+
+		// puts the stories unpacked beside an InDesign document (name/Stories) back into it
+		static void PackStories(IUrl idml) {
+			IUrl stories = idml.ToFolder().AddFolder(idml.NameWithoutExtension);
+			if (!stories.DoesDirectoryExist())
+				return;
+			using (ZipFile package = new ZipFile(idml.ToFileSystemPath())) {
+				package.BeginUpdate();
+				foreach (Url story in FileSystem.Shared.CollectFiles(stories, null, FileTreeOperation.Recursive))
+					package.Add(story.ToFileSystemPath(), story.ToRelative(stories).ToString());
+				package.CommitUpdate();
+			}
+			FileSystem.Shared.DeleteFolder(stories, true);
 		}
 
 		// whether file is the internal XLIFF or skeleton of a project file
