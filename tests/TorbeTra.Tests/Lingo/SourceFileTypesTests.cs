@@ -1,0 +1,243 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using App.Lingo;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using TELTATRO.AlignControlsKit;
+using TELTATRO.AlignProjectKit;
+using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
+using TELTATRO.LingoControlsKit;
+using TELTATRO.LingoEditorKit;
+using TELTATRO.LingoFileBrowserKit;
+using TELTATRO.LingoMdiEditorApi;
+using TELTATRO.LingoMdiEditorKit;
+using TELTATRO.LingoProjectKit;
+using TELTATRO.TextUtilitiesKit;
+using TELTATRO.XliffKit;
+using Xunit;
+using A = DocumentFormat.OpenXml.Drawing;
+using P = DocumentFormat.OpenXml.Presentation;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace TorbeTra.Tests.Lingo {
+	/// <summary>
+	/// Job L2 for the source types that are not HTML: a project made by GenerateDialog from a text, Word, PowerPoint or InDesign
+	/// file gets XLIFF units, and a translation put into them comes back in the export (scrambled in trial, L15); a malformed XML
+	/// file shows in the file list and opens in the fix-XML editor (L20); Align reads a text pair (A2).
+	/// </summary>
+	[Collection("Runs alone")]
+	public class SourceFileTypesTests : IDisposable {
+		private readonly string mFolder = Path.Combine(Path.GetTempPath(), "sourcetypes-" + Guid.NewGuid().ToString("N"));
+
+		public SourceFileTypesTests() {
+			Directory.CreateDirectory(mFolder);
+			new LingoApplication().StartUpShared();
+		}
+
+		public void Dispose() {
+			Directory.Delete(mFolder, true);
+		}
+
+		// answers the message boxes and closes the generate dialog once it is done
+		private void OnTick(object sender, EventArgs e) {
+			Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+			Button button = dialog is GenerateDialog ? dialog.CancelButton as Button : dialog?.Controls.OfType<Button>().FirstOrDefault();
+			if (button != null && (button.Text == "Close" || !(dialog is GenerateDialog)))
+				button.PerformClick();
+		}
+
+		// the project GenerateDialog makes of the files, as the new project wizard does
+		private LingoProject Generate(params string[] files) {
+			using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+			using (var generate = new GenerateDialog("en-US", "fr-FR", new UrlList(files.Select(f => new Url(f))), mFolder, "P")) {
+				timer.Tick += OnTick;
+				timer.Start();
+				generate.Run(null);
+				return generate.Project;
+			}
+		}
+
+		private string Write(string name, string text) {
+			string path = Path.Combine(mFolder, name);
+			File.WriteAllText(path, text);
+			return path;
+		}
+
+		// each unit of the project's file translated as "Traduit " and its source (tags kept), the project exported to out/name
+		private string TranslateAndExport(LingoProject project, IUrl file, string name) {
+			XliffFile xliff = XliffFile.GetXliff(file);
+			foreach (TranslationUnit unit in xliff.TranslationUnits) {
+				unit.Target.TokenizedString = new TokenizedString("Traduit ").Append(unit.Source.TokenizedString);
+				unit.Target.Status = SegmentStatus.Confirmed;
+			}
+			xliff.Save();
+			Assert.True(GlobalVariables.InTrial);
+			string exported = Path.Combine(mFolder, "out", name);
+			new ExportProjectController(project, new Url(exported), false).DoThreadedJob(null);
+			return exported;
+		}
+
+		// text is the translation of source, its letters scrambled
+		private static void AssertScrambled(string source, string text) {
+			Assert.Equal(("Traduit " + source).Length, text.Length);
+			Assert.DoesNotContain("Traduit", text);
+			Assert.Equal(("Traduit " + source).Select(char.IsLetter), text.Select(char.IsLetter));
+		}
+
+		[Fact]
+		public void TextLinesAreTranslated() {
+			LingoProject project = Generate(Write("notes.txt", "Paper is low. Add paper.\r\n\r\n  Close the tray.\r\n"));
+
+			IUrl notes = project.CollectFiles().Single();
+			Assert.Equal(2, project.LookupSegmentCount(notes));
+			XliffFile xliff = XliffFile.GetXliff(notes);
+			Assert.Equal(new[] { "Paper is low. Add paper.", "Close the tray." }, xliff.TranslationUnits.Select(u => u.Source.DisplayString));
+			Assert.Equal(2, xliff.TranslationUnits[0].Source.Segments.Count);
+			var statistics = new GatherStatisticsController(project, null);
+			statistics.Process();
+			Assert.Equal("notes.txt", statistics.Report.SelectSingleNode("//h2").InnerText);
+
+			string[] lines = File.ReadAllText(TranslateAndExport(project, notes, "notes.txt")).Split(new[] { "\r\n" }, StringSplitOptions.None);
+			Assert.Equal(4, lines.Length);
+			AssertScrambled("Paper is low. Add paper.", lines[0]);
+			Assert.Equal("", lines[1]);
+			Assert.StartsWith("  ", lines[2]);
+			AssertScrambled("Close the tray.", lines[2].Substring(2));
+		}
+
+		[Fact]
+		public void WordParagraphsAreTranslatedWithTheirFormatting() {
+			string letter = Path.Combine(mFolder, "letter.docx");
+			using (WordprocessingDocument doc = WordprocessingDocument.Create(letter, WordprocessingDocumentType.Document))
+				doc.AddMainDocumentPart().Document = new W.Document(new W.Body(new W.Paragraph(new W.Run(new W.Text("Dear Anna,"))), new W.Paragraph(
+					new W.Run(new W.Text("Thanks for the ") { Space = SpaceProcessingModeValues.Preserve }),
+					new W.Run(new W.RunProperties(new W.Bold()), new W.Text("quick")),
+					new W.Run(new W.Text(" answer.") { Space = SpaceProcessingModeValues.Preserve }))));
+			LingoProject project = Generate(letter);
+
+			IUrl file = project.CollectFiles().Single();
+			Assert.Equal(2, project.LookupSegmentCount(file));
+			TranslationUnit unit = XliffFile.GetXliff(file).TranslationUnits[1];
+			Assert.Equal("Thanks for the quick answer.", unit.Source.DisplayString);
+			Assert.Equal("<span rid=\"2\">", unit.Source.TokenizedString.Tags[0].Content);
+
+			using (WordprocessingDocument doc = WordprocessingDocument.Open(TranslateAndExport(project, file, "letter.docx"), false)) {
+				W.Paragraph[] paragraphs = doc.MainDocumentPart.Document.Body.Elements<W.Paragraph>().ToArray();
+				AssertScrambled("Dear Anna,", paragraphs[0].InnerText);
+				AssertScrambled("Thanks for the quick answer.", paragraphs[1].InnerText);
+				W.Run bold = paragraphs[1].Elements<W.Run>().Single(r => r.RunProperties?.Bold != null);
+				Assert.Equal(5, bold.InnerText.Length);
+			}
+		}
+
+		[Fact]
+		public void PowerPointRunsAreTranslatedWithTheirFormatting() {
+			string deck = Path.Combine(mFolder, "deck.pptx");
+			using (PresentationDocument doc = PresentationDocument.Create(deck, PresentationDocumentType.Presentation)) {
+				PresentationPart pres = doc.AddPresentationPart();
+				pres.AddNewPart<SlideMasterPart>("rId1").SlideMaster = new P.SlideMaster(new P.CommonSlideData(new P.ShapeTree()), new P.TextStyles(new P.BodyStyle()));
+				pres.AddNewPart<SlidePart>("rId2").Slide = new P.Slide(new P.CommonSlideData(new P.ShapeTree(
+					new P.NonVisualGroupShapeProperties(), new P.GroupShapeProperties(), new P.Shape(new P.ShapeProperties(), new P.TextBody(new A.BodyProperties(),
+					new A.Paragraph(new A.Run(new A.RunProperties(), new A.Text("Hello ")), new A.Run(new A.RunProperties { Bold = true }, new A.Text("world"))))))));
+				pres.Presentation = new P.Presentation(new P.SlideMasterIdList(new P.SlideMasterId { Id = 2147483648U, RelationshipId = "rId1" }),
+					new P.SlideIdList(new P.SlideId { Id = 256U, RelationshipId = "rId2" }), new P.SlideSize { Cx = 9144000, Cy = 6858000 });
+			}
+			LingoProject project = Generate(deck);
+
+			IUrl file = project.CollectFiles().Single();
+			Assert.Equal(1, project.LookupSegmentCount(file));
+			Assert.Equal("Hello world", XliffFile.GetXliff(file).TranslationUnits.Single().Source.DisplayString);
+
+			using (PresentationDocument doc = PresentationDocument.Open(TranslateAndExport(project, file, "deck.pptx"), false)) {
+				A.Run[] runs = doc.PresentationPart.SlideParts.Single().Slide.Descendants<A.Run>().ToArray();
+				AssertScrambled("Hello world", string.Concat(runs.Select(r => r.Text.Text)));
+				Assert.Equal(5, runs.Single(r => r.RunProperties.Bold?.Value == true).Text.Text.Length);
+			}
+		}
+
+		[Fact]
+		public void InDesignStoriesAreTranslatedAndPackedBack() {
+			string idml = Path.Combine(mFolder, "doc.idml");
+			using (ZipArchive zip = System.IO.Compression.ZipFile.Open(idml, ZipArchiveMode.Create)) {
+				foreach (string[] entry in new[] { new[] { "designmap.xml", "<Document><idPkg:Story xmlns:idPkg=\"urn:p\" src=\"Stories/Story_u1.xml\"/></Document>" },
+					new[] { "Stories/Story_u1.xml", "<idPkg:Story xmlns:idPkg=\"urn:p\"><Story Self=\"u1\"><ParagraphStyleRange><CharacterStyleRange><Content>Turn it on.</Content>"
+					+ "</CharacterStyleRange></ParagraphStyleRange></Story></idPkg:Story>" } })
+					using (var writer = new StreamWriter(zip.CreateEntry(entry[0]).Open()))
+						writer.Write(entry[1]);
+			}
+			LingoProject project = Generate(idml);
+
+			IUrl story = project.CollectFiles().Single();
+			Assert.Equal(Path.Combine("doc", "Stories", "Story_u1.xml"), story.ToRelative(project.TargetFolder).ToFileSystemPath());
+			Assert.Equal(1, project.LookupSegmentCount(story));
+
+			string exported = Path.Combine(TranslateAndExport(project, story, "P"), "doc.idml");
+			Assert.False(Directory.Exists(Path.Combine(Path.GetDirectoryName(exported), "doc")));
+			using (ZipArchive zip = System.IO.Compression.ZipFile.OpenRead(exported)) {
+				var doc = new System.Xml.XmlDocument();
+				using (Stream stream = zip.GetEntry("Stories/Story_u1.xml").Open())
+					doc.Load(stream);
+				AssertScrambled("Turn it on.", doc.SelectSingleNode("//Content").InnerText);
+				Assert.NotNull(zip.GetEntry("designmap.xml"));
+			}
+		}
+
+		[Fact]
+		public void MalformedXmlShowsInTheFileListAndOpensInTheFixXmlEditor() {
+			const string bad = "<html><body><p>One.</body></html>";
+			LingoProject project = Generate(Write("bad.xml", bad), Write("bad.htm", bad), Write("good.htm", "<html><body><p>Two.</p></body></html>"));
+
+			using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+			using (var editor = new LingoMdiEditor()) {
+				timer.Tick += OnTick;
+				timer.Start();
+				editor.Init();
+				editor.Show();
+				Assert.True(editor.OpenContainedEditor(project.SourceUrl));
+				Assert.True(CommandRouter.TryInvoke(editor, editor, new ViewOpenFileListCommand()));
+				var list = (LingoFileBrowser)editor.FindPaneView("FileList");
+				((IUIUpdateConsumer)list).InitiateUpdate();
+				Assert.Equal(new[] { "bad.htm 0", "bad.xml 0", "good.htm 1" }, list.ListView.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[2].Text).OrderBy(s => s));
+
+				foreach (string name in new[] { "bad.xml", "bad.htm" }) {
+					list.ListView.SelectedItems.Clear();
+					list.ListView.Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true;
+					Assert.True(CommandRouter.TryInvoke(list, list, new ViewOpenSelectionCommand()));
+					LingoTextEditor fix = editor.ContainedEditors.OfType<LingoTextEditor>().Last();
+					Assert.Equal(project.SourceFolder.AddFile(name).ToFileSystemPath(), fix.CurrentUrl.ToFileSystemPath());
+					Assert.Equal(bad, fix.TextBox.Text);
+				}
+				Assert.True(editor.CloseCurrentProject());
+			}
+		}
+
+		[Fact]
+		public void AlignReadsATextPair() {
+			var wizard = new NewAlignProjectWizardDialog {
+				SourceProject = new Url(Write("notes.txt", "The printer is ready.\nPress OK.\n")),
+				TargetProject = new Url(Write("notes-fr.txt", "L'imprimante est prête.\nAppuyez sur OK.\n"))
+			};
+			wizard.PropertyBag["attribute_SourceLanguage"] = "en-US";
+			wizard.PropertyBag["attribute_TargetLanguage"] = "fr-FR";
+			wizard.PropertyBag["attribute_Folder"] = Path.Combine(mFolder, "out");
+			wizard.PropertyBag["attribute_Name"] = "Notes";
+			wizard.Show();
+			foreach (string page in new[] { "SelectLanguage", "Folder", "Finish" })
+				Assert.True(wizard.SelectPage(page));
+			wizard.FinishButton.PerformClick();
+			for (DateTime until = DateTime.Now.AddSeconds(60); wizard.Visible && DateTime.Now < until; Thread.Sleep(20))
+				System.Windows.Forms.Application.DoEvents();
+
+			using (var project = new AlignProject()) {
+				project.Load(new Url(Path.Combine(mFolder, "out", "Notes.lialignf", "Notes.lialign")));
+				var pair = project.FilePairs().Single();
+				Assert.Equal(new[] { "Press OK.", "Appuyez sur OK." }, new[] { pair.Key, pair.Value }.Select(u => new AlignSegmentFile(u)[1].DisplayString));
+			}
+		}
+	}
+}
