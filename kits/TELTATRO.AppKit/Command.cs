@@ -414,6 +414,26 @@ namespace TELTATRO.AppKit {
 				CommandRouter.UpdateUI(control);
 		}
 
+		/// <summary>
+		/// Runs, as its menu item would, the enabled command that shows keys as its shortcut among the menu items of items and
+		/// their submenus; false when there is none.
+		/// </summary>
+		internal static bool RunShortcut(ToolStripItemCollection items, Keys keys) {
+			foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>()) {
+				Binding b;
+				if (smBindings.TryGetValue(item, out b) && !b.Owner && !b.Generated && b.Command.ShortcutKeys == keys) {
+					UpdateItem(item, false);
+					if (item.Enabled) {
+						b.Command.Invoke(item, null);
+						return true;
+					}
+				} else if (item.HasDropDownItems && RunShortcut(item.DropDownItems, keys)) {
+					return true;
+				}
+			}
+			return false;
+		}
+
 		static object ValueOf(object item) {
 			DialogItem dialogItem = item as DialogItem;
 			return dialogItem != null ? dialogItem.Value : item;

@@ -523,9 +523,12 @@ namespace TELTATRO.AppKit {
 			return command != null && CommandRouter.TryInvoke(this, this, command);
 		}
 
-		/// <summary>Runs the editor's accelerator of keyData through the responder chain, else the menu shortcuts and the holding editor's accelerators.</summary>
+		/// <summary>
+		/// Runs the editor's accelerator of keyData through the responder chain, else the command its main menu shows with that
+		/// shortcut, else the holding editor's accelerators.
+		/// </summary>
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData) {
-			return RunAccelerator(keyData) || base.ProcessCmdKey(ref msg, keyData);
+			return RunAccelerator(keyData) || (MainMenuStrip != null && Command.RunShortcut(MainMenuStrip.Items, keyData)) || base.ProcessCmdKey(ref msg, keyData);
 		}
 
 		/// <summary>Runs the accelerator of keyData (of this editor or, failing that, of the editors holding it) for a view of this editor.</summary>

@@ -359,14 +359,17 @@ namespace TELTATRO.AppKit {
 			return OpenContainedEditor(url);
 		}
 
-		/// <summary>A new editor for url from the <see cref="IEditorLoader"/> controllers, a browser for a url opened as html, or null.</summary>
+		/// <summary>
+		/// A new editor for url from the <see cref="IEditorLoader"/> controllers, a browser for a url opened as html (or an html
+		/// file that no controller takes, such as a report reopened with its project), or null.
+		/// </summary>
 		protected override Editor NewContainedEditor(IUrl url) {
 			foreach (IEditorLoader loader in ResponderControllers.OfType<IEditorLoader>()) {
 				Editor e = loader.CreateEditor(url);
 				if (e != null)
 					return e;
 			}
-			if (url.OpenAs == "html")
+			if (url.OpenAs == "html" || url.HasExtensionIn("html"))
 				return new WebBrowserEditor();
 			return base.NewContainedEditor(url);
 		}

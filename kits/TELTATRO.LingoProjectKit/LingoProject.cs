@@ -59,6 +59,7 @@ namespace TELTATRO.LingoProjectKit {
 		#region Fields
 
 		private readonly Dictionary<IUrl, XmlElement> mFiles = new Dictionary<IUrl, XmlElement>();
+		private ITranslationMemoryController mProjectTMController;
 		private readonly HashSet<IUrl> mRecentlyCompleted = new HashSet<IUrl>();
 		private RfsFileSystem mRootRfs;
 		private ExecContext mExecContext;
@@ -181,8 +182,14 @@ namespace TELTATRO.LingoProjectKit {
 		#endregion
 		#region Translation memories
 
-		/// <summary>The project's translation memories (read from its TMConnection elements, written back when it is saved).</summary>
-		public ITranslationMemoryController ProjectTMController { get; set; }
+		/// <summary>The project's translation memories (read from its TMConnection elements, written back when set and when it is saved).</summary>
+		public ITranslationMemoryController ProjectTMController {
+			get { return mProjectTMController; }
+			set {
+				mProjectTMController = value;
+				SaveProjectTMController();
+			}
+		}
 
 		/// <summary>The project's machine translation providers (read from its MTProvider Name="" elements, written back when it is saved).</summary>
 		public IMTController ProjectMTController { get; set; }
@@ -211,7 +218,7 @@ namespace TELTATRO.LingoProjectKit {
 		}
 
 		private void SaveProjectTMController() {
-			if (ProjectTMController == null) return;
+			if (ProjectTMController == null || Root == null) return;
 			Root.RemoveChildren("TMConnection");
 			foreach (ITranslationMemoryConnection tm in ProjectTMController.TMConnections) {
 				XmlNode node = Root.AddChild("TMConnection");

@@ -15,8 +15,8 @@ using Xunit;
 
 namespace TorbeTra.Tests.Align {
 	/// <summary>
-	/// Jobs A1, A3 and A6 from Align's start: the main window's title and menus, a .lialign opened into the file map
-	/// (filtered by file type, a pair opened), and a local translation memory created and put on the memories' list.
+	/// Jobs A1, A3, A4 and A6 from Align's start: the main window's title and menus, a .lialign opened into the file map
+	/// (filtered by file type, a pair opened, changed and saved), and a local translation memory created and put on the memories' list.
 	/// </summary>
 	public class AlignStartTests : IDisposable {
 		private readonly string mFolder = Path.Combine(Path.GetTempPath(), "alignstart-" + Guid.NewGuid().ToString("N"));
@@ -80,6 +80,14 @@ namespace TorbeTra.Tests.Align {
 				Assert.Equal("b.txt", grid["Source", 0].Value);
 				Assert.True(editor.OpenContainedEditor(new Url(Path.Combine(mFolder, "Source", "b_3.txt.liseg"))));
 				Assert.Single(editor.ContainedEditors.OfType<AlignFileEditor>());
+
+				// a blank cell added to the pair and saved: the map shows the saved count
+				var pair = editor.ContainedEditors.OfType<AlignFileEditor>().Single();
+				var pane = pair.EditorBody.Controls.OfType<AlignPaneView>().Single();
+				pane.GridView.Rows[0].Cells["Source"].Selected = true;
+				Assert.True(CommandRouter.TryInvoke(pane, pane, new EditAddCellCommand()));
+				Assert.True(pair.Save());
+				Assert.Equal(2, grid["SourceCount", 0].Value);
 
 				StringList providers = Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey);
 				string name = "AlignTest" + Guid.NewGuid().ToString("N");

@@ -6,7 +6,7 @@ using Xunit;
 namespace TorbeTra.Tests.AppKit {
 	/// <summary>
 	/// The responder chain (pane view, editor, MDI editor, its controllers), the update pass,
-	/// accelerators, and undo and redo of an operation.
+	/// accelerators and menu shortcuts, and undo and redo of an operation.
 	/// </summary>
 	public class CommandRoutingTests {
 		private class TagPaneView : PaneView {
@@ -127,6 +127,24 @@ namespace TorbeTra.Tests.AppKit {
 			Assert.True(document.Press(Keys.Control | Keys.N));
 			Assert.False(document.Press(Keys.Control | Keys.F12));
 			Assert.Equal(1, view.Retrieved);
+		}
+
+		[Fact]
+		public void MenuShortcutRunsItsCommandAlongTheChain() {
+			DocumentEditor document;
+			MelneRelController controller;
+			MakeChain(out document, out controller);
+			var menu = new ToolStripMenuItem("Edit");
+			document.MainMenuStrip = new MenuStrip();
+			document.MainMenuStrip.Items.Add(menu);
+			new EditUndoCommand().AddTo(document, menu);
+			Operation operation = document.StartOperation("Set text");
+			operation.AddChange(new SetTextChange(document, "target"));
+			operation.Run();
+
+			Assert.True(document.Press(Keys.Control | Keys.Z));
+			Assert.Equal("source", document.Text2);
+			Assert.False(document.Press(Keys.Control | Keys.Z));
 		}
 
 		[Fact]

@@ -283,6 +283,11 @@ namespace TELTATRO.AlignFileEditorKit {
 			}
 			mSourceFile.Save();
 			mTargetFile.Save();
+			Project.SetFileProperty(mSourceFile.SourceUrl, "segmentCount", mSourceFile.Count);
+			Project.SetFileProperty(mTargetFile.SourceUrl, "segmentCount", mTargetFile.Count);
+			Project.Save();
+			if (Project.CurrentEditor != null) // the file map shows the new counts
+				Project.CurrentEditor.Open(Project.SourceUrl);
 			return true;
 		}
 

@@ -340,7 +340,9 @@ namespace TELTATRO.AlignProjectKit
 			XmlElement map = LookupMap( file, CategoryForUrl( file ) );
 			if( map == null ) return false;
 
-			map.SetAttribute( prop.Capitalize(), value );
+			if( prop == "segmentCount" ) // the file's count, where FilePairsOfType reads it
+				map = (XmlElement)map.LookupChild( CategoryForUrl( file ).ToString() );
+			map.SetAttribute( prop == "segmentCount" ? "Count" : prop.Capitalize(), value );
 			return true;
 		}
 
