@@ -1081,26 +1081,19 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Lists the known translation memories as the items of the command and opens the one chosen.</summary>
 		protected bool OnEditDatabaseCommand(CommandContext cc) {
-			StringList tms = Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey);
-			if (cc.InUpdate) {
-				cc.Enabled = SupportsTranslationMemory && tms.Count > 0;
-				DialogItemList items = new DialogItemList();
-				foreach (string tm in tms)
-					items.Add(new DialogItem(new Url(tm), tm));
-				cc.Items = items;
-				return true;
-			}
+			if (cc.InUpdate)
+				return ListTranslationMemories(cc, false);
 			IUrl url = ArgumentUrl(cc);
 			if (url == null || !OpenContainedEditor(url))
 				cc.Failed = true;
 			return true;
 		}
 
-		/// <summary>Lists the server translation memories (not the local files) as the items of cc, for a submenu of them.</summary>
-		protected bool ListServerTranslationMemories(CommandContext cc) {
+		/// <summary>Lists the known translation memories (with serverOnly, not the local files) as the items of cc, for a submenu of them.</summary>
+		protected bool ListTranslationMemories(CommandContext cc, bool serverOnly) {
 			DialogItemList items = new DialogItemList();
 			foreach (string tm in Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey))
-				if (!new Url(tm).IsLocalFile)
+				if (!serverOnly || !new Url(tm).IsLocalFile)
 					items.Add(new DialogItem(new Url(tm), tm));
 			cc.Items = items;
 			cc.Enabled = SupportsTranslationMemory && items.Count > 0;

@@ -744,7 +744,7 @@ namespace TELTATRO.AlignMdiEditorKit {
         protected bool OnToolsUpdateDatabaseCommand (CommandContext cc) {
             if (cc.InUpdate) {
                 if (cc.Argument == null) // the submenu of the server memories
-                    return ListServerTranslationMemories (cc);
+                    return ListTranslationMemories (cc, true);
                 cc.Enabled = cc.Argument != null;
                 return true;
             }

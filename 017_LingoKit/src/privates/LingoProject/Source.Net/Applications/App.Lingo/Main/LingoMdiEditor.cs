@@ -2438,7 +2438,7 @@ namespace TELTATRO.LingoMdiEditorKit
 			if ( cc.InUpdate )
 				{
 				if ( cc.Argument == null ) // the submenu of the server memories
-					return ListServerTranslationMemories( cc );
+					return ListTranslationMemories( cc, true );
 				cc.Enabled = cc.Argument != null;
 				return true;
 				}
