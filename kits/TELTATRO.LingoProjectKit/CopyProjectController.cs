@@ -93,8 +93,9 @@ namespace TELTATRO.LingoProjectKit {
 			}
 		}
 
-		/// <summary>Unpacks a package into <see cref="TargetFolder"/>.</summary>
+		/// <summary>Copies a package and unpacks it into <see cref="TargetFolder"/>.</summary>
 		protected virtual void CopyPackage(IUrl source) {
+			CopyOne(source, Destination(source));
 			using (IFilePackage package = FileSystem.OpenReadOnlyPackage(source))
 				package.Unpack(TargetFolder);
 			CopiedFiles.AddRange(FileSystem.CollectFiles(TargetFolder, null, FileTreeOperation.Recursive));
@@ -110,14 +111,15 @@ namespace TELTATRO.LingoProjectKit {
 			FileSystem.TryDeleteFolder(package);
 		}
 
-		/// <summary>Copies a DITA map and the maps and topics it reaches.</summary>
+		/// <summary>Copies a DITA map and the maps and topics it reaches (below its folder, when that is not below <see cref="OriginalFolder"/>).</summary>
 		protected virtual void CopyDita(IUrl orig, IUrl target) {
+			IUrl root = OriginalFolder.IsPrefixOf(orig) ? OriginalFolder : orig.ToFolder();
 			HashSet<IUrl> done = new HashSet<IUrl>();
 			Queue<IUrl> todo = new Queue<IUrl>(new[] { orig });
 			while (todo.Count > 0) {
 				IUrl file = todo.Dequeue();
-				if (!done.Add(file) || !file.DoesFileExist() || !OriginalFolder.IsPrefixOf(file)) continue;
-				CopyOne(file, Destination(file));
+				if (!done.Add(file) || !file.DoesFileExist() || !root.IsPrefixOf(file)) continue;
+				CopyOne(file, file.ToReplacedPrefix(root, TargetFolder));
 				if (!XmlDocumentWrapper.IsXmlFile(file)) continue;
 				XmlDocument doc = new XmlDocument();
 				try {

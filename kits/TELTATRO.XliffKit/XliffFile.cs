@@ -87,7 +87,7 @@ namespace TELTATRO.XliffKit {
 		/// <summary>
 		/// As GetXliff(url), but first makes the internal XLIFF and skeleton of the XML file url (of its property file if url
 		/// is not XML but has one) if there is none: each element holding text becomes a trans-unit (its child elements inline
-		/// tags), as do alt and title attributes; so do each line of a text file and each paragraph of a Word or PowerPoint
+		/// tags; an InDesign paragraph is one with its character ranges as tags), as do alt and title attributes; so do each line of a text file and each paragraph of a Word or PowerPoint
 		/// document (its formatted runs tags). The text is divided into sentence segments by the SRX rules of sourceLanguage.
 		/// An XLIFF file gets a copy as its internal XLIFF.
 		/// </summary>
@@ -158,13 +158,14 @@ namespace TELTATRO.XliffKit {
 				string id = AddUnit(body, "x-" + a.LocalName, new TokenizedString(a.Value), sources);
 				a.Value = AttributeMark + id + AttributeMark;
 			}
-			if (!e.ChildNodes.OfType<XmlCharacterData>().Any(n => !(n is XmlComment) && n.Value.Trim().Length > 0)) {
+			bool story = e.LocalName == "ParagraphStyleRange" && e.SelectSingleNode(".//*[local-name()='ParagraphStyleRange']") == null && e.SelectSingleNode(".//*[local-name()='Content'][normalize-space()]") != null;
+			if (!story && !e.ChildNodes.OfType<XmlCharacterData>().Any(n => !(n is XmlComment) && n.Value.Trim().Length > 0)) {
 				foreach (XmlElement child in e.ChildNodes.OfType<XmlElement>().ToList()) Extract(child, body, sources);
 				return;
 			}
 			List<ITagToken> tags = new List<ITagToken>();
 			StringBuilder sb = new StringBuilder();
-			AddContent(e.ChildNodes, sb, tags);
+			AddContent(e.ChildNodes, sb, tags, story);
 			string text = sb.ToString();
 			int start = text.Length - text.TrimStart().Length, end = text.TrimEnd().Length;
 			string unitId = AddUnit(body, "x-" + e.LocalName, new TokenizedString(text.Substring(start, end - start), tags), sources);
@@ -203,22 +204,23 @@ namespace TELTATRO.XliffKit {
 			return id;
 		}
 
-		// text as text, elements as tags (a pair, or one self-closing tag if empty), anything else as a placeholder tag
-		private static void AddContent(XmlNodeList nodes, StringBuilder sb, List<ITagToken> tags) {
+		// text as text, elements as tags (a pair, or one self-closing tag if empty), anything else as a placeholder tag; in an InDesign
+		// paragraph (story) only Content holds text: the other elements without Content are placeholders, the white space around them is left out
+		private static void AddContent(XmlNodeList nodes, StringBuilder sb, List<ITagToken> tags, bool story) {
 			foreach (XmlNode node in nodes) {
 				XmlElement e = node as XmlElement;
 				TagToken tag;
-				if (e != null) {
+				if (e != null && !(story && e.SelectSingleNode("descendant-or-self::*[local-name()='Content']") == null)) {
 					string start = "<" + e.Name + string.Concat(e.Attributes.Cast<XmlAttribute>().Select(a => " " + a.Name + "=\"" + SecurityElement.Escape(a.Value) + "\""));
 					int id = tags.Count == 0 ? 1 : tags.Max(t => t.ID) + 1;
 					tag = new TagToken(0, start + (e.HasChildNodes ? ">" : "/>"), e.HasChildNodes ? TagType.Opening : TagType.SelfClosing, id);
 					tags.Add(tag);
 					sb.Append(tag.Marker);
 					if (!e.HasChildNodes) continue;
-					AddContent(e.ChildNodes, sb, tags);
+					AddContent(e.ChildNodes, sb, tags, story);
 					tag = new TagToken(0, "</" + e.Name + ">", TagType.Closing, id);
 				} else if (node is XmlCharacterData && !(node is XmlComment)) {
-					sb.Append(node.Value);
+					if (!story || node.ParentNode.LocalName == "Content" || node.Value.Trim().Length > 0) sb.Append(node.Value);
 					continue;
 				} else {
 					tag = new TagToken(0, node.OuterXml, TagType.Placeholder, tags.Count == 0 ? 1 : tags.Max(t => t.ID) + 1);

@@ -7,8 +7,8 @@ using TELTATRO.XmlKit;
 namespace TELTATRO.XliffKit {
 	/// <summary>
 	/// Makes the internal XLIFF files (see <see cref="XliffFile.GetXliff(IUrl, string, string)"/>) of the files to translate
-	/// in a folder: the XML files of the translation candidate types, text, Word and PowerPoint documents, and the property files
-	/// the filters name.
+	/// in a folder: the files of the translation candidate types (XML, DITA, XLIFF, Contributor, Wordfast and Mimic), text, Word
+	/// and PowerPoint documents, and the property files the filters name.
 	/// </summary>
 	public class XliffGeneratorController : Controller {
 		readonly IUrl mFolder;
@@ -27,12 +27,16 @@ namespace TELTATRO.XliffKit {
 		/// <summary>Each file given an XLIFF (a property file's owner when it exists), with its number of units.</summary>
 		public IDictionary<IUrl, int> XliffsWithCounts { get; } = new Dictionary<IUrl, int>();
 
+		/// <summary>The extensions of the files to translate.</summary>
+		private static readonly string smExtensions = LingoProject.TranslationCandidateExtensions + ";" + DitaLingoProject.TranslationCandidateExtensions + ";" +
+			MimicLingoProject.TranslationCandidateExtensions + ";" + XliffFile.ExtensionList + ";mcdoc;txml;" + XliffFile.DocumentExtensionList;
+
 		/// <summary>Makes the XLIFF files (in sub folders too if recursive); files whose XML does not parse are logged and listed without units, to be fixed.</summary>
 		public void Generate(bool recursive) {
-			string patterns = LingoProject.TranslationCandidatePatterns + ";" + Url.ExtensionListToPatternList(XliffFile.DocumentExtensionList) + (string.IsNullOrEmpty(mFilters) ? "" : ";" + mFilters);
+			string patterns = Url.ExtensionListToPatternList(smExtensions) + (string.IsNullOrEmpty(mFilters) ? "" : ";" + mFilters);
 			foreach (Url url in FileSystem.Shared.CollectFiles(mFolder, patterns, recursive ? FileTreeOperation.Recursive : FileTreeOperation.SingleLevel)) {
 				ExecContext.ThrowOnAborted();
-				if (url.IsInternalXliff() || !(XmlDocumentWrapper.IsXmlFile(url) || url.HasExtensionIn(XliffFile.DocumentExtensionList)))
+				if (url.IsInternalXliff() || !(XmlDocumentWrapper.IsXmlFile(url) || url.HasExtensionIn(smExtensions)))
 					continue;
 				IUrl file = url.HasExtensionIn(FileSystem.PropertyFileExtension) && url.RemoveExtension().DoesFileExist() ? url.RemoveExtension() : url;
 				ExecContext.SetStatus2(file.Name);

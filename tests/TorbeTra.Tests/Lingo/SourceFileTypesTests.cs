@@ -161,12 +161,51 @@ namespace TorbeTra.Tests.Lingo {
 		}
 
 		[Fact]
+		public void DitaXliffContributorWordfastAndMimicFilesAreTranslated() {
+			const string xliff = "<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\"><file original=\"a.txt\" source-language=\"en-US\" datatype=\"plaintext\"><body>"
+				+ "<trans-unit id=\"a\"><source>Open the lid.</source></trans-unit><trans-unit id=\"b\"><source>Close it.</source></trans-unit></body></file></xliff>";
+			Directory.CreateDirectory(Path.Combine(mFolder, "docs"));
+			Directory.CreateDirectory(Path.Combine(mFolder, "maps"));
+			Write("maps/setup.dita", "<!DOCTYPE topic PUBLIC \"-//OASIS//DTD DITA Topic//EN\" \"topic.dtd\"><topic id=\"s\"><title>Setup</title><body><p>Plug it in.</p></body></topic>");
+			LingoProject project = Generate(Write("docs/strings.xlf", xliff), Write("maps/guide.ditamap", "<map><title>Guide</title><topicref href=\"setup.dita\"/></map>"),
+				Write("docs/page.mcdoc", "<html><body><p>Hello.</p></body></html>"), Write("docs/job.txml", "<txml><translatable><segment><source>Next.</source></segment></translatable></txml>"),
+				Write("docs/intro.mcmovie", "<CaptureMovie><Frame><Caption>Click here.</Caption></Frame></CaptureMovie>"));
+
+			Assert.Equal(new[] { "guide.ditamap 1", "intro.mcmovie 1", "job.txml 1", "page.mcdoc 1", "setup.dita 2", "strings.xlf 2" },
+				project.CollectFiles().Select(f => f.Name + " " + project.LookupSegmentCount(f)).OrderBy(s => s));
+			IUrl strings = project.CollectFiles().Single(f => f.Name == "strings.xlf");
+			Assert.Equal(new[] { "Open the lid.", "Close it." }, XliffFile.GetXliff(strings).TranslationUnits.Select(u => u.Source.DisplayString));
+
+			var exported = new System.Xml.XmlDocument();
+			exported.Load(Path.Combine(TranslateAndExport(project, strings, "P"), "strings.xlf"));
+			System.Xml.XmlNodeList targets = exported.GetElementsByTagName("target");
+			Assert.Equal(2, targets.Count);
+			AssertScrambled("Open the lid.", targets[0].InnerText);
+		}
+
+		[Fact]
+		public void BundleBecomesAProjectOfItsXliffFiles() {
+			string bundle = Path.Combine(mFolder, "returned.zip");
+			using (ZipArchive zip = System.IO.Compression.ZipFile.Open(bundle, ZipArchiveMode.Create))
+			using (var writer = new StreamWriter(zip.CreateEntry("Target/guide.htm.xlf").Open()))
+				writer.Write("<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\"><file original=\"guide.htm\" source-language=\"en-US\" datatype=\"xml\">"
+					+ "<body><trans-unit id=\"1\"><source>Welcome.</source></trans-unit></body></file></xliff>");
+			LingoProject project = Generate(bundle);
+
+			IUrl file = project.CollectFiles().Single();
+			Assert.Equal("guide.htm.xlf", file.Name);
+			Assert.Equal(1, project.LookupSegmentCount(file));
+			Assert.True(project.TargetFolder.AddFile("returned.zip").DoesFileExist());
+		}
+
+		[Fact]
 		public void InDesignStoriesAreTranslatedAndPackedBack() {
 			string idml = Path.Combine(mFolder, "doc.idml");
 			using (ZipArchive zip = System.IO.Compression.ZipFile.Open(idml, ZipArchiveMode.Create)) {
 				foreach (string[] entry in new[] { new[] { "designmap.xml", "<Document><idPkg:Story xmlns:idPkg=\"urn:p\" src=\"Stories/Story_u1.xml\"/></Document>" },
-					new[] { "Stories/Story_u1.xml", "<idPkg:Story xmlns:idPkg=\"urn:p\"><Story Self=\"u1\"><ParagraphStyleRange><CharacterStyleRange><Content>Turn it on.</Content>"
-					+ "</CharacterStyleRange></ParagraphStyleRange></Story></idPkg:Story>" } })
+					new[] { "Stories/Story_u1.xml", "<idPkg:Story xmlns:idPkg=\"urn:p\"><Story Self=\"u1\"><ParagraphStyleRange>\n\t<CharacterStyleRange><Content>Close the door </Content>"
+					+ "</CharacterStyleRange>\n\t<CharacterStyleRange FontStyle=\"Bold\"><Properties><Leading type=\"unit\">12</Leading></Properties><Content>gently</Content>"
+					+ "</CharacterStyleRange><CharacterStyleRange><Content>.</Content></CharacterStyleRange></ParagraphStyleRange></Story></idPkg:Story>" } })
 					using (var writer = new StreamWriter(zip.CreateEntry(entry[0]).Open()))
 						writer.Write(entry[1]);
 			}
@@ -175,6 +214,7 @@ namespace TorbeTra.Tests.Lingo {
 			IUrl story = project.CollectFiles().Single();
 			Assert.Equal(Path.Combine("doc", "Stories", "Story_u1.xml"), story.ToRelative(project.TargetFolder).ToFileSystemPath());
 			Assert.Equal(1, project.LookupSegmentCount(story));
+			Assert.Equal("Close the door gently.", XliffFile.GetXliff(story).TranslationUnits.Single().Source.DisplayString);
 
 			string exported = Path.Combine(TranslateAndExport(project, story, "P"), "doc.idml");
 			Assert.False(Directory.Exists(Path.Combine(Path.GetDirectoryName(exported), "doc")));
@@ -182,7 +222,9 @@ namespace TorbeTra.Tests.Lingo {
 				var doc = new System.Xml.XmlDocument();
 				using (Stream stream = zip.GetEntry("Stories/Story_u1.xml").Open())
 					doc.Load(stream);
-				AssertScrambled("Turn it on.", doc.SelectSingleNode("//Content").InnerText);
+				AssertScrambled("Close the door gently.", string.Concat(doc.SelectNodes("//ParagraphStyleRange//text()[not(ancestor::Properties)]").Cast<System.Xml.XmlNode>().Select(c => c.Value)));
+				Assert.Equal(6, doc.SelectSingleNode("//CharacterStyleRange[@FontStyle='Bold']/Content").InnerText.Length);
+				Assert.Equal("12", doc.SelectSingleNode("//Leading").InnerText);
 				Assert.NotNull(zip.GetEntry("designmap.xml"));
 			}
 		}
@@ -190,7 +232,7 @@ namespace TorbeTra.Tests.Lingo {
 		[Fact]
 		public void MalformedXmlShowsInTheFileListAndOpensInTheFixXmlEditor() {
 			const string bad = "<html><body><p>One.</body></html>";
-			LingoProject project = Generate(Write("bad.xml", bad), Write("bad.htm", bad), Write("good.htm", "<html><body><p>Two.</p></body></html>"));
+			LingoProject project = Generate(Write("bad.xml", bad), Write("bad.htm", bad), Write("good.htm", "<html><body><p>Two.</p></body></html>"), Write("broken.xml", "<html<body>"));
 
 			using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
 			using (var editor = new LingoMdiEditor()) {
@@ -202,15 +244,15 @@ namespace TorbeTra.Tests.Lingo {
 				Assert.True(CommandRouter.TryInvoke(editor, editor, new ViewOpenFileListCommand()));
 				var list = (LingoFileBrowser)editor.FindPaneView("FileList");
 				((IUIUpdateConsumer)list).InitiateUpdate();
-				Assert.Equal(new[] { "bad.htm 0", "bad.xml 0", "good.htm 1" }, list.ListView.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[2].Text).OrderBy(s => s));
+				Assert.Equal(new[] { "bad.htm 0", "bad.xml 0", "broken.xml 0", "good.htm 1" }, list.ListView.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[2].Text).OrderBy(s => s));
 
-				foreach (string name in new[] { "bad.xml", "bad.htm" }) {
+				foreach (string name in new[] { "bad.xml", "bad.htm", "broken.xml" }) {
 					list.ListView.SelectedItems.Clear();
 					list.ListView.Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true;
 					Assert.True(CommandRouter.TryInvoke(list, list, new ViewOpenSelectionCommand()));
 					LingoTextEditor fix = editor.ContainedEditors.OfType<LingoTextEditor>().Last();
 					Assert.Equal(project.SourceFolder.AddFile(name).ToFileSystemPath(), fix.CurrentUrl.ToFileSystemPath());
-					Assert.Equal(bad, fix.TextBox.Text);
+					Assert.Equal(File.ReadAllText(Path.Combine(mFolder, name)), fix.TextBox.Text);
 				}
 				Assert.True(editor.CloseCurrentProject());
 			}
