@@ -134,7 +134,7 @@ namespace TELTATRO.LingoControlsKit
 		{
 			IUrl target = updated.ToReplacedPrefix(newRoot, this.Project.TargetFolder);
 			bool known = this.Project.CanTranslate(target);
-			if (!known && !(updated.HasExtensionIn(LingoProject.TranslationCandidateExtensions) && XmlDocumentWrapper.IsXmlFile(updated)))
+			if (!known && !(updated.HasExtensionIn(LingoProject.TranslationCandidateExtensions) && (XmlDocumentWrapper.IsXmlFile(updated) || updated.HasExtensionIn("xml"))))
 			{
 				if (updated.HasExtensionIn(CatapultProject.AllExtensionList))
 				{
@@ -147,13 +147,21 @@ namespace TELTATRO.LingoControlsKit
 			}
 
 			IUrl staged = this.SmartCopy(newRoot, updated, temporaryFolder, true, false, this.TargetLanguage);
-			if (staged == null || this.CorruptedFiles.Contains(updated))
+			XliffFile newXliff = staged == null || this.CorruptedFiles.Contains(updated) ? null : XliffFile.TryGetXliff(updated.ToReplacedPrefix(newRoot, temporaryFolder), this.SourceLanguage, this.TargetLanguage);
+			if (newXliff == null)
 			{
+				if (staged != null && !known) // a new file whose XML does not parse is listed without units, to be fixed
+				{
+					FileSystem.Shared.CopyFile(updated, updated.ToReplacedPrefix(newRoot, this.Project.SourceFolder));
+					FileSystem.Shared.CopyFile(updated, target);
+					this.NewFiles++;
+					this.Project.AddFiles(this.Project.SourceFolder, new[] { new KeyValuePair<IUrl, int>(target, 0) }, null);
+				}
+
 				return;
 			}
 
 			staged = updated.ToReplacedPrefix(newRoot, temporaryFolder);
-			XliffFile newXliff = XliffFile.GetXliff(staged, this.SourceLanguage, this.TargetLanguage);
 			XliffFile oldXliff = known ? XliffFile.GetXliff(target) : null;
 			if (oldXliff != null && oldXliff.Count == newXliff.Count && oldXliff.TranslationUnits.Zip(newXliff.TranslationUnits, (a, b) => a.Source.DisplayString == b.Source.DisplayString).All(same => same))
 			{

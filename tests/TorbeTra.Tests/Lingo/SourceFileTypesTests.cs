@@ -183,19 +183,35 @@ namespace TorbeTra.Tests.Lingo {
 			AssertScrambled("Open the lid.", targets[0].InnerText);
 		}
 
+		// a zip of the entries (name, text)
+		private string Zip(string name, params string[] entries) {
+			string path = Path.Combine(mFolder, name);
+			using (ZipArchive zip = System.IO.Compression.ZipFile.Open(path, ZipArchiveMode.Create))
+				for (int i = 0; i < entries.Length; i += 2)
+					using (var writer = new StreamWriter(zip.CreateEntry(entries[i]).Open()))
+						writer.Write(entries[i + 1]);
+			return path;
+		}
+
 		[Fact]
-		public void BundleBecomesAProjectOfItsXliffFiles() {
-			string bundle = Path.Combine(mFolder, "returned.zip");
-			using (ZipArchive zip = System.IO.Compression.ZipFile.Open(bundle, ZipArchiveMode.Create))
-			using (var writer = new StreamWriter(zip.CreateEntry("Target/guide.htm.xlf").Open()))
-				writer.Write("<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\"><file original=\"guide.htm\" source-language=\"en-US\" datatype=\"xml\">"
-					+ "<body><trans-unit id=\"1\"><source>Welcome.</source></trans-unit></body></file></xliff>");
-			LingoProject project = Generate(bundle);
+		public void BundleBecomesAProjectOfItsXliffFilesAndItsUpdateListsANewMalformedFile() {
+			const string xliff = "<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\"><file original=\"guide.htm\" source-language=\"en-US\" datatype=\"xml\">"
+				+ "<body><trans-unit id=\"1\"><source>Welcome.</source></trans-unit></body></file></xliff>";
+			LingoProject project = Generate(Zip("returned.zip", "Target/guide.htm.xlf", xliff));
 
 			IUrl file = project.CollectFiles().Single();
 			Assert.Equal("guide.htm.xlf", file.Name);
 			Assert.Equal(1, project.LookupSegmentCount(file));
 			Assert.True(project.TargetFolder.AddFile("returned.zip").DoesFileExist());
+
+			using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+			using (var update = new ProjectDiffProgressDialog(project, new Url(Zip("newer.zip", "Target/guide.htm.xlf", xliff, "Target/broken.xml", "<topic<body>")), null)) {
+				timer.Tick += OnTick;
+				timer.Start();
+				update.Run(null);
+				Assert.Equal(1, update.NewFiles);
+			}
+			Assert.Equal(new[] { "broken.xml 0", "guide.htm.xlf 1" }, project.CollectFiles().Select(f => f.Name + " " + project.LookupSegmentCount(f)).OrderBy(s => s));
 		}
 
 		[Fact]
