@@ -11,8 +11,8 @@ using TELTATRO.XmlKit;
 
 namespace TELTATRO.LingoProjectKit {
 	/// <summary>
-	/// Copies files, with what belongs to them (a Flare or Mimic project's folder, a DITA map's topics, property files),
-	/// from below <see cref="OriginalFolder"/> to the same places below <see cref="TargetFolder"/>. XML files get the
+	/// Copies files, with what belongs to them (a Flare or Mimic project's folder, a DITA map's topics, a MIF book's chapters,
+	/// property files), from below <see cref="OriginalFolder"/> to the same places below <see cref="TargetFolder"/>. XML files get the
 	/// copier's language, and those that do not parse are listed in <see cref="BadXmlFiles"/>.
 	/// </summary>
 	public class CopyProjectController : Controller {
@@ -149,9 +149,12 @@ namespace TELTATRO.LingoProjectKit {
 			CopyFolder(root, "*.fluser");
 		}
 
-		/// <summary>Copies a FrameMaker document or book.</summary>
+		/// <summary>Copies a FrameMaker document or book, and the chapters of a MIF book to their places.</summary>
 		protected virtual void CopyFrame(IUrl orig, IUrl target) {
 			CopyOne(orig, target);
+			if (!orig.IsMifBook()) return;
+			foreach (IUrl chapter in orig.LoadMifDocument().GetChapters(false).Where(c => c.DoesFileExist()))
+				CopyOne(chapter, Destination(chapter));
 		}
 
 		/// <summary>Copies the Mimic project in <see cref="OriginalFolder"/> (without its output).</summary>

@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Xml;
 
 using TELTATRO.CoreKit;
+using TELTATRO.MifKit;
 using TELTATRO.MsPowerPointInteropKit;
 using TELTATRO.MsWordInteropKit;
 using TELTATRO.TextUtilitiesKit;
@@ -18,7 +19,7 @@ namespace TELTATRO.XliffKit {
 	/// <summary>
 	/// The internal XLIFF 1.2 file of an original file "name.ext": "name.ext.xlf", with the skeleton "name.ext.skl" (the
 	/// original with each translatable text replaced by a reference to its trans-unit); an original that is XLIFF itself
-	/// has a copy and no skeleton; a text, Word or PowerPoint document has a copy of itself as skeleton (a deck's with its runs'
+	/// has a copy and no skeleton; a text, Word, PowerPoint or MIF document has a copy of itself as skeleton (a deck's with its runs'
 	/// ids in place of their text). Restore writes the original back from them (scrambled in trial mode).
 	/// </summary>
 	public class XliffFile {
@@ -28,8 +29,8 @@ namespace TELTATRO.XliffKit {
 		public const string ExtensionList = "xlf;xliff";
 		/// <summary>The extension of skeleton files.</summary>
 		public const string SkeletonExtension = "skl";
-		/// <summary>The extensions of the documents that are not XML: text (a unit a line), Word and PowerPoint (a unit a paragraph).</summary>
-		internal const string DocumentExtensionList = "txt;docx;pptx";
+		/// <summary>The extensions of the documents that are not XML: text (a unit a line), Word, PowerPoint and MIF (a unit a paragraph).</summary>
+		internal const string DocumentExtensionList = "txt;docx;pptx;mif";
 
 		private const string XliffNamespace = "urn:oasis:names:tc:xliff:document:1.2";
 		private const char AttributeMark = '\uE110';
@@ -87,9 +88,10 @@ namespace TELTATRO.XliffKit {
 		/// <summary>
 		/// As GetXliff(url), but first makes the internal XLIFF and skeleton of the XML file url (of its property file if url
 		/// is not XML but has one) if there is none: each element holding text becomes a trans-unit (its child elements inline
-		/// tags; an InDesign paragraph is one with its character ranges as tags), as do alt and title attributes; so do each line of a text file and each paragraph of a Word or PowerPoint
-		/// document (its formatted runs tags). The text is divided into sentence segments by the SRX rules of sourceLanguage.
-		/// An XLIFF file gets a copy as its internal XLIFF.
+		/// tags; an InDesign paragraph is one with its character ranges as tags), as do alt and title attributes; so do each line of
+		/// a text file and each paragraph of a Word, PowerPoint or MIF document (its formatted runs, or font changes and other inline
+		/// statements, tags). The text is divided into sentence segments by the SRX rules of sourceLanguage. An XLIFF file gets a
+		/// copy as its internal XLIFF.
 		/// </summary>
 		public static XliffFile GetXliff(IUrl url, string sourceLanguage, string targetLanguage) {
 			XliffFile xliff = GetXliff(url);
@@ -176,7 +178,7 @@ namespace TELTATRO.XliffKit {
 			if (end < text.Length) e.AppendChild(e.OwnerDocument.CreateTextNode(text.Substring(end)));
 		}
 
-		// makes trans-units of the lines of a text or the paragraphs of a Word or PowerPoint document, copying it to skeleton
+		// makes trans-units of the lines of a text or the paragraphs of a Word, PowerPoint or MIF document, copying it to skeleton
 		private static void ExtractDocument(IUrl url, IUrl skeleton, XmlElement body, List<ITokenizedString> sources) {
 			FileSystem.Shared.CopyFile(url, skeleton);
 			if (url.HasExtensionIn("docx")) {
@@ -189,6 +191,8 @@ namespace TELTATRO.XliffKit {
 				ppt.OpenPresentation(skeleton);
 				foreach (KeyValuePair<string, ITokenizedString> run in ppt.GetFormattedRuns(RunIdFormat)) AddUnit(body, "x-paragraph", run.Value, sources);
 				ppt.CloseAndSave();
+			} else if (url.HasExtensionIn("mif")) {
+				foreach (ITokenizedString paragraph in new MifDocument(url).GetFormattedParagraphs()) AddUnit(body, "x-paragraph", paragraph, sources);
 			} else {
 				foreach (Match line in smLineRegex.Matches(File.ReadAllText(url.ToFileSystemPath()))) AddUnit(body, "x-paragraph", new TokenizedString(line.Groups[2].Value), sources);
 			}
@@ -244,7 +248,7 @@ namespace TELTATRO.XliffKit {
 
 		/// <summary>
 		/// Writes the original file from the skeleton with each text replaced by its target (its source where there is no target,
-		/// sentence by sentence in a divided unit), a text, Word or PowerPoint document line by line or paragraph by paragraph;
+		/// sentence by sentence in a divided unit), a text, Word, PowerPoint or MIF document line by line or paragraph by paragraph;
 		/// without skeleton (the original is XLIFF), writes the XLIFF to it. In trial mode (GlobalVariables.InTrial) the letters of
 		/// the targets are scrambled.
 		/// </summary>
@@ -285,7 +289,7 @@ namespace TELTATRO.XliffKit {
 			doc.Save(Original.ToFileSystemPath());
 		}
 
-		// writes the text, Word or PowerPoint original from its skeleton with the units' outputs in order
+		// writes the text, Word, PowerPoint or MIF original from its skeleton with the units' outputs in order
 		private void RestoreDocument(List<string> outputs) {
 			if (Original.HasExtensionIn("docx")) {
 				AsposeWrapper word = new AsposeWrapper();
@@ -298,6 +302,10 @@ namespace TELTATRO.XliffKit {
 				ppt.OpenPresentation(Skeleton);
 				ppt.ReplaceRunTexts(outputs, smRunIdRegex, TranslationUnits.ToDictionary(u => u.Number, u => u.Source.TokenizedString.Tags.ToList()));
 				ppt.CloseAndSave(Original);
+			} else if (Original.HasExtensionIn("mif")) {
+				MifDocument mif = new MifDocument(Skeleton);
+				mif.ReplaceParagraphTexts(outputs);
+				mif.Save(Original);
 			} else {
 				int line = 0;
 				File.WriteAllText(Original.ToFileSystemPath(), smLineRegex.Replace(File.ReadAllText(Skeleton.ToFileSystemPath()), m => m.Groups[1].Value + outputs[line++] + m.Groups[3].Value));

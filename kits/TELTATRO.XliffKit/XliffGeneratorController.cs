@@ -7,8 +7,8 @@ using TELTATRO.XmlKit;
 namespace TELTATRO.XliffKit {
 	/// <summary>
 	/// Makes the internal XLIFF files (see <see cref="XliffFile.GetXliff(IUrl, string, string)"/>) of the files to translate
-	/// in a folder: the files of the translation candidate types (XML, DITA, XLIFF, Contributor, Wordfast and Mimic), text, Word
-	/// and PowerPoint documents, and the property files the filters name.
+	/// in a folder: the files of the translation candidate types (XML, DITA, XLIFF, Contributor, Wordfast and Mimic), text, Word,
+	/// PowerPoint and MIF documents (a MIF book has none: its chapters do), and the property files the filters name.
 	/// </summary>
 	public class XliffGeneratorController : Controller {
 		readonly IUrl mFolder;
@@ -36,7 +36,7 @@ namespace TELTATRO.XliffKit {
 			string patterns = Url.ExtensionListToPatternList(smExtensions) + (string.IsNullOrEmpty(mFilters) ? "" : ";" + mFilters);
 			foreach (Url url in FileSystem.Shared.CollectFiles(mFolder, patterns, recursive ? FileTreeOperation.Recursive : FileTreeOperation.SingleLevel)) {
 				ExecContext.ThrowOnAborted();
-				if (url.IsInternalXliff() || !(XmlDocumentWrapper.IsXmlFile(url) || url.HasExtensionIn(smExtensions)))
+				if (url.IsInternalXliff() || url.IsMifBook() || !(XmlDocumentWrapper.IsXmlFile(url) || url.HasExtensionIn(smExtensions)))
 					continue;
 				IUrl file = url.HasExtensionIn(FileSystem.PropertyFileExtension) && url.RemoveExtension().DoesFileExist() ? url.RemoveExtension() : url;
 				ExecContext.SetStatus2(file.Name);

@@ -67,7 +67,7 @@ namespace TELTATRO.LingoControlsKit
         }
         public static bool LackingFrame(this Dialog dlg, IUrl originalFile)
         {
-            if (originalFile == null || !originalFile.HasExtensionIn(FrameLingoProject.TranslationCandidateExtensions)) return false;
+            if (originalFile == null || !originalFile.HasExtensionIn("fm;book")) return false;
             var x = new FramePlugin();
             if (x.LookupHighestFrameMakerVersion() == null)
             {

@@ -218,7 +218,7 @@ namespace TELTATRO.AlignProjectKit
 			{
 				var mif = tmpMif.LoadMifDocument();
 				
-				foreach (var chapter in mif.GetChapters(false))
+				foreach (var chapter in mif.IsBook ? mif.GetChapters(false) : new[] { orig })
 				{
 					if (chapter.DoesFileExist())
 					{
