@@ -308,7 +308,7 @@ namespace TorbeTra.Tests.LingoTM {
 		}
 
 		[Fact]
-		public void AdvancedOpensTheConceptAndItsLanguageSets() {
+		public void AdvancedOpensTheConceptAndItsLanguageSetsAndKeepsItsDefinition() {
 			mEditor = new LingoMdiEditor();
 			mEditor.Init();
 			var manager = (TermbaseManager)mEditor.TermbaseAdminController;
@@ -327,11 +327,19 @@ namespace TorbeTra.Tests.LingoTM {
 				}), On<EditLanguageSetDialog>(f => {
 					phrases.Add(Find<TextBox>(f, "mContext").Text);
 					((IButtonControl)f.CancelButton).PerformClick();
-					mDrivers.Enqueue(On<EditTermbaseConceptDialog>(Accept));
+					mDrivers.Enqueue(On<EditTermbaseConceptDialog>(f2 => {
+						Find<TextBox>(f2, "mDefinition").Text = "The cover of a box.";
+						Accept(f2);
+					}));
 				})));
 
 				Assert.Equal(new[] { "lid", "Deckel", "lid" }, phrases);
 				Assert.Equal(1, termbase.ConceptCount);
+				using (var c = new System.Data.SQLite.SQLiteConnection("Data Source=" + termbase.SourceUrl.ToFileSystemPath()))
+				using (var definitions = new System.Data.SQLite.SQLiteCommand("SELECT Content FROM Definition", c)) {
+					c.Open();
+					Assert.Equal("The cover of a box.", definitions.ExecuteScalar());
+				}
 			} finally {
 				manager.RemoveTermbase(termbase);
 			}

@@ -120,6 +120,9 @@ namespace TELTATRO.LingoTermbaseKit
 
 		public XmlNode EntryNode { get; set; }
 
+		/// <summary>Whether the concept was edited in the concept dialog (Advanced...), so that <see cref="EntryNode"/> holds more than the two terms.</summary>
+		public bool ConceptEdited { get; private set; }
+
 		public AddTermDialog()
 			: base()
 		{
@@ -250,6 +253,7 @@ namespace TELTATRO.LingoTermbaseKit
 					}
 
 					UncacheNode();
+					ConceptEdited = true;
 				}
 
 				DialogResult = DialogResult.OK;

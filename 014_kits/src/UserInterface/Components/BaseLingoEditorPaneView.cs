@@ -684,7 +684,7 @@ namespace TELTATRO.LingoEditorKit {
         cc.Enabled = true;
         return true;
       }
-      InsertTranslation(false);
+      Editor.AcceptTranslation(InsertTranslation(false));
       return true;
     }
 
@@ -696,7 +696,7 @@ namespace TELTATRO.LingoEditorKit {
         cc.Enabled = SegmentTable.RowCount > 0;
         return true;
       }
-      InsertTranslation(false);
+      Editor.AcceptTranslation(InsertTranslation(false));
       Highlight(forward, nextAccepted);
       return true;
     }

@@ -110,7 +110,19 @@ namespace TELTATRO.LingoTermbaseKit
 					{
 						return true;
 					}
-					qat.DestinationTermbase.Add(new TermbaseTerm(qat.Language1, qat.SourceTerm, qat.SourceContext), new TermbaseTerm(qat.Language2, qat.TargetTerm, qat.TargetContext));
+					if (qat.ConceptEdited)
+					{
+						// the concept as the concept dialog left it: its definition, subject and other terms too
+						var tbx = new TBXFile();
+						tbx.LoadTemplate();
+						tbx.TermEntries = new[] { qat.EntryNode };
+						((Termbase)qat.DestinationTermbase).Upload(tbx.Document);
+						qat.DestinationTermbase.Save();
+					}
+					else
+					{
+						qat.DestinationTermbase.Add(new TermbaseTerm(qat.Language1, qat.SourceTerm, qat.SourceContext), new TermbaseTerm(qat.Language2, qat.TargetTerm, qat.TargetContext));
+					}
 					var editor = Editor.FindContainedEditor(qat.DestinationTermbase.SourceUrl);
 					if (editor != null)
 					{
