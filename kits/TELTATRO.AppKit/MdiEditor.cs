@@ -1089,12 +1089,13 @@ namespace TELTATRO.AppKit {
 			return true;
 		}
 
-		/// <summary>Lists the known translation memories (with serverOnly, not the local files) as the items of cc, for a submenu of them.</summary>
+		/// <summary>Lists the known translation memories (with serverOnly, not the local files) as the items of cc, for a submenu of them,
+		/// a server's without its password.</summary>
 		protected bool ListTranslationMemories(CommandContext cc, bool serverOnly) {
 			DialogItemList items = new DialogItemList();
 			foreach (string tm in Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey))
 				if (!serverOnly || !new Url(tm).IsLocalFile)
-					items.Add(new DialogItem(new Url(tm), tm));
+					items.Add(new DialogItem(new Url(tm), System.Text.RegularExpressions.Regex.Replace(tm, "^([a-z]+://[^/:@]*):[^/@]*@", "$1@")));
 			cc.Items = items;
 			cc.Enabled = SupportsTranslationMemory && items.Count > 0;
 			return true;

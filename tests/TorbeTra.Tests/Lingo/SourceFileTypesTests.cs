@@ -307,7 +307,10 @@ namespace TorbeTra.Tests.Lingo {
 				foreach (string name in new[] { "bad.xml", "bad.htm", "broken.xml" }) {
 					list.ListView.SelectedItems.Clear();
 					list.ListView.Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true;
-					Assert.True(CommandRouter.TryInvoke(list, list, new ViewOpenSelectionCommand()));
+					if (name == "bad.htm") // the pane's Open button
+						list.ToolStrips.Values.SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Text == "&Open").PerformClick();
+					else // a double-click
+						Assert.True(CommandRouter.TryInvoke(list, list, new ViewOpenSelectionCommand()));
 					LingoTextEditor fix = editor.ContainedEditors.OfType<LingoTextEditor>().Last();
 					Assert.Equal(project.SourceFolder.AddFile(name).ToFileSystemPath(), fix.CurrentUrl.ToFileSystemPath());
 					Assert.Equal(File.ReadAllText(Path.Combine(mFolder, name)), fix.TextBox.Text);

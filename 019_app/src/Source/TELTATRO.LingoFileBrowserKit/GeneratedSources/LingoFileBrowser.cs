@@ -586,7 +586,7 @@ namespace TELTATRO.LingoFileBrowserKit
           return true;
         cc.Argument = SelectedFile;
       }
-      if (cc.SenderItem == null && (XmlDocumentWrapper.IsXmlFile(SelectedFile) || SelectedFile.HasExtensionIn("xml"))) // an .xml broken at its root too
+      if (!cc.InUpdate && (XmlDocumentWrapper.IsXmlFile(SelectedFile) || SelectedFile.HasExtensionIn("xml"))) // an .xml broken at its root too
         try
         {
           var doc = new XDocument();
