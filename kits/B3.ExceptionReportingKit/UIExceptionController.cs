@@ -1,14 +1,26 @@
 using System;
+using System.Diagnostics;
 using System.Windows.Forms;
 using TELTATRO.CoreKit;
 
 namespace B3.ExceptionReportingKit {
-	/// <summary>Shows an unhandled exception to the user in a message box; the program goes on.</summary>
+	/// <summary>Shows an unhandled exception to the user in a message box (its details go to the trace); the program goes on.</summary>
 	public class UIExceptionController : IExceptionController {
-		/// <summary>Shows exception, with its details, to the user.</summary>
+		bool mShowing;
+
+		/// <summary>Shows exception's message to the user and traces its details; an exception while the box shows (or showing it) is only traced.</summary>
 		public void HandleException(Exception exception) {
-			string text = "An unexpected error occurred:\n\n" + exception.Message + "\n\nDetails:\n" + exception;
-			MessageBox.Show(text, GlobalVariables.ProgramTitle ?? System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			Trace.TraceError("Unexpected error: {0}", exception);
+			if (mShowing)
+				return;
+			mShowing = true;
+			try {
+				MessageBox.Show("An unexpected error occurred:\n\n" + exception.Message, GlobalVariables.ProgramTitle ?? System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			} catch (Exception e) {
+				Trace.TraceError("The error could not be shown: {0}", e);
+			} finally {
+				mShowing = false;
+			}
 		}
 	}
 }

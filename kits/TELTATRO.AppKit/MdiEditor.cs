@@ -1118,7 +1118,7 @@ namespace TELTATRO.AppKit {
 				cc.Enabled = url != null;
 				return true;
 			}
-			Process.Start(url.ToString());
+			UA.TrySendFile("default", url);
 			return true;
 		}
 
