@@ -169,6 +169,21 @@ namespace TELTATRO.AppKit {
 			}
 		}
 
+		/// <summary>Counts the window as closing (<see cref="Editor.WithinClosing"/>) while its documents get their closing events, which come before its own.</summary>
+		protected override void WndProc(ref Message m) {
+			const int WM_CLOSE = 0x0010;
+			if (m.Msg != WM_CLOSE) {
+				base.WndProc(ref m);
+				return;
+			}
+			WithinClosing++;
+			try {
+				base.WndProc(ref m);
+			} finally {
+				WithinClosing--;
+			}
+		}
+
 		/// <summary>Keeps the list of open documents while the documents close with the window.</summary>
 		protected override void OnFormClosing(FormClosingEventArgs e) {
 			base.OnFormClosing(e);

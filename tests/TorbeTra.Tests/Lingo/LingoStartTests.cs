@@ -96,7 +96,16 @@ namespace TorbeTra.Tests.Lingo {
 					Assert.Equal("TELTATRO.LingoProject", liprj.GetValue(""));
 
 				Assert.Equal(project, ((TELTATRO.LingoProjectKit.LingoProject)editor.GetCurrentProject()).SourceUrl);
-				editor.CloseCurrentProject();
+
+				// File > Exit with the project open closes the program, asking nothing
+				mDriver = f => f.Close();
+				using (var timer = new System.Windows.Forms.Timer { Interval = 100 }) {
+					timer.Tick += OnIdle;
+					timer.Start();
+					CommandRouter.TryInvoke(editor, editor, new FileExitCommand());
+				}
+				Assert.NotNull(mDriver);
+				Assert.True(editor.IsDisposed);
 			}
 		}
 
