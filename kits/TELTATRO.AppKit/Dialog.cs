@@ -187,6 +187,8 @@ namespace TELTATRO.AppKit {
 			if (owner == null || owner == this)
 				owner = Form.ActiveForm == this ? null : Form.ActiveForm;
 			DialogResult result = owner == null ? ShowDialog() : ShowDialog(owner);
+			if (owner != null)
+				owner.Activate(); // gives the keyboard back to the owner's active editor: Mono leaves that to a window manager
 			if (RethrowExceptions && mThreadException != null)
 				ExceptionDispatchInfo.Capture(mThreadException).Throw();
 			return result;

@@ -64,6 +64,7 @@ namespace TorbeTra.Tests.Align {
 			new AlignApplication().StartUpShared();
 			using (var editor = mEditor = new AlignMdiEditor()) {
 				editor.Init();
+				editor.Show();
 
 				Assert.Equal("TorbeTra Align", editor.Text);
 				Assert.Equal(new[] { "File", "Edit", "Translate", "View", "Tools", "Window", "Help" },
@@ -93,6 +94,7 @@ namespace TorbeTra.Tests.Align {
 				string name = "AlignTest" + Guid.NewGuid().ToString("N");
 				try {
 					Invoke(new ToolsCreateLocalTranslationMemoryCommand(), f => { ((NewLiteDatabaseDialog)f).DatabaseName = name; ((IButtonControl)f.AcceptButton).PerformClick(); });
+					Assert.True(pair.ContainsFocus); // the dialog closed, the keyboard (Ctrl+S) reaches the pair again
 					IUrl local = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
 					Assert.Equal(name, local.NameWithoutExtension);
 					Assert.True(local.DoesFileExist());
