@@ -412,10 +412,12 @@ namespace TELTATRO.AppKit {
 			return ActiveMdiChild as Editor ?? base.FindActiveContainedEditor();
 		}
 
-		/// <summary>Forgets e and the stored list of open documents.</summary>
+		/// <summary>Forgets e and the stored list of open documents; the keyboard goes back to the window when e held it.</summary>
 		protected override void OnContainedEditorClosed(Editor e) {
 			base.OnContainedEditorClosed(e);
 			SaveOpenDocuments();
+			if (!ContainsFocus && !mClosing && Form.ActiveForm == null)
+				Activate(); // Mono leaves that to a window manager
 		}
 
 		/// <summary>Stores a backup of url in <see cref="BackupsFolder"/>, when backups are on and url exists.</summary>

@@ -316,6 +316,9 @@ namespace TorbeTra.Tests.Lingo {
 					Assert.Equal(File.ReadAllText(Path.Combine(mFolder, name)), fix.TextBox.Text);
 				}
 				Assert.True(editor.CloseCurrentProject());
+				for (DateTime until = DateTime.Now.AddSeconds(2); list.ListView.Items.Count > 0 && DateTime.Now < until; Thread.Sleep(20))
+					System.Windows.Forms.Application.DoEvents();
+				Assert.Empty(list.ListView.Items);
 			}
 		}
 
