@@ -234,7 +234,7 @@ namespace TorbeTra.Tests.LingoTM {
 				using (var tm = LingoTranslationMemoryController.Create(new List<IUrl> { old }, new List<bool> { false }))
 					Upload(tm, "Close it.", "Schließen Sie es.");
 
-				Assert.True(Run(() => ClickMenu("Translate", "Update Translation Memory Schema...", old.ToString())));
+				Assert.True(Run(() => ClickMenu("Translate", "Update Translation Memory Schema...", old.ToString().Replace(":lingo@", "@")))); // shown without its password
 
 				copy = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
 				Assert.Equal(old.Name + "_" + GlobalVariables.ProgramVersion, copy.Name);
