@@ -36,7 +36,7 @@ namespace TELTATRO.XliffKit {
 			string patterns = Url.ExtensionListToPatternList(smExtensions) + (string.IsNullOrEmpty(mFilters) ? "" : ";" + mFilters);
 			foreach (Url url in FileSystem.Shared.CollectFiles(mFolder, patterns, recursive ? FileTreeOperation.Recursive : FileTreeOperation.SingleLevel)) {
 				ExecContext.ThrowOnAborted();
-				if (url.IsInternalXliff() || url.IsMifBook() || !(XmlDocumentWrapper.IsXmlFile(url) || url.HasExtensionIn(smExtensions)))
+				if (url.IsInternalXliff() || url.IsMifBook() || !(url.HasExtensionIn(smExtensions) || XmlDocumentWrapper.IsXmlFile(url)))
 					continue;
 				IUrl file = url.HasExtensionIn(FileSystem.PropertyFileExtension) && url.RemoveExtension().DoesFileExist() ? url.RemoveExtension() : url;
 				ExecContext.SetStatus2(file.Name);

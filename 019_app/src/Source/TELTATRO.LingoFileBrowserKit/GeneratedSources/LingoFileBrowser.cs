@@ -594,8 +594,6 @@ namespace TELTATRO.LingoFileBrowserKit
         }
         catch (System.Xml.XmlException)
         {
-          if(cc.InUpdate)
-            return true;
           cc.Argument = new Url(Project.GetSourceUrl(SelectedFile)) { OpenAs = "fixxml" }; // fixed in the correction editor
         }
         
