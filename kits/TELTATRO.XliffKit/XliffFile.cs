@@ -273,11 +273,13 @@ namespace TELTATRO.XliffKit {
 			XmlDocument doc = LoadXml(Skeleton);
 			foreach (XmlElement reference in doc.GetElementsByTagName("tu", XmlDocumentWrapper.TorbeTraURI).Cast<XmlElement>().ToList()) {
 				TranslationUnit unit;
+				XmlNode parent = reference.ParentNode;
 				if (units.TryGetValue(reference.GetAttribute("id"), out unit)) {
 					string markup = Output(unit, scramble, false);
-					foreach (XmlNode node in ParseInContext(markup, reference.ParentNode)) reference.ParentNode.InsertBefore(node, reference);
+					foreach (XmlNode node in ParseInContext(markup, parent)) parent.InsertBefore(node, reference);
 				}
-				reference.ParentNode.RemoveChild(reference);
+				parent.RemoveChild(reference);
+				if (parent.LocalName == "ParagraphStyleRange") MoveStoryText(parent);
 			}
 			foreach (XmlAttribute a in doc.SelectNodes("//@*").Cast<XmlAttribute>().Where(a => a.Value.IndexOf(AttributeMark) >= 0)) {
 				a.Value = smAttributeUnitRegex.Replace(a.Value, m => {
@@ -309,6 +311,24 @@ namespace TELTATRO.XliffKit {
 			} else {
 				int line = 0;
 				File.WriteAllText(Original.ToFileSystemPath(), smLineRegex.Replace(File.ReadAllText(Skeleton.ToFileSystemPath()), m => m.Groups[1].Value + outputs[line++] + m.Groups[3].Value));
+			}
+		}
+
+		// InDesign shows only the text of Content elements: the text that a target holds outside them (a match without tags gets the
+		// source's tags after its text) goes into the nearest Content before it, or the first where there is none before it; the text
+		// of placeholders (elements without Content) stays
+		private static void MoveStoryText(XmlNode paragraph) {
+			XmlNode content = null;
+			List<XmlNode> before = new List<XmlNode>();
+			foreach (XmlNode node in paragraph.SelectNodes(".//node()").Cast<XmlNode>().ToList()) {
+				if (node is XmlElement && node.LocalName == "Content") {
+					content = node;
+					foreach (XmlNode text in before) content.InsertBefore(text, content.FirstChild);
+					before.Clear();
+				} else if (node is XmlCharacterData && !(node is XmlComment) && node.ParentNode.LocalName != "Content" && node.ParentNode.SelectSingleNode(".//*[local-name()='Content']") != null) {
+					if (content == null) before.Insert(0, node);
+					else content.AppendChild(node);
+				}
 			}
 		}
 

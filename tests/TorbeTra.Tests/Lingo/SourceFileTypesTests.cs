@@ -71,11 +71,14 @@ namespace TorbeTra.Tests.Lingo {
 			return path;
 		}
 
-		// each unit of the project's file translated as "Traduit " and its source (tags kept), the project exported to out/name
-		private string TranslateAndExport(LingoProject project, IUrl file, string name) {
+		// each unit of the project's file translated as "Traduit " and its source (tags kept; from unit taglessFrom on, as a match
+		// without tags gets them from MT: after its text), the project exported to out/name
+		private string TranslateAndExport(LingoProject project, IUrl file, string name, int taglessFrom = int.MaxValue) {
 			XliffFile xliff = XliffFile.GetXliff(file);
+			int number = 0;
 			foreach (TranslationUnit unit in xliff.TranslationUnits) {
-				unit.Target.TokenizedString = new TokenizedString("Traduit ").Append(unit.Source.TokenizedString);
+				ITokenizedString source = unit.Source.TokenizedString;
+				unit.Target.TokenizedString = ++number < taglessFrom ? new TokenizedString("Traduit ").Append(source) : new TokenizedString("Traduit " + source.DisplayString + string.Concat(source.ComparisonString.Where(TagHelpers.Markers.Contains)), source.Tags);
 				unit.Target.Status = SegmentStatus.Confirmed;
 			}
 			xliff.Save();
@@ -224,7 +227,9 @@ namespace TorbeTra.Tests.Lingo {
 				foreach (string[] entry in new[] { new[] { "designmap.xml", "<Document><idPkg:Story xmlns:idPkg=\"urn:p\" src=\"Stories/Story_u1.xml\"/></Document>" },
 					new[] { "Stories/Story_u1.xml", "<idPkg:Story xmlns:idPkg=\"urn:p\"><Story Self=\"u1\"><ParagraphStyleRange>\n\t<CharacterStyleRange><Content>Close the door </Content>"
 					+ "</CharacterStyleRange>\n\t<CharacterStyleRange FontStyle=\"Bold\"><Properties><Leading type=\"unit\">12</Leading></Properties><Content>gently</Content>"
-					+ "</CharacterStyleRange><CharacterStyleRange><Content>.</Content></CharacterStyleRange></ParagraphStyleRange></Story></idPkg:Story>" } })
+					+ "</CharacterStyleRange><CharacterStyleRange><Content>.</Content></CharacterStyleRange></ParagraphStyleRange>"
+					+ "<ParagraphStyleRange><CharacterStyleRange><Content>Open the </Content></CharacterStyleRange><CharacterStyleRange FontStyle=\"Bold\"><Content>valve</Content>"
+					+ "</CharacterStyleRange></ParagraphStyleRange></Story></idPkg:Story>" } })
 					using (var writer = new StreamWriter(zip.CreateEntry(entry[0]).Open()))
 						writer.Write(entry[1]);
 			}
@@ -232,17 +237,20 @@ namespace TorbeTra.Tests.Lingo {
 
 			IUrl story = project.CollectFiles().Single();
 			Assert.Equal(Path.Combine("doc", "Stories", "Story_u1.xml"), story.ToRelative(project.TargetFolder).ToFileSystemPath());
-			Assert.Equal(1, project.LookupSegmentCount(story));
-			Assert.Equal("Close the door gently.", XliffFile.GetXliff(story).TranslationUnits.Single().Source.DisplayString);
+			Assert.Equal(2, project.LookupSegmentCount(story));
+			Assert.Equal("Close the door gently.", XliffFile.GetXliff(story).TranslationUnits[0].Source.DisplayString);
 
-			string exported = Path.Combine(TranslateAndExport(project, story, "P"), "doc.idml");
+			string exported = Path.Combine(TranslateAndExport(project, story, "P", 2), "doc.idml");
 			Assert.False(Directory.Exists(Path.Combine(Path.GetDirectoryName(exported), "doc")));
 			using (ZipArchive zip = System.IO.Compression.ZipFile.OpenRead(exported)) {
 				var doc = new System.Xml.XmlDocument();
 				using (Stream stream = zip.GetEntry("Stories/Story_u1.xml").Open())
 					doc.Load(stream);
-				AssertScrambled("Close the door gently.", string.Concat(doc.SelectNodes("//ParagraphStyleRange//text()[not(ancestor::Properties)]").Cast<System.Xml.XmlNode>().Select(c => c.Value)));
+				AssertScrambled("Close the door gently.", string.Concat(doc.SelectNodes("//ParagraphStyleRange[1]//text()[not(ancestor::Properties)]").Cast<System.Xml.XmlNode>().Select(c => c.Value)));
 				Assert.Equal(6, doc.SelectSingleNode("//CharacterStyleRange[@FontStyle='Bold']/Content").InnerText.Length);
+				// the translation without tags stands in the paragraph's first Content, none outside the Content elements
+				AssertScrambled("Open the valve", doc.SelectSingleNode("//ParagraphStyleRange[2]//Content").InnerText);
+				Assert.Empty(doc.SelectNodes("//ParagraphStyleRange/text() | //CharacterStyleRange/text()").Cast<System.Xml.XmlNode>().Where(t => t.Value.Trim().Length > 0));
 				Assert.Equal("12", doc.SelectSingleNode("//Leading").InnerText);
 				Assert.NotNull(zip.GetEntry("designmap.xml"));
 			}
