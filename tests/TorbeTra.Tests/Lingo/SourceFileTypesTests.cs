@@ -298,7 +298,7 @@ namespace TorbeTra.Tests.Lingo {
 		[Fact]
 		public void MalformedXmlShowsInTheFileListAndOpensInTheFixXmlEditor() {
 			const string bad = "<html><body><p>One.</body></html>";
-			LingoProject project = Generate(Write("bad.xml", bad), Write("bad.htm", bad), Write("good.htm", "<html><body><p>Two.</p></body></html>"), Write("broken.xml", "<html<body>"));
+			LingoProject project = Generate(Write("bad.xml", bad), Write("bad.htm", bad), Write("good.htm", "<html><body><p>Two.</p></body></html>"), Write("broken.xml", "<doc<p>Rake the leaves.</p></doc>"));
 
 			using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
 			using (var editor = new LingoMdiEditor()) {
@@ -323,6 +323,12 @@ namespace TorbeTra.Tests.Lingo {
 					Assert.Equal(project.SourceFolder.AddFile(name).ToFileSystemPath(), fix.CurrentUrl.ToFileSystemPath());
 					Assert.Equal(File.ReadAllText(Path.Combine(mFolder, name)), fix.TextBox.Text);
 				}
+				// fixed and saved, broken.xml gets its units and opens for translating
+				LingoTextEditor fixer = editor.ContainedEditors.OfType<LingoTextEditor>().Last();
+				fixer.TextBox.Text = "<doc><p>Rake the leaves.</p></doc>";
+				Assert.True(fixer.Save());
+				Assert.Equal("1", list.ListView.Items.Cast<ListViewItem>().Single(i => i.Text == "broken.xml").SubItems[2].Text);
+				Assert.IsType<LingoXliffEditor>(LingoEditor.CreateEditor(project.TargetFolder.AddFile("broken.xml"), project));
 				Assert.True(editor.CloseCurrentProject());
 				for (DateTime until = DateTime.Now.AddSeconds(2); list.ListView.Items.Count > 0 && DateTime.Now < until; Thread.Sleep(20))
 					System.Windows.Forms.Application.DoEvents();

@@ -6,6 +6,7 @@ using TELTATRO.CoreKit;
 using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.LingoProjectKit;
 using TELTATRO.TextUtilitiesKit;
+using TELTATRO.XliffKit;
 using TELTATRO.XmlKit;
 
 using XmlNode = System.Xml.XmlNode;
@@ -97,7 +98,6 @@ namespace TELTATRO.LingoEditorKit
                 return;
             }
             bool? wasSource = IsSource;
-            // Segmented into sentences (SRX rules of the source language) when reopened for translation: XliffFile.GetXliff.
             Document = testValidXmlDoc;
             //If this was a source, make it a target and copy it to the target folder
             if (wasSource != null)
@@ -156,7 +156,12 @@ namespace TELTATRO.LingoEditorKit
 
             // Step 3: Save the file to the Target folder of the publication, whether it has already
             // been translated or not.  It will be out of date if it has already been translated. 
-            XmlDocumentWrapper.SaveAsXhtml(Document, Project.GetTargetUrl(CurrentUrl));
+            IUrl target = Project.GetTargetUrl(CurrentUrl);
+            XmlDocumentWrapper.SaveAsXhtml(Document, target);
+
+            // Step 4: Make its XLIFF with the project's languages, so that it opens for translating, and show its units in the file list.
+            Project.SetFileProperty(target, "segmentCount", XliffFile.GetXliff(target, Project.SourceLanguage, Project.Language).Count);
+            CommandRouter.TryInvoke(RootEditor.FindPaneView("FileList"), this, new FileReloadCommand());
             return true;
         }
     }
