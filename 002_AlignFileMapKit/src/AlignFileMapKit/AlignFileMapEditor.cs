@@ -121,6 +121,7 @@ namespace TELTATRO.AlignFileMapKit {
 				return;
 			}
 			this.Project = (AlignProject) project;
+			this.Filter = null; // LoadData starts from the new project's default filter
 			this.CurrentUrl = this.Project.SourceUrl;
 			this.OnOpened ();
 			return;

@@ -212,7 +212,7 @@ namespace TELTATRO.AlignProjectKit
 			}
 			else
 			{
-				FileSystem.CopyFile(orig, tmpMif);
+				tmpMif = orig; // read where it is, so that its chapters are found beside it
 			}
 			try
 			{

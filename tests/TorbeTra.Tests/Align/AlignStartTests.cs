@@ -56,6 +56,7 @@ namespace TorbeTra.Tests.Align {
 			string lialign = Path.Combine(mFolder, "P.lialign");
 			File.WriteAllText(lialign, "<AlignProject SourceLanguage=\"en-US\" xml:lang=\"de-DE\" Source=\"Source/\" Target=\"Target/\"><FileMap>"
 				+ "<Map Type=\"htm\"><Source Url=\"a_1.htm.liseg\" Count=\"1\"/><Target Url=\"a_2.htm.liseg\" Count=\"1\"/></Map></FileMap></AlignProject>");
+			File.Copy(lialign, Path.Combine(mFolder, "Q.lialign")); // a second project, of the htm pair only
 
 			File.WriteAllText(Path.Combine(mFolder, "Source", "b_3.txt.liseg"), "<SegmentList xml:lang=\"en-US\" Category=\"Source\"><Segment>One.</Segment></SegmentList>");
 			File.WriteAllText(Path.Combine(mFolder, "Target", "b_4.txt.liseg"), "<SegmentList xml:lang=\"de-DE\" Category=\"Target\"><Segment>Eins.</Segment></SegmentList>");
@@ -106,6 +107,9 @@ namespace TorbeTra.Tests.Align {
 				} finally {
 					Registry.SharedTorbeTra.SetProtectedList(GlobalVariables.TranslationMemoryProvidersKey, providers);
 				}
+				// the second project: the map starts from its own default filter (issue 30)
+				Assert.True(editor.OpenContainedEditor(new Url(Path.Combine(mFolder, "Q.lialign"))));
+				Assert.Equal(new[] { "a.htm" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Source"].Value));
 				editor.CloseCurrentProject();
 			}
 		}

@@ -346,15 +346,25 @@ namespace TorbeTra.Tests.Lingo {
 		public void AlignReadsAMifPair() {
 			Assert.Equal(new[] { "Press OK.", "Appuyez sur OK." }, Align(WriteMif("notes.mif", "<String `Ready.'>", "<String `Press OK.'>"),
 				WriteMif("notes-fr.mif", "<String `Prête.'>", "<String `Appuyez sur OK.'>")).Select(s => s[1].DisplayString));
+
+			// books whose chapters are named relative to them (issue 30): a pair a chapter
+			foreach (string fr in new[] { "", "-fr" }) {
+				WriteMif("ch1" + fr + ".mif", "<String `One.'>", "<String `Two.'>");
+				WriteMif("ch2" + fr + ".mif", "<String `One.'>", "<String `Two.'>", "<String `Three.'>");
+				Write("manual" + fr + ".mif", "<Book 2015>\n<BookComponent <FileName `<c\\>ch1" + fr + ".mif'> <DeriveType NonGeneratable> >\n"
+					+ "<BookComponent <FileName `<c\\>ch2" + fr + ".mif'> <DeriveType NonGeneratable> >\n");
+			}
+			Assert.Equal(new[] { 2, 2, 3, 3 }, Align(Path.Combine(mFolder, "manual.mif"), Path.Combine(mFolder, "manual-fr.mif")).Select(s => s.Count));
 		}
 
-		// the segment files of the pair that Align's new project wizard makes of a source and a target file
+		// the segment files of the pairs that Align's new project wizard makes of a source and a target file, a pair after the other
 		private AlignSegmentFile[] Align(string source, string target) {
+			string name = Path.GetFileNameWithoutExtension(source);
 			var wizard = new NewAlignProjectWizardDialog { SourceProject = new Url(source), TargetProject = new Url(target) };
 			wizard.PropertyBag["attribute_SourceLanguage"] = "en-US";
 			wizard.PropertyBag["attribute_TargetLanguage"] = "fr-FR";
 			wizard.PropertyBag["attribute_Folder"] = Path.Combine(mFolder, "out");
-			wizard.PropertyBag["attribute_Name"] = "Notes";
+			wizard.PropertyBag["attribute_Name"] = name;
 			wizard.Show();
 			foreach (string page in new[] { "SelectLanguage", "Folder", "Finish" })
 				Assert.True(wizard.SelectPage(page));
@@ -363,9 +373,8 @@ namespace TorbeTra.Tests.Lingo {
 				System.Windows.Forms.Application.DoEvents();
 
 			using (var project = new AlignProject()) {
-				project.Load(new Url(Path.Combine(mFolder, "out", "Notes.lialignf", "Notes.lialign")));
-				var pair = project.FilePairs().Single();
-				return new[] { pair.Key, pair.Value }.Select(u => new AlignSegmentFile(u)).ToArray();
+				project.Load(new Url(Path.Combine(mFolder, "out", name + ".lialignf", name + ".lialign")));
+				return project.FilePairs().SelectMany(p => new[] { p.Key, p.Value }).Select(u => new AlignSegmentFile(u)).ToArray();
 			}
 		}
 	}
