@@ -267,6 +267,11 @@ namespace TELTATRO.LingoProjectKit {
 			Save();
 		}
 
+		/// <summary>The recorded original files, the first one first.</summary>
+		public UrlList BasisFiles {
+			get { return new UrlList(Root.LookupChildren("Basis").Cast<XmlNode>().Select(n => n.GetAttributeString("Url"))); }
+		}
+
 		/// <summary>Renames the recorded original files to updatedName (keeping their extensions).</summary>
 		public virtual void RenameBasisProject(string updatedName) {
 			foreach (XmlNode basis in Root.LookupChildren("Basis")) {

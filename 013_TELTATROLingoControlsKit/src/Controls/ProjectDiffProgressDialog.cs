@@ -113,7 +113,7 @@ namespace TELTATRO.LingoControlsKit
 					this.NewConceptEntries = this.UpdateMap(this.Project, this.Project.ConceptMap, this.Project.ConceptMapUrl, totalUpdate);
 				}
 
-				this.Project.SetBasisInformation(new UrlList { this.NewerOriginalFile.ToUrl() });
+				this.Project.SetBasisInformation(new UrlList(new[] { this.NewerOriginalFile }.Concat(this.OtherBasisFiles)));
 				this.StupidDelegateCancelEnabler();
 				foreach (IUrl corrupted in this.CorruptedFiles)
 				{
@@ -366,8 +366,20 @@ namespace TELTATRO.LingoControlsKit
 			var deletedFileList = oldProjectFiles.Where(u => !u.IsInternalXliff() && !u.HasExtensionIn(XliffFile.SkeletonExtension))
 				.Select(u => new { old = u, mapped = u.ToReplacedPrefix(Project.SourceFolder, newerOriginalFolder) })
 				.Where(a => !a.mapped.DoesFileExist())
+				.Where(a => !this.OtherBasisFiles.Any(b => a.old.ToReplacedPrefix(Project.SourceFolder, b.ToFolder()).DoesFileExist()))
 				.Select(a => Project.GetTargetUrl(a.old));
 			return deletedFileList;
+		}
+
+		// the original files picked outside the first one's folder (a DITA map from another folder): their files stand at the project's
+		// root, so the newer version of the first file's folder does not have them; they are still where they came from
+		private IEnumerable<Url> OtherBasisFiles
+		{
+			get
+			{
+				UrlList basis = this.Project.BasisFiles;
+				return basis.Skip(1).Where(b => !basis[0].ToFolder().IsPrefixOf(b));
+			}
 		}
 
 		private bool CopyNewOriginalToTemp(FileSystem fs, IUrl updatedOriginal, IUrl tempSource)

@@ -187,6 +187,21 @@ namespace TorbeTra.Tests.Lingo {
 			System.Xml.XmlNodeList targets = exported.GetElementsByTagName("target");
 			Assert.Equal(2, targets.Count);
 			AssertScrambled("Open the lid.", targets[0].InnerText);
+
+			// File > Update Project from the unchanged first file keeps the map from the other folder and its topic
+			Update(project, Path.Combine(mFolder, "docs", "strings.xlf"));
+			Assert.Equal(6, project.CollectFiles().Count);
+		}
+
+		// File > Update Project from the newer original; the number of new files
+		private int Update(LingoProject project, string newer) {
+			using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+			using (var update = new ProjectDiffProgressDialog(project, new Url(newer), null)) {
+				timer.Tick += OnTick;
+				timer.Start();
+				update.Run(null);
+				return update.NewFiles;
+			}
 		}
 
 		// a zip of the entries (name, text)
@@ -210,13 +225,7 @@ namespace TorbeTra.Tests.Lingo {
 			Assert.Equal(1, project.LookupSegmentCount(file));
 			Assert.True(project.TargetFolder.AddFile("returned.zip").DoesFileExist());
 
-			using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
-			using (var update = new ProjectDiffProgressDialog(project, new Url(Zip("newer.zip", "Target/guide.htm.xlf", xliff, "Target/broken.xml", "<topic<body>")), null)) {
-				timer.Tick += OnTick;
-				timer.Start();
-				update.Run(null);
-				Assert.Equal(1, update.NewFiles);
-			}
+			Assert.Equal(1, Update(project, Zip("newer.zip", "Target/guide.htm.xlf", xliff, "Target/broken.xml", "<topic<body>")));
 			Assert.Equal(new[] { "broken.xml 0", "guide.htm.xlf 1" }, project.CollectFiles().Select(f => f.Name + " " + project.LookupSegmentCount(f)).OrderBy(s => s));
 		}
 
