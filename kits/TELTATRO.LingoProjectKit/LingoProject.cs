@@ -635,8 +635,10 @@ namespace TELTATRO.LingoProjectKit {
 			return map;
 		}
 
+		/// <summary>The file name of the statistics report (also at the root of a bundle).</summary>
+		public const string ReportName = "Statistics.html";
 		/// <summary>The statistics report.</summary>
-		public IUrl ReportUrl { get { return DataFolder.AddFile("Statistics.html"); } }
+		public IUrl ReportUrl { get { return DataFolder.AddFile(ReportName); } }
 		/// <summary>Whether there is a statistics report.</summary>
 		public bool HasReport { get { return ReportUrl.DoesFileExist(); } }
 

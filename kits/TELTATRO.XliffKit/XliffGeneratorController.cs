@@ -27,6 +27,9 @@ namespace TELTATRO.XliffKit {
 		/// <summary>Each file given an XLIFF (a property file's owner when it exists), with its number of units.</summary>
 		public IDictionary<IUrl, int> XliffsWithCounts { get; } = new Dictionary<IUrl, int>();
 
+		/// <summary>Files in the folder that are not to be translated.</summary>
+		public UrlList SkippedFiles { get; } = new UrlList();
+
 		/// <summary>The extensions of the files to translate.</summary>
 		private static readonly string smExtensions = LingoProject.TranslationCandidateExtensions + ";" + DitaLingoProject.TranslationCandidateExtensions + ";" +
 			MimicLingoProject.TranslationCandidateExtensions + ";" + XliffFile.ExtensionList + ";mcdoc;txml;" + XliffFile.DocumentExtensionList;
@@ -36,7 +39,7 @@ namespace TELTATRO.XliffKit {
 			string patterns = Url.ExtensionListToPatternList(smExtensions) + (string.IsNullOrEmpty(mFilters) ? "" : ";" + mFilters);
 			foreach (Url url in FileSystem.Shared.CollectFiles(mFolder, patterns, recursive ? FileTreeOperation.Recursive : FileTreeOperation.SingleLevel)) {
 				ExecContext.ThrowOnAborted();
-				if (url.IsInternalXliff() || url.IsMifBook() || !(url.HasExtensionIn(smExtensions) || XmlDocumentWrapper.IsXmlFile(url)))
+				if (url.IsInternalXliff() || url.IsMifBook() || SkippedFiles.Contains(url) || !(url.HasExtensionIn(smExtensions) || XmlDocumentWrapper.IsXmlFile(url)))
 					continue;
 				IUrl file = url.HasExtensionIn(FileSystem.PropertyFileExtension) && url.RemoveExtension().DoesFileExist() ? url.RemoveExtension() : url;
 				ExecContext.SetStatus2(file.Name);

@@ -605,6 +605,9 @@ namespace TELTATRO.LingoControlsKit
 
             XliffGeneratorController xg = new XliffGeneratorController(this.TargetCopier.TargetFolder, this.SourceLanguage, this.TargetLanguage, filters.ToString());
             xg.ExecContext = this.ExecContext;
+            // A bundle's statistics report (at its root) comes with it but is not translated
+            if (this.SourceFiles.Any(u => u.IsFileArchive))
+                xg.SkippedFiles.Add(this.TargetCopier.TargetFolder.AddFile(LingoProject.ReportName).ToUrl());
             xg.Generate(true);
 
             this.FilesWithCounts = this.FilesWithCounts.Union(xg.XliffsWithCounts);

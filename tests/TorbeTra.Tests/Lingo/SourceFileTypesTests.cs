@@ -218,12 +218,14 @@ namespace TorbeTra.Tests.Lingo {
 		public void BundleBecomesAProjectOfItsXliffFilesAndItsUpdateListsANewMalformedFile() {
 			const string xliff = "<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\"><file original=\"guide.htm\" source-language=\"en-US\" datatype=\"xml\">"
 				+ "<body><trans-unit id=\"1\"><source>Welcome.</source></trans-unit></body></file></xliff>";
-			LingoProject project = Generate(Zip("returned.zip", "Target/guide.htm.xlf", xliff));
+			LingoProject project = Generate(Zip("returned.zip", "Target/guide.htm.xlf", xliff, "Statistics.html", "<html><body><p>1 file</p></body></html>"));
 
-			IUrl file = project.CollectFiles().Single();
+			IUrl file = project.CollectFiles().Single(); // the report comes with the bundle, not to be translated
 			Assert.Equal("guide.htm.xlf", file.Name);
 			Assert.Equal(1, project.LookupSegmentCount(file));
 			Assert.True(project.TargetFolder.AddFile("returned.zip").DoesFileExist());
+			Assert.True(project.TargetFolder.AddFile("Statistics.html").DoesFileExist());
+			Assert.False(project.TargetFolder.AddFile("Statistics.html.xlf").DoesFileExist());
 
 			Assert.Equal(1, Update(project, Zip("newer.zip", "Target/guide.htm.xlf", xliff, "Target/broken.xml", "<topic<body>")));
 			Assert.Equal(new[] { "broken.xml 0", "guide.htm.xlf 1" }, project.CollectFiles().Select(f => f.Name + " " + project.LookupSegmentCount(f)).OrderBy(s => s));
