@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
+using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 
 namespace B3.ExceptionReportingKit {
@@ -15,7 +16,10 @@ namespace B3.ExceptionReportingKit {
 				return;
 			mShowing = true;
 			try {
+				Form owner = UA.FindActiveForm();
 				MessageBox.Show("An unexpected error occurred:\n\n" + exception.Message, GlobalVariables.ProgramTitle ?? System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				if (owner != null)
+					owner.Activate(); // gives the keyboard back to the owner's active editor: Mono leaves that to a window manager
 			} catch (Exception e) {
 				Trace.TraceError("The error could not be shown: {0}", e);
 			} finally {

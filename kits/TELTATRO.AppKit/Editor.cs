@@ -594,8 +594,7 @@ namespace TELTATRO.AppKit {
 			if (t == OpenTime || t == AskReloadTime)
 				return;
 			AskReloadTime = t;
-			if ((CanAutoReload && Modified == 0) || MessageBox.Show(this, string.Format("{0} was changed outside the program. Reload it?", ComputeTitleFile()),
-				System.Windows.Forms.Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+			if ((CanAutoReload && Modified == 0) || UA.ConfirmYesNo(string.Format("{0} was changed outside the program. Reload it?", ComputeTitleFile())))
 				CommandRouter.TryInvoke(this, this, new FileReloadCommand());
 		}
 
@@ -641,7 +640,11 @@ namespace TELTATRO.AppKit {
 		IUrl AskSaveUrl() {
 			using (SaveFileDialog dlg = new SaveFileDialog()) {
 				dlg.Filter = "All Files (*.*)|*.*";
-				return dlg.ShowDialog(this) == DialogResult.OK ? new Url(dlg.FileName) : null;
+				Form owner = TELTATRO.AppKit.UA.FindActiveForm();
+				DialogResult result = dlg.ShowDialog(this);
+				if (owner != null)
+					owner.Activate(); // gives the keyboard back to the owner's active editor: Mono leaves that to a window manager
+				return result == DialogResult.OK ? new Url(dlg.FileName) : null;
 			}
 		}
 
@@ -679,8 +682,8 @@ namespace TELTATRO.AppKit {
 		public virtual DialogResult SaveBeforeClose() {
 			if (!HasChangesToSave())
 				return DialogResult.None;
-			return MessageBox.Show(this, string.Format("Save the changes to {0}?", ComputeTitleFile()), System.Windows.Forms.Application.ProductName,
-				MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+			UA.Format("Save the changes to {0}?", ComputeTitleFile());
+			return UA.ConfirmYesNoCancel(); // UA gives the keyboard back once the box closes
 		}
 
 		/// <summary>Saves the document when it changed.</summary>

@@ -806,7 +806,9 @@ namespace TELTATRO.AppKit {
 			using (OpenFileDialog dlg = new OpenFileDialog()) {
 				dlg.Multiselect = true;
 				InitOpenFileDialog(dlg);
-				if (dlg.ShowDialog(this) != DialogResult.OK) {
+				DialogResult result = dlg.ShowDialog(this);
+				Activate(); // gives the keyboard back to the active editor: Mono leaves that to a window manager
+				if (result != DialogResult.OK) {
 					cc.Aborted = true;
 					return true;
 				}

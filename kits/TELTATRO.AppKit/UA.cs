@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using TELTATRO.CoreKit;
@@ -170,8 +171,22 @@ namespace TELTATRO.AppKit {
 
 		#endregion
 
+		/// <summary>
+		/// The window that has the keyboard: <see cref="Form.ActiveForm"/>, else (Mono knows that only from a window manager)
+		/// the open top-level window holding the focus; null when there is none.
+		/// </summary>
+		public static Form FindActiveForm() {
+			return Form.ActiveForm ?? System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.TopLevel && f.ContainsFocus);
+		}
+
 		static DialogResult Show(string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) {
-			Func<DialogResult> show = () => MessageBox.Show(Form.ActiveForm, message ?? "", caption ?? System.Windows.Forms.Application.ProductName, buttons, icon);
+			Func<DialogResult> show = () => {
+				Form owner = FindActiveForm();
+				DialogResult result = MessageBox.Show(owner, message ?? "", caption ?? System.Windows.Forms.Application.ProductName, buttons, icon);
+				if (owner != null)
+					owner.Activate(); // gives the keyboard back to the owner's active editor: Mono leaves that to a window manager
+				return result;
+			};
 			FormCollection forms = System.Windows.Forms.Application.OpenForms;
 			Form ui = forms.Count > 0 ? forms[0] : null;
 			if (ui != null && ui.InvokeRequired)

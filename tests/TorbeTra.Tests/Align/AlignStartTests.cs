@@ -39,11 +39,15 @@ namespace TorbeTra.Tests.Align {
 		}
 
 		private void Invoke(Command command, Action<Form> driver) {
+			Invoke(() => Assert.True(CommandRouter.TryInvoke(mEditor, mEditor, command)), driver);
+		}
+
+		private void Invoke(Action action, Action<Form> driver) {
 			mDriver = driver;
 			var timer = new Timer { Interval = 100 };
 			timer.Tick += OnIdle;
 			timer.Start();
-			Assert.True(CommandRouter.TryInvoke(mEditor, mEditor, command));
+			action();
 			timer.Dispose();
 		}
 
@@ -96,6 +100,8 @@ namespace TorbeTra.Tests.Align {
 				try {
 					Invoke(new ToolsCreateLocalTranslationMemoryCommand(), f => { ((NewLiteDatabaseDialog)f).DatabaseName = name; ((IButtonControl)f.AcceptButton).PerformClick(); });
 					Assert.True(pair.ContainsFocus); // the dialog closed, the keyboard (Ctrl+S) reaches the pair again
+					Invoke(() => UA.ConfirmOK("Uploaded 2 new segments."), f => f.DialogResult = DialogResult.OK);
+					Assert.True(pair.ContainsFocus); // and after a message box (issue 31)
 					IUrl local = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
 					Assert.Equal(name, local.NameWithoutExtension);
 					Assert.True(local.DoesFileExist());

@@ -1976,6 +1976,7 @@ namespace TELTATRO.LingoMdiEditorKit
 
 					Dialog.RestoreNamedFileDialog( dlg, "ProjectDiffPicker" );
 					DialogResult dr = dlg.ShowDialog();
+					Activate(); // gives the keyboard back to the active editor: Mono leaves that to a window manager
 					Dialog.StoreNamedFileDialog( dlg, "ProjectDiffPicker" );
 
 					if ( dr != DialogResult.OK ) return true;
@@ -2009,6 +2010,7 @@ namespace TELTATRO.LingoMdiEditorKit
 				using ( VariableSubstitutionDialog vdlg = new VariableSubstitutionDialog( updatedUrl ) )
 					{
 					DialogResult dr = vdlg.ShowDialog();
+					Activate(); // gives the keyboard back to the active editor: Mono leaves that to a window manager
 					if ( dr != DialogResult.OK ) return true;
 
 					replaceVariables = vdlg.ReplaceVariables;
