@@ -41,6 +41,7 @@ namespace TELTATRO.AppKit {
 		Exception mThreadException;
 		volatile bool mUserAborted;
 		volatile bool mThreadRunning;
+		DialogResult mAcceptResult;
 		bool mInitialized;
 		bool mVisibleRaised;
 		bool mInUpdateUI;
@@ -1001,6 +1002,11 @@ namespace TELTATRO.AppKit {
 					return;
 				if (c is ButtonBase)
 					c.Click += ControlClicked;
+				if (c == AcceptButton as Control && IsRootDialog && AcceptButton.DialogResult != DialogResult.None) {
+					// given once the input is checked (ControlClicked): Mono closes a modal form as soon as a button sets its result, before Click runs the check
+					mAcceptResult = AcceptButton.DialogResult;
+					AcceptButton.DialogResult = DialogResult.None;
+				}
 				if (c is CheckBox)
 					((CheckBox)c).CheckedChanged += ControlValueChanged;
 				else if (c is RadioButton)
@@ -1030,16 +1036,20 @@ namespace TELTATRO.AppKit {
 			if (InSetControl > 0)
 				return;
 			Control c = (Control)sender;
+			bool accepted = true;
 			if (!OnControlClicked(c) && IsRootDialog) {
 				bool accept = c == AcceptButton as Control;
 				bool cancel = c == CancelButton as Control;
-				if ((accept || cancel) && IsWorking)
+				if ((accept || cancel) && IsWorking) {
 					RequestAbort();
-				else if (accept)
-					AcceptInput();
+					accepted = false;
+				} else if (accept)
+					accepted = AcceptInput();
 				else if (cancel && ((IButtonControl)c).DialogResult == DialogResult.None)
 					CloseDialog(DialogResult.Cancel);
 			}
+			if (accepted && mAcceptResult != DialogResult.None && c == AcceptButton as Control && Modal && DialogResult == DialogResult.None)
+				CloseDialog(mAcceptResult); // the button's result, as it closes the dialog on .NET when nothing else did
 			RootDialog.UpdateUITree(c);
 		}
 
@@ -1057,7 +1067,7 @@ namespace TELTATRO.AppKit {
 			RootDialog.UpdateUITree((Control)sender);
 		}
 
-		void AcceptInput() {
+		bool AcceptInput() {
 			CancelEventArgs ce = new CancelEventArgs();
 			foreach (Dialog page in ValidatedPages.ToList()) {
 				page.OnValidateInput(ce);
@@ -1069,12 +1079,13 @@ namespace TELTATRO.AppKit {
 			if (ce.Cancel) {
 				if (Modal && DialogResult != DialogResult.None)
 					DialogResult = DialogResult.None;
-				return;
+				return false;
 			}
 			foreach (Dialog page in mPages.ToList())
 				if (page.mInitialized)
 					page.OnAcceptInput(EventArgs.Empty);
 			OnAcceptInput(EventArgs.Empty);
+			return true;
 		}
 
 		#endregion

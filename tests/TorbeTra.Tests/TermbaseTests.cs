@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoTermbaseKit;
 using Xunit;
 
 namespace TorbeTra.Tests {
-	/// <summary>Termbases (.litdb3, SQLite through Entity Framework): created as Manage Termbases does, a concept added, then looked up.</summary>
+	/// <summary>
+	/// Termbases (.litdb3, SQLite through Entity Framework): created as Manage Termbases does, a concept added, then looked up;
+	/// a name refused by the new termbase's dialog leaves it open.
+	/// </summary>
 	public class TermbaseTests {
 		[Fact]
 		public void CreateAddTermsAndLookUp() {
@@ -25,6 +30,32 @@ namespace TorbeTra.Tests {
 					manager.RemoveTermbase(termbase);
 				}
 			}
+		}
+
+		[Fact]
+		public void NewTermbaseDialogStaysOpenWhenItsNameIsRefused() {
+			var seen = new List<string>();
+			using (var dlg = new NewTermbaseDialog { UsedNames = new StringList() })
+			using (var timer = new Timer { Interval = 100 }) {
+				// the name typed and OK clicked, the message answered, then the dialog (when still open) cancelled
+				timer.Tick += delegate {
+					Form top = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+					if (top != null && top.GetType().DeclaringType == typeof(MessageBox)) {
+						seen.Add("message");
+						top.DialogResult = DialogResult.OK;
+					} else if (top == dlg && seen.Count == 0) {
+						seen.Add("OK");
+						dlg.NewTermbaseName = "a/b";
+						dlg.BeginInvoke((Action)(() => ((IButtonControl)dlg.AcceptButton).PerformClick()));
+					} else if (top == dlg && seen.Count == 2) {
+						seen.Add("open: " + dlg.NewTermbaseName);
+						((IButtonControl)dlg.CancelButton).PerformClick();
+					}
+				};
+				timer.Start();
+				Assert.Equal(DialogResult.Cancel, dlg.Run(null));
+			}
+			Assert.Equal(new[] { "OK", "message", "open: a/b" }, seen);
 		}
 	}
 }
