@@ -901,7 +901,9 @@ namespace TELTATRO.AppKit {
 				f.Controls.Add(buttons);
 				f.AcceptButton = ok;
 				f.CancelButton = cancel;
-				if (f.ShowDialog(this) != DialogResult.OK)
+				DialogResult result = f.ShowDialog(this);
+				Activate(); // gives the keyboard back to the active editor: Mono leaves that to a window manager
+				if (result != DialogResult.OK)
 					return null;
 				return new StringList(box.Items.Cast<string>());
 			}
