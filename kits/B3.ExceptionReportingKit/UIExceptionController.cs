@@ -16,10 +16,7 @@ namespace B3.ExceptionReportingKit {
 				return;
 			mShowing = true;
 			try {
-				Form owner = UA.FindActiveForm();
-				MessageBox.Show("An unexpected error occurred:\n\n" + exception.Message, GlobalVariables.ProgramTitle ?? System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-				if (owner != null)
-					owner.Activate(); // gives the keyboard back to the owner's active editor: Mono leaves that to a window manager
+				UA.ShowModal(owner => MessageBox.Show("An unexpected error occurred:\n\n" + exception.Message, GlobalVariables.ProgramTitle ?? System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error));
 			} catch (Exception e) {
 				Trace.TraceError("The error could not be shown: {0}", e);
 			} finally {

@@ -640,11 +640,7 @@ namespace TELTATRO.AppKit {
 		IUrl AskSaveUrl() {
 			using (SaveFileDialog dlg = new SaveFileDialog()) {
 				dlg.Filter = "All Files (*.*)|*.*";
-				Form owner = TELTATRO.AppKit.UA.FindActiveForm();
-				DialogResult result = dlg.ShowDialog(this);
-				if (owner != null)
-					owner.Activate(); // gives the keyboard back to the owner's active editor: Mono leaves that to a window manager
-				return result == DialogResult.OK ? new Url(dlg.FileName) : null;
+				return TELTATRO.AppKit.UA.ShowModal(owner => dlg.ShowDialog(this)) == DialogResult.OK ? new Url(dlg.FileName) : null;
 			}
 		}
 

@@ -175,18 +175,21 @@ namespace TELTATRO.AppKit {
 		/// The window that has the keyboard: <see cref="Form.ActiveForm"/>, else (Mono knows that only from a window manager)
 		/// the open top-level window holding the focus; null when there is none.
 		/// </summary>
-		public static Form FindActiveForm() {
+		static Form FindActiveForm() {
 			return Form.ActiveForm ?? System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.TopLevel && f.ContainsFocus);
 		}
 
+		/// <summary>Runs show (a message box or dialog) with the window that has the keyboard as owner, and gives that window the keyboard back once it closes.</summary>
+		public static DialogResult ShowModal(Func<Form, DialogResult> show) {
+			Form owner = FindActiveForm();
+			DialogResult result = show(owner);
+			if (owner != null)
+				owner.Activate(); // gives the keyboard back to the owner's active editor: Mono leaves that to a window manager
+			return result;
+		}
+
 		static DialogResult Show(string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) {
-			Func<DialogResult> show = () => {
-				Form owner = FindActiveForm();
-				DialogResult result = MessageBox.Show(owner, message ?? "", caption ?? System.Windows.Forms.Application.ProductName, buttons, icon);
-				if (owner != null)
-					owner.Activate(); // gives the keyboard back to the owner's active editor: Mono leaves that to a window manager
-				return result;
-			};
+			Func<DialogResult> show = () => ShowModal(owner => MessageBox.Show(owner, message ?? "", caption ?? System.Windows.Forms.Application.ProductName, buttons, icon));
 			FormCollection forms = System.Windows.Forms.Application.OpenForms;
 			Form ui = forms.Count > 0 ? forms[0] : null;
 			if (ui != null && ui.InvokeRequired)

@@ -363,10 +363,11 @@ namespace TELTATRO.LingoControlsKit
 				return new IUrl[] { };
 			}
 
+			var otherBasisFiles = this.OtherBasisFiles.ToList();
 			var deletedFileList = oldProjectFiles.Where(u => !u.IsInternalXliff() && !u.HasExtensionIn(XliffFile.SkeletonExtension))
 				.Select(u => new { old = u, mapped = u.ToReplacedPrefix(Project.SourceFolder, newerOriginalFolder) })
 				.Where(a => !a.mapped.DoesFileExist())
-				.Where(a => !this.OtherBasisFiles.Any(b => a.old.ToReplacedPrefix(Project.SourceFolder, b.ToFolder()).DoesFileExist()))
+				.Where(a => !otherBasisFiles.Any(b => a.old.ToReplacedPrefix(Project.SourceFolder, b.ToFolder()).DoesFileExist()))
 				.Select(a => Project.GetTargetUrl(a.old));
 			return deletedFileList;
 		}
