@@ -34,12 +34,17 @@ namespace TELTATRO.XliffKit {
 		private static readonly string smExtensions = LingoProject.TranslationCandidateExtensions + ";" + DitaLingoProject.TranslationCandidateExtensions + ";" +
 			MimicLingoProject.TranslationCandidateExtensions + ";" + XliffFile.ExtensionList + ";mcdoc;txml;" + XliffFile.DocumentExtensionList;
 
+		/// <summary>Whether a file of url's type is translated: its extension is one of the list, and it is no internal XLIFF and no MIF book.</summary>
+		public static bool IsToTranslate(IUrl url) {
+			return url.HasExtensionIn(smExtensions) && !url.IsInternalXliff() && !url.IsMifBook();
+		}
+
 		/// <summary>Makes the XLIFF files (in sub folders too if recursive); files whose XML does not parse are logged and listed without units, to be fixed.</summary>
 		public void Generate(bool recursive) {
 			string patterns = Url.ExtensionListToPatternList(smExtensions) + (string.IsNullOrEmpty(mFilters) ? "" : ";" + mFilters);
 			foreach (Url url in FileSystem.Shared.CollectFiles(mFolder, patterns, recursive ? FileTreeOperation.Recursive : FileTreeOperation.SingleLevel)) {
 				ExecContext.ThrowOnAborted();
-				if (url.IsInternalXliff() || url.IsMifBook() || SkippedFiles.Contains(url) || !(url.HasExtensionIn(smExtensions) || XmlDocumentWrapper.IsXmlFile(url)))
+				if (SkippedFiles.Contains(url) || !(IsToTranslate(url) || !url.IsInternalXliff() && XmlDocumentWrapper.IsXmlFile(url)))
 					continue;
 				IUrl file = url.HasExtensionIn(FileSystem.PropertyFileExtension) && url.RemoveExtension().DoesFileExist() ? url.RemoveExtension() : url;
 				ExecContext.SetStatus2(file.Name);

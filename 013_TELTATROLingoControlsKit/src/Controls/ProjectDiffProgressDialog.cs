@@ -134,7 +134,7 @@ namespace TELTATRO.LingoControlsKit
 		{
 			IUrl target = updated.ToReplacedPrefix(newRoot, this.Project.TargetFolder);
 			bool known = this.Project.CanTranslate(target);
-			if (!known && !(updated.HasExtensionIn(LingoProject.TranslationCandidateExtensions) && (XmlDocumentWrapper.IsXmlFile(updated) || updated.HasExtensionIn("xml"))))
+			if (!known && !XliffGeneratorController.IsToTranslate(updated))
 			{
 				if (updated.HasExtensionIn(CatapultProject.AllExtensionList))
 				{

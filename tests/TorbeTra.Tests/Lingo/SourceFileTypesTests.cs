@@ -170,12 +170,12 @@ namespace TorbeTra.Tests.Lingo {
 		public void DitaXliffContributorWordfastAndMimicFilesAreTranslated() {
 			const string xliff = "<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\"><file original=\"a.txt\" source-language=\"en-US\" datatype=\"plaintext\"><body>"
 				+ "<trans-unit id=\"a\"><source>Open the lid.</source></trans-unit><trans-unit id=\"b\"><source>Close it.</source></trans-unit></body></file></xliff>";
-			Directory.CreateDirectory(Path.Combine(mFolder, "docs"));
+			Directory.CreateDirectory(Path.Combine(mFolder, "docs", "sub"));
 			Directory.CreateDirectory(Path.Combine(mFolder, "maps"));
 			Write("maps/setup.dita", "<!DOCTYPE topic PUBLIC \"-//OASIS//DTD DITA Topic//EN\" \"topic.dtd\"><topic id=\"s\"><title>Setup</title><body><p>Plug it in.</p></body></topic>");
 			LingoProject project = Generate(Write("docs/strings.xlf", xliff), Write("maps/guide.ditamap", "<map><title>Guide</title><topicref href=\"setup.dita\"/></map>"),
 				Write("docs/page.mcdoc", "<html><body><p>Hello.</p></body></html>"), Write("docs/job.txml", "<txml><translatable><segment><source>Next.</source></segment></translatable></txml>"),
-				Write("docs/intro.mcmovie", "<CaptureMovie><Frame><Caption>Click here.</Caption></Frame></CaptureMovie>"));
+				Write("docs/sub/intro.mcmovie", "<CaptureMovie><Frame><Caption>Click here.</Caption></Frame></CaptureMovie>"));
 
 			Assert.Equal(new[] { "guide.ditamap 1", "intro.mcmovie 1", "job.txml 1", "page.mcdoc 1", "setup.dita 2", "strings.xlf 2" },
 				project.CollectFiles().Select(f => f.Name + " " + project.LookupSegmentCount(f)).OrderBy(s => s));
@@ -188,9 +188,11 @@ namespace TorbeTra.Tests.Lingo {
 			Assert.Equal(2, targets.Count);
 			AssertScrambled("Open the lid.", targets[0].InnerText);
 
-			// File > Update Project from the unchanged first file keeps the map from the other folder and its topic
-			Update(project, Path.Combine(mFolder, "docs", "strings.xlf"));
-			Assert.Equal(6, project.CollectFiles().Count);
+			// File > Update Project from the unchanged first file keeps the map from the other folder and its topic, and translates a new topic
+			Write("docs/valve.dita", "<topic id=\"v\"><title>Valve</title><body><p>Turn it.</p></body></topic>");
+			Assert.Equal(1, Update(project, Path.Combine(mFolder, "docs", "strings.xlf")));
+			Assert.Equal(7, project.CollectFiles().Count);
+			Assert.Equal(2, project.LookupSegmentCount(project.CollectFiles().Single(f => f.Name == "valve.dita")));
 		}
 
 		// File > Update Project from the newer original; the number of new files
