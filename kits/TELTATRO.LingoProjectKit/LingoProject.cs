@@ -187,6 +187,7 @@ namespace TELTATRO.LingoProjectKit {
 			get { return mProjectTMController; }
 			set {
 				mProjectTMController = value;
+				if (value == null && Root != null) Root.RemoveChildren("TMConnection"); // no memory chosen
 				SaveProjectTMController();
 			}
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoProjectKit;
 using Xunit;
@@ -44,6 +45,14 @@ namespace TorbeTra.Tests.LingoProjectKit {
 			Assert.Same(FileTranslationStatus.Completed, reloaded.GetTranslationStatus(b));
 			Assert.Same(FileTranslationStatus.Untranslated, reloaded.GetTranslationStatus(a));
 			Assert.Equal(2, reloaded.LookupSegmentCount(b));
+			Assert.Equal("lingo://127.0.0.1/memory", reloaded.ProjectTMController.TMConnections.Single().ConnectionUrl.ToString());
+
+			// Choose Translation Memory with nothing ticked: the project has no memory once it is opened again
+			reloaded.ProjectTMController = null;
+			reloaded.Save();
+			reloaded.Dispose();
+			reloaded = LingoProject.Create(new Url(liprj));
+			Assert.Empty(reloaded.ProjectTMController.TMConnections);
 			reloaded.Dispose();
 		}
 	}
