@@ -41,7 +41,8 @@ namespace TELTATRO.AppKit {
 		Exception mThreadException;
 		volatile bool mUserAborted;
 		volatile bool mThreadRunning;
-		DialogResult mAcceptResult;
+		readonly Dictionary<Control, DialogResult> mButtonResults = new Dictionary<Control, DialogResult>();
+		DialogResult? mClickResult;
 		bool mInitialized;
 		bool mVisibleRaised;
 		bool mInUpdateUI;
@@ -193,6 +194,21 @@ namespace TELTATRO.AppKit {
 			if (RethrowExceptions && mThreadException != null)
 				ExceptionDispatchInfo.Capture(mThreadException).Throw();
 			return result;
+		}
+
+		/// <summary>
+		/// The result of the dialog. While the click of one of its buttons that has a result is handled, the result the dialog closes
+		/// with once the click is done (the button's own until the click sets another, None to stay open), as on .NET; Mono closes a
+		/// modal form as soon as its result is set.
+		/// </summary>
+		public new DialogResult DialogResult {
+			get { return mClickResult ?? base.DialogResult; }
+			set {
+				if (mClickResult.HasValue)
+					mClickResult = value;
+				else
+					base.DialogResult = value;
+			}
 		}
 
 		/// <summary>Closes the root dialog with OK.</summary>
@@ -1002,10 +1018,11 @@ namespace TELTATRO.AppKit {
 					return;
 				if (c is ButtonBase)
 					c.Click += ControlClicked;
-				if (c == AcceptButton as Control && IsRootDialog && AcceptButton.DialogResult != DialogResult.None) {
-					// given once the input is checked (ControlClicked): Mono closes a modal form as soon as a button sets its result, before Click runs the check
-					mAcceptResult = AcceptButton.DialogResult;
-					AcceptButton.DialogResult = DialogResult.None;
+				IButtonControl button = c as IButtonControl;
+				if (button != null && IsRootDialog && button.DialogResult != DialogResult.None) {
+					// given once the click is handled (ControlClicked): Mono closes a modal form as soon as a button sets its result, before Click runs
+					mButtonResults[c] = button.DialogResult;
+					button.DialogResult = DialogResult.None;
 				}
 				if (c is CheckBox)
 					((CheckBox)c).CheckedChanged += ControlValueChanged;
@@ -1036,20 +1053,30 @@ namespace TELTATRO.AppKit {
 			if (InSetControl > 0)
 				return;
 			Control c = (Control)sender;
-			bool accepted = true;
-			if (!OnControlClicked(c) && IsRootDialog) {
-				bool accept = c == AcceptButton as Control;
-				bool cancel = c == CancelButton as Control;
-				if ((accept || cancel) && IsWorking) {
-					RequestAbort();
-					accepted = false;
-				} else if (accept)
-					accepted = AcceptInput();
-				else if (cancel && ((IButtonControl)c).DialogResult == DialogResult.None)
-					CloseDialog(DialogResult.Cancel);
+			DialogResult result;
+			bool gives = mButtonResults.TryGetValue(c, out result);
+			if (gives)
+				mClickResult = result; // the button's result, which the click may change
+			try {
+				if (!OnControlClicked(c) && IsRootDialog) {
+					bool accept = c == AcceptButton as Control;
+					bool cancel = c == CancelButton as Control;
+					if ((accept || cancel) && IsWorking) {
+						RequestAbort();
+						DialogResult = DialogResult.None;
+					} else if (accept)
+						AcceptInput();
+					else if (cancel && !gives)
+						CloseDialog(DialogResult.Cancel);
+				}
+			} finally {
+				if (gives) {
+					result = mClickResult.Value;
+					mClickResult = null;
+				}
 			}
-			if (accepted && mAcceptResult != DialogResult.None && c == AcceptButton as Control && Modal && DialogResult == DialogResult.None)
-				CloseDialog(mAcceptResult); // the button's result, as it closes the dialog on .NET when nothing else did
+			if (gives && result != DialogResult.None && !IsDisposed && base.DialogResult == DialogResult.None)
+				base.DialogResult = result; // closes a modal dialog, as .NET does after the click
 			RootDialog.UpdateUITree(c);
 		}
 
@@ -1067,7 +1094,7 @@ namespace TELTATRO.AppKit {
 			RootDialog.UpdateUITree((Control)sender);
 		}
 
-		bool AcceptInput() {
+		void AcceptInput() {
 			CancelEventArgs ce = new CancelEventArgs();
 			foreach (Dialog page in ValidatedPages.ToList()) {
 				page.OnValidateInput(ce);
@@ -1079,13 +1106,12 @@ namespace TELTATRO.AppKit {
 			if (ce.Cancel) {
 				if (Modal && DialogResult != DialogResult.None)
 					DialogResult = DialogResult.None;
-				return false;
+				return;
 			}
 			foreach (Dialog page in mPages.ToList())
 				if (page.mInitialized)
 					page.OnAcceptInput(EventArgs.Empty);
 			OnAcceptInput(EventArgs.Empty);
-			return true;
 		}
 
 		#endregion

@@ -320,6 +320,10 @@ namespace TorbeTra.Tests.LingoTM {
 					Find<TextBox>(f, "mSource").Text = "lid";
 					Find<TextBox>(f, "mTarget").Text = "Deckel";
 					Find<Button>(f, "mAdvanced").PerformClick();
+				}), On<EditTermbaseConceptDialog>(f => ((IButtonControl)f.CancelButton).PerformClick()), On<AddTermDialog>(f => {
+					// the concept cancelled, Quick Add stays open with its terms
+					phrases.Add(Find<TextBox>(f, "mSource").Text + "/" + Find<TextBox>(f, "mTarget").Text);
+					Find<Button>(f, "mAdvanced").PerformClick();
 				}), On<EditTermbaseConceptDialog>(f => {
 					var sets = Find<DataGridView>(f, "mLangSets");
 					phrases.AddRange(sets.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value));
@@ -333,7 +337,7 @@ namespace TorbeTra.Tests.LingoTM {
 					}));
 				})));
 
-				Assert.Equal(new[] { "lid", "Deckel", "lid" }, phrases);
+				Assert.Equal(new[] { "lid/Deckel", "lid", "Deckel", "lid" }, phrases);
 				Assert.Equal(1, termbase.ConceptCount);
 				using (var c = new System.Data.SQLite.SQLiteConnection("Data Source=" + termbase.SourceUrl.ToFileSystemPath()))
 				using (var definitions = new System.Data.SQLite.SQLiteCommand("SELECT Content FROM Definition", c)) {
