@@ -1073,10 +1073,10 @@ namespace TELTATRO.AppKit {
 				if (gives) {
 					result = mClickResult.Value;
 					mClickResult = null;
+					if (result != DialogResult.None && !IsDisposed && base.DialogResult == DialogResult.None)
+						base.DialogResult = result; // closes a modal dialog, as .NET does after the click
 				}
 			}
-			if (gives && result != DialogResult.None && !IsDisposed && base.DialogResult == DialogResult.None)
-				base.DialogResult = result; // closes a modal dialog, as .NET does after the click
 			RootDialog.UpdateUITree(c);
 		}
 
