@@ -259,8 +259,18 @@ namespace TELTATRO.AppKit {
 
 		/// <summary>Draws the empty note and the frame.</summary>
 		protected override void OnPaint(PaintEventArgs e) {
-			if (DefaultCellStyle.Font == null)
-				DefaultCellStyle.Font = Font; // a default cell style set without a font takes the grid's, as on .NET (not on Mono)
+			// a default cell style set without a font or colours takes the grid's, as on .NET (not on Mono, which draws no text then)
+			DataGridViewCellStyle style = DefaultCellStyle;
+			if (style.Font == null)
+				style.Font = Font;
+			if (style.ForeColor.IsEmpty)
+				style.ForeColor = ForeColor;
+			if (style.BackColor.IsEmpty)
+				style.BackColor = SystemColors.Window;
+			if (style.SelectionForeColor.IsEmpty)
+				style.SelectionForeColor = SystemColors.HighlightText;
+			if (style.SelectionBackColor.IsEmpty)
+				style.SelectionBackColor = SystemColors.Highlight;
 			base.OnPaint(e);
 			if (mEmptyNote != null && Rows.Count == 0) {
 				Rectangle r = DisplayRectangle;
