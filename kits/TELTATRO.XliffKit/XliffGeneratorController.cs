@@ -44,7 +44,7 @@ namespace TELTATRO.XliffKit {
 			string patterns = Url.ExtensionListToPatternList(smExtensions) + (string.IsNullOrEmpty(mFilters) ? "" : ";" + mFilters);
 			foreach (Url url in FileSystem.Shared.CollectFiles(mFolder, patterns, recursive ? FileTreeOperation.Recursive : FileTreeOperation.SingleLevel)) {
 				ExecContext.ThrowOnAborted();
-				if (SkippedFiles.Contains(url) || !(IsToTranslate(url) || !url.IsInternalXliff() && XmlDocumentWrapper.IsXmlFile(url)))
+				if (url.IsInternalXliff() || SkippedFiles.Contains(url) || !(IsToTranslate(url) || XmlDocumentWrapper.IsXmlFile(url)))
 					continue;
 				IUrl file = url.HasExtensionIn(FileSystem.PropertyFileExtension) && url.RemoveExtension().DoesFileExist() ? url.RemoveExtension() : url;
 				ExecContext.SetStatus2(file.Name);
