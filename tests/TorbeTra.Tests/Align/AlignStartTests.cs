@@ -117,6 +117,14 @@ namespace TorbeTra.Tests.Align {
 				Assert.True(editor.OpenContainedEditor(new Url(Path.Combine(mFolder, "Q.lialign"))));
 				Assert.Equal(new[] { "a.htm" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Source"].Value));
 				editor.CloseCurrentProject();
+
+				// closed, then opened again: the file map lists its pair (issue 37)
+				Assert.True(editor.OpenContainedEditor(new Url(Path.Combine(mFolder, "Q.lialign"))));
+				map = (AlignFileMapEditor)editor.FindPaneView("FileMapPane");
+				((IUIUpdateConsumer)map).InitiateUpdate();
+				grid = map.EditorBody.Controls.OfType<AlignMapPaneView>().Single().GridView;
+				Assert.Equal(new[] { "a.htm" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Source"].Value));
+				editor.CloseCurrentProject();
 			}
 		}
 	}

@@ -276,7 +276,7 @@ namespace TELTATRO.AlignMdiEditorKit {
 
             AlignFileMapEditor fme = FindPaneView ("FileMapPane") as AlignFileMapEditor;    // close the mdi used by the map.
             if (fme != null && fme.Project != null) {
-                fme.Close ();
+                fme.PerformClose ();
             }
             base.CloseProject ();
         }
