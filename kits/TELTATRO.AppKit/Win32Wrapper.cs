@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 
 namespace TELTATRO.AppKit {
@@ -8,7 +9,7 @@ namespace TELTATRO.AppKit {
 		/// <summary>The control holding the keyboard focus (its nearest control when the focus is inside a hosted window), or null.</summary>
 		public static Control NearestFocusedControl {
 			get {
-				Control c = Form.ActiveForm;
+				Control c = Form.ActiveForm ?? System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.ContainsFocus); // without a window manager no form is active
 				if (c is Form && ((Form)c).ActiveMdiChild != null)
 					c = ((Form)c).ActiveMdiChild;
 				while (c is ContainerControl && ((ContainerControl)c).ActiveControl != null)

@@ -14,8 +14,9 @@ using Xunit;
 
 namespace TorbeTra.Tests.Lingo {
 	/// <summary>
-	/// Jobs L1, L4 and L21 from Lingo's start: the main window in trial mode with its title, menus, tool strips and file
-	/// extensions, a .liprj named on the command line opened; the project properties page; the Options dialog's pages.
+	/// Jobs L1, L4, L21 and L23 from Lingo's start: the main window in trial mode with its title, menus, tool strips and file
+	/// extensions, a .liprj named on the command line opened; the project properties page; the Options dialog's pages;
+	/// Launch Align and Show Focus.
 	/// </summary>
 	[Collection("Runs alone")]
 	public class LingoStartTests : IDisposable {
@@ -120,7 +121,35 @@ namespace TorbeTra.Tests.Lingo {
 				Assert.Equal(Path.Combine(mFolder, "Manual.liprjf"), text("sync_prop_location").TrimEnd('/'));
 				Assert.Equal("English (United States) [en-US]", text("mSourceLanguage"));
 				Assert.Equal("German (Germany) [de-DE]", text("mTargetLanguage"));
+
+				// Debug > Show Focus names the control that has the keyboard (L23)
+				page.Controls.Find("sync_prop_name", true).Single().Focus();
+				string shown = null;
+				Assert.True(Invoke(new DebugFocusCommand(), f => {
+					shown = (string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f);
+					f.Close();
+				}));
+				Assert.Equal("System.Windows.Forms.TextBox \"sync_prop_name\"", shown);
 				editor.CloseCurrentProject();
+			}
+		}
+
+		// the processes running Align.exe
+		private static int[] AlignProcesses() {
+			return System.Diagnostics.Process.GetProcesses().Where(p => {
+				try { return File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains("Align.exe"); } catch (IOException) { return false; }
+			}).Select(p => p.Id).ToArray();
+		}
+
+		[Fact]
+		public void LaunchAlignStartsTheAlignBesideLingo() {
+			using (StartLingo(null)) {
+				int[] before = AlignProcesses();
+				Assert.True(Invoke(new ToolsLaunchAlignCommand(), null));
+				int[] started = AlignProcesses().Except(before).ToArray();
+				foreach (int id in started)
+					System.Diagnostics.Process.GetProcessById(id).Kill();
+				Assert.Single(started);
 			}
 		}
 

@@ -11,16 +11,16 @@ namespace TELTATRO.LingoMdiEditorKit
 	/// </summary>
 	public class ExportProjectWarningDialog : Dialog
 	{
-		private readonly CheckBox mDontShow = new CheckBox { Text = "Don't show this message again", AutoSize = true, Location = new Point( 12, 64 ) };
+		private readonly CheckBox mDontShow = new CheckBox { Text = "Don't show this message again", AutoSize = true, Location = new Point( 12, 92 ) };
 
 		public ExportProjectWarningDialog()
 			{
 			Text = "Export Project";
-			ClientSize = new Size( 420, 130 );
-			Controls.Add( new Label { Text = "Some files of the project still have untranslated segments. They are exported with their source text.\n\nExport anyway?", Location = new Point( 12, 12 ), Size = new Size( 396, 48 ) } );
+			ClientSize = new Size( 420, 158 );
+			Controls.Add( new Label { Text = "Some files of the project still have untranslated segments. They are exported with their source text.\n\nExport anyway?", Location = new Point( 12, 12 ), Size = new Size( 396, 76 ) } );
 			Controls.Add( mDontShow );
-			var ok = new Button { Text = "OK", Location = new Point( 252, 95 ) };
-			var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point( 333, 95 ) };
+			var ok = new Button { Text = "OK", Location = new Point( 252, 123 ) };
+			var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point( 333, 123 ) };
 			Controls.Add( ok );
 			Controls.Add( cancel );
 			AcceptButton = ok;

@@ -347,6 +347,12 @@ namespace TELTATRO.LingoMdiEditorKit
 			if ( cc.Command is ToolsSegmentationRuleEditorCommand )
 				return OnToolsSegmentationRuleEditorCommand( cc );
 
+			if ( cc.Command is ToolsLaunchAlignCommand )
+				return OnToolsLaunchAlignCommand( cc );
+
+			if ( cc.Command is DebugFocusCommand )
+				return OnDebugFocusCommand( cc );
+
 			if ( cc.Command is NavigateMelneRelCommand )
 				return OnNavigateMelneRelCommand( cc );
 
@@ -2734,6 +2740,42 @@ namespace TELTATRO.LingoMdiEditorKit
 					}
 				}
 
+			return true;
+			}
+
+		protected
+		bool OnToolsLaunchAlignCommand
+			(
+			CommandContext cc
+			)
+			{
+			if ( cc.InUpdate )
+				{
+				cc.Enabled = true;
+				return true;
+				}
+
+			Process.Start( new Url( "app:Align.exe" ).ToFileSystemPath() );
+			return true;
+			}
+
+		#endregion
+		#region "Debug command implementations"
+
+		protected
+		bool OnDebugFocusCommand
+			(
+			CommandContext cc
+			)
+			{
+			if ( cc.InUpdate )
+				{
+				cc.Enabled = true;
+				return true;
+				}
+
+			Control focused = Win32Wrapper.NearestFocusedControl;
+			UA.ConfirmOK( focused == null ? "No control has the focus." : focused.GetType().FullName + " \"" + focused.Name + "\"", "Focus" );
 			return true;
 			}
 
