@@ -146,7 +146,9 @@ namespace TorbeTra.Tests.Lingo {
 			using (StartLingo(null)) {
 				int[] before = AlignProcesses();
 				Assert.True(Invoke(new ToolsLaunchAlignCommand(), null));
-				int[] started = AlignProcesses().Except(before).ToArray();
+				int[] started = new int[0];
+				for (DateTime until = DateTime.Now.AddSeconds(10); started.Length == 0 && DateTime.Now < until; Thread.Sleep(50))
+					started = AlignProcesses().Except(before).ToArray();
 				foreach (int id in started)
 					System.Diagnostics.Process.GetProcessById(id).Kill();
 				Assert.Single(started);
