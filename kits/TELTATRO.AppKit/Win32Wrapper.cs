@@ -10,10 +10,8 @@ namespace TELTATRO.AppKit {
 		public static Control NearestFocusedControl {
 			get {
 				Control c = Form.ActiveForm ?? System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.ContainsFocus); // without a window manager no form is active
-				if (c is Form && ((Form)c).ActiveMdiChild != null)
-					c = ((Form)c).ActiveMdiChild;
-				while (c is ContainerControl && ((ContainerControl)c).ActiveControl != null)
-					c = ((ContainerControl)c).ActiveControl;
+				for (Control inner = c; inner != null; inner = inner.Controls.Cast<Control>().FirstOrDefault(x => x.ContainsFocus))
+					c = inner; // down through the children that hold the focus
 				return c;
 			}
 		}

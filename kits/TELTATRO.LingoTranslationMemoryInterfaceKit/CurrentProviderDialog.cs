@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -108,11 +107,7 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 				CommandRouter.TryInvoke(Caller ?? FindForm(), c, command);
 				AddRows(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).Where(s => !known.Contains(s)).Select(s => (IUrl)new Url(s)).ToArray());
 			} else if (c == mAlign) {
-				IUrl align = Registry.GetTorbeTraApplicationPath("Align");
-				if (align == null)
-					UA.ReportException("TorbeTra Align is not installed.");
-				else
-					Process.Start(align.ToFileSystemPath());
+				CommandRouter.TryInvoke(Caller ?? FindForm(), c, new ToolsLaunchAlignCommand());
 			} else {
 				return base.OnControlClicked(c);
 			}

@@ -90,7 +90,7 @@ namespace TorbeTra.Tests.Lingo {
 			};
 		}
 
-		private static IEnumerable<Control> Descendants(Control c) {
+		internal static IEnumerable<Control> Descendants(Control c) {
 			return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
 		}
 

@@ -122,14 +122,19 @@ namespace TorbeTra.Tests.Lingo {
 				Assert.Equal("English (United States) [en-US]", text("mSourceLanguage"));
 				Assert.Equal("German (Germany) [de-DE]", text("mTargetLanguage"));
 
-				// Debug > Show Focus names the control that has the keyboard (L23)
+				// Debug > Show Focus names the control that has the keyboard (L23), in the open document or beside it
+				Func<string> showFocus = () => {
+					string shown = null;
+					Assert.True(Invoke(new DebugFocusCommand(), f => {
+						shown = (string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f);
+						f.Close();
+					}));
+					return shown;
+				};
 				page.Controls.Find("sync_prop_name", true).Single().Focus();
-				string shown = null;
-				Assert.True(Invoke(new DebugFocusCommand(), f => {
-					shown = (string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f);
-					f.Close();
-				}));
-				Assert.Equal("System.Windows.Forms.TextBox \"sync_prop_name\"", shown);
+				Assert.Equal("System.Windows.Forms.TextBox \"sync_prop_name\"", showFocus());
+				LingoProjectJobsTests.Descendants(editor).OfType<TELTATRO.LingoFileBrowserKit.LingoFileBrowserListView>().Single().Focus();
+				Assert.Equal("TELTATRO.LingoFileBrowserKit.LingoFileBrowserListView \"\"", showFocus());
 				editor.CloseCurrentProject();
 			}
 		}
