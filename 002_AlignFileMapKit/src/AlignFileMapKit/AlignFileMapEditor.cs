@@ -54,7 +54,7 @@ namespace TELTATRO.AlignFileMapKit {
 					}
 				}
 				if (this.Filter == null) {
-					cc.Value = this.Project.DefaultFilter;
+					cc.Value = (this.Project != null) ? this.Project.DefaultFilter : null;
 				} else {
 					cc.Value = this.Filter;
 				}
@@ -412,7 +412,10 @@ namespace TELTATRO.AlignFileMapKit {
 				string seg1 = path.TryGetAt (1);
 				switch (seg1) {
 				case "name":
-					return Project.GetDisplayName (this.CurrentUrl);
+					if (Project != null) {
+						return Project.GetDisplayName (this.CurrentUrl);
+					}
+					break;
 				}
 				break;
 			}
