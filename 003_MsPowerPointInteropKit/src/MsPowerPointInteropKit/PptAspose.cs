@@ -83,7 +83,7 @@ namespace TELTATRO.MsPowerPointInteropKit
                 case "pptx":
                     return Aspose.Slides.Export.SaveFormat.Pptx;
                 case "ppt":
-                    return Aspose.Slides.Export.SaveFormat.Pptx;
+                    return Aspose.Slides.Export.SaveFormat.Ppt;
                 case "pps":
                     return Aspose.Slides.Export.SaveFormat.Ppt;
                 case "ppsx":
@@ -515,7 +515,8 @@ namespace TELTATRO.MsPowerPointInteropKit
                         PortionEx simipara = new PortionEx();
                         if (theFont != null)
                             CopyFontProps(theNewFont, theFont);
-                        para.Portions.Add(new PortionEx(ReplacementText(replacementIndex, replacements[replacementIndex], ref curRunIndex, theToks, ref usedToks, ref theNewFont, runId, para, simipara, exportedHashes, idfinder)));
+                        simipara.Text = ReplacementText(replacementIndex, replacements[replacementIndex], ref curRunIndex, theToks, ref usedToks, ref theNewFont, runId, para, simipara, exportedHashes, idfinder);
+                        para.Portions.Add(simipara);
                         theFonts.Add(theNewFont);
                         replacementPorts.Add(simipara.GetHashCode());
                     }
