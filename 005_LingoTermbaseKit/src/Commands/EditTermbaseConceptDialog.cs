@@ -190,6 +190,7 @@ namespace TELTATRO.LingoTermbaseKit
 			}
 			if (c == mAddLangSet)
 			{
+				CacheNode();
 				using (var dlg = new EditLanguageSetDialog())
 				{
 					dlg.Termbase = this.Termbase;
@@ -230,7 +231,10 @@ namespace TELTATRO.LingoTermbaseKit
 					if (result == DialogResult.Cancel)
 					{
 						if (clone.OuterXml != row.OuterXml)
-							row = clone.CloneNode(true);
+						{
+							row.ParentNode.ReplaceChild(clone, row);
+							GridView.SelectedRows[0].Tag = clone;
+						}
 						return true;
 					}
 				}
