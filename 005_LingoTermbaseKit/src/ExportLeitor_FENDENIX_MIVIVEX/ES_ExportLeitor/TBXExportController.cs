@@ -78,7 +78,8 @@ namespace TELTATRO.LingoTermbaseKit
                 }
                 this.NewTermCount = dm.Terms.Count();
                 this.ExecContext.LogLine("Output", "Exported {0} Concepts with {1} Terms", this.NewConceptCount, this.NewTermCount);
-                TbxFile.SaveTo(this.Url);
+                if (!TbxFile.SaveTo(this.Url))
+                    throw new ApplicationException(string.Format("Unable to save TBX file {0}", this.Url));
             }
             catch (Exception ex)
             {
