@@ -278,8 +278,7 @@ namespace TELTATRO.LingoTermbaseKit
 					TBXExportController tbxEx = new TBXExportController() { Termbase = CeTermbase.Create(db), Url = db.AddExtension("temp.tbx"), ExecContext = new ExecContext() };
 					tbxEx.ExportOld();
 
-					AddTermbaseWithName(db.RemoveExtension().GetFileName());
-					Termbase termbase = new Termbase(db.RemoveExtension().AddExtension(Termbase.Extension));
+					Termbase termbase = (Termbase)AddTermbaseWithName(db.RemoveExtension().GetFileName());
 					TBXImportController tbxIm = new TBXImportController() { Termbase = termbase, Url = db.AddExtension("temp.tbx"), ExecContext = new ExecContext() };
 					tbxIm.Import();
 
@@ -344,8 +343,7 @@ namespace TELTATRO.LingoTermbaseKit
 						var tbxEx = new TBXExportController() { Termbase = CeTermbase.Create(url), Url = url.AddExtension("temp.tbx"), ExecContext = new ExecContext() };
 						tbxEx.ExportOld();
 
-						AddTermbaseWithName(url.RemoveExtension().GetFileName());
-						var termbase = new Termbase(url.RemoveExtension().AddExtension(Termbase.Extension));
+						var termbase = (Termbase)AddTermbaseWithName(url.RemoveExtension().GetFileName());
 						var tbxIm = new TBXImportController() { Termbase = termbase, Url = url.AddExtension("temp.tbx"), ExecContext = new ExecContext() };
 						tbxIm.Import();
 						termbase.IsActive = true;
