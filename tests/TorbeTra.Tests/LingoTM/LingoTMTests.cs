@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using App.Lingo;
@@ -365,11 +367,22 @@ namespace TorbeTra.Tests.LingoTM {
 					Accept(f);
 				};
 
+				// Use of the source termbase clicked off, as the mouse does it
+				Action<Form> untick = f => {
+					var grid = Find<DataGridView>(f, "mTable");
+					Rectangle box = grid.GetCellDisplayRectangle(grid.Columns["Use"].Index, grid.Rows.Cast<DataGridViewRow>().Single(r => r.Tag == from).Index, false);
+					var at = new MouseEventArgs(MouseButtons.Left, 1, box.X + box.Width / 2, box.Y + box.Height / 2, 0);
+					foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+						typeof(DataGridView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { at });
+					((IButtonControl)f.CancelButton).PerformClick();
+				};
+
 				Assert.True(Invoke(mEditor, new ToolsManageTermbasesCommand(), null,
 					On<ManageTermbasesDialog>(f => Find<Button>(f, "mExport").PerformClick()), On<TBXExportDialog>(f => fill(f, from)),
 					On<ManageTermbasesDialog>(f => Find<Button>(f, "mImport").PerformClick()), On<TBXImportDialog>(f => fill(f, into)),
-					On<ManageTermbasesDialog>(f => ((IButtonControl)f.CancelButton).PerformClick())));
+					On<ManageTermbasesDialog>(untick)));
 
+				Assert.False(from.IsActive);
 				Assert.Contains("<term>Drucker</term>", File.ReadAllText(tbx));
 				Assert.Equal(1, into.ConceptCount);
 				Assert.Equal(new[] { "Exported 1 Concepts with 2 Terms", "Imported 1 Concepts with 2 Terms" }, mMessages.Select(m => m.Substring(0, 32)));

@@ -117,7 +117,7 @@ public class ManageTermbasesDialog : Dialog
 				(e.RowIndex < 0 || e.RowIndex >= mTable.RowCount))
 			return;
 		var cell = (mTable as CustomDataGridView)[e.ColumnIndex, e.RowIndex] as DataGridViewCheckBoxCell;
-		var isChecked = (bool)cell.Value;
+		var isChecked = (bool)cell.EditedFormattedValue;
 		var tb = cell.OwningRow.Tag as ITermbase;
 		tb.IsActive = isChecked;
 	}
