@@ -38,6 +38,9 @@ namespace TELTATRO.LingoTermbaseKit {
 				}
 				ndef = ngrp.LookupChildWithAttribute("descrip", "type", "definition");
 				def["Source"] = ngrp.GetTbxSource();
+				if (ndef == null) {
+					return def;
+				}
 			}
 			def["Definition"] = ndef.InnerText;
 			return def;
