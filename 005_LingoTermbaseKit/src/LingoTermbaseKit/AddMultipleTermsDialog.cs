@@ -517,10 +517,10 @@ namespace TELTATRO.LingoTermbaseKit
 				var contextSource = XmlNodeCreator.ToXmlText( SourceContext.DisplayString );
 				var contextTarget = XmlNodeCreator.ToXmlText( TargetContext.DisplayString );
 
-				for ( int i = 0; ( i < sourceSelectedTexts.Count ) && ( i < targetSelectedTexts.Count ); i++ )
+				for ( int i = 0; ( i < SourceTerms.Count ) && ( i < TargetTerms.Count ); i++ )
 				{
-					var term = XmlNodeCreator.ToXmlText( sourceSelectedTexts[i] );
-					var translated = XmlNodeCreator.ToXmlText( targetSelectedTexts[i] );
+					var term = XmlNodeCreator.ToXmlText( SourceTerms[i] );
+					var translated = XmlNodeCreator.ToXmlText( TargetTerms[i] );
 
 					XmlNodeCreator creator = XmlNodeCreator.SafeCreate( "termEntry" );
 					creator.SetAttribute( "id", string.Format( "neweid{0}", ++EditTermbaseConceptDialog.NewConceptsAdded ) );
@@ -547,9 +547,9 @@ namespace TELTATRO.LingoTermbaseKit
 					XmlNode tigNode = SourceNode.AquireChild( "tig" );
 					tigNode.SetTbxTermText( sourceSelectedTexts[0] );
 					tigNode.SetTbxContext( SourceContext.DisplayString );
-					sourceSelectedTexts.RemoveAt( 0 );
-					foreach ( string s in sourceSelectedTexts )
+					for ( int i = 1; i < sourceSelectedTexts.Count; i++ )
 					{
+						string s = sourceSelectedTexts[i];
 						tigNode = SourceNode.AddChild( "tig" );
 						tigNode.SetTbxTermText( s );
 						tigNode.SetTbxContext( SourceContext.DisplayString );
@@ -560,9 +560,9 @@ namespace TELTATRO.LingoTermbaseKit
 					XmlNode tigNode = TargetNode.AquireChild( "tig" );
 					tigNode.SetTbxTermText( targetSelectedTexts[0] );
 					tigNode.SetTbxContext( TargetContext.DisplayString );
-					targetSelectedTexts.RemoveAt( 0 );
-					foreach ( string s in targetSelectedTexts )
+					for ( int i = 1; i < targetSelectedTexts.Count; i++ )
 					{
+						string s = targetSelectedTexts[i];
 						tigNode = TargetNode.AddChild( "tig" );
 						tigNode.SetTbxTermText( s );
 						tigNode.SetTbxContext( TargetContext.DisplayString );
