@@ -254,6 +254,12 @@ namespace TELTATRO.LingoTermbaseKit
 
         private void dgPhrase_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
+            if (e.EditAction == DataGridEditAction.Cancel)
+            {
+                mPreEditPhraseName = null;
+                return;
+            }
+
             foreach (Term ct in Concept.ConceptTerms)
             {
                 //first check description
@@ -334,7 +340,7 @@ namespace TELTATRO.LingoTermbaseKit
 
         private void dgPhrase_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Delete)
+            if (e.Key == Key.Delete && !(e.OriginalSource is TextBox))
             {
                 this.RemoveSelectedAndRefreshAllDataGrid();
             }
