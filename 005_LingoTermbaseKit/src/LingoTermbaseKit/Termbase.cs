@@ -174,9 +174,11 @@ namespace TELTATRO.LingoTermbaseKit
 			if (!HasChanges)
 				return false;
 
-			// Continue to save changes but also inform caller of the duplicated subject.
-			if (!TermbaseDataContext.HasDuplicatedSubject())
-				TermbaseDataContext.SaveChanges();
+			// Do not save changes while the subject is duplicated, and inform caller of the duplicated subject.
+			if (TermbaseDataContext.HasDuplicatedSubject())
+				return false;
+
+			TermbaseDataContext.SaveChanges();
 
 			return true;
 		}
@@ -442,9 +444,11 @@ namespace TELTATRO.LingoTermbaseKit
 			// Link - create a new concept
 			AddConcept(term1, term2);
 
-			// Continue to save changes but also inform caller of the duplicated subject.
-			if (!TermbaseDataContext.HasDuplicatedSubject())
-				TermbaseDataContext.SaveChanges();
+			// Do not save changes while the subject is duplicated, and inform caller of the duplicated subject.
+			if (TermbaseDataContext.HasDuplicatedSubject())
+				return UploadStatus.Duplicate;
+
+			TermbaseDataContext.SaveChanges();
 
 			return UploadStatus.Succes;
 		}
