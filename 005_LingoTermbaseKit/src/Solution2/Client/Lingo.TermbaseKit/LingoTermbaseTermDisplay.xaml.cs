@@ -784,7 +784,7 @@ namespace TELTATRO.LingoTermbaseKit
 		{
 			if(concept.Definitions == null || concept.Definitions.Count == 0)
 			{
-				AddDefaultDefinition(textBoxString, concept);
+				AddDefaultDefinition(textBoxString, concept, assignmentAction);
 				return;
 			}
 			
@@ -800,7 +800,7 @@ namespace TELTATRO.LingoTermbaseKit
 			
 			if (!hadDefaultDefinition)
 			{
-				AddDefaultDefinition(textBoxString, concept);
+				AddDefaultDefinition(textBoxString, concept, assignmentAction);
 			}
 		}
 		
@@ -830,6 +830,16 @@ namespace TELTATRO.LingoTermbaseKit
 		private void AddDefaultDefinition(string definitionText, Concept concept)
 		{
 			AddDefinition(definitionText, concept, null);
+		}
+		
+		private void AddDefaultDefinition(string text, Concept concept, Action<Definition, string> assignmentAction)
+		{
+			Definition def = new Definition();
+			def.Concept = concept;
+			def.Language = null;
+			def.Content = string.Empty;
+			assignmentAction(def, text);
+			concept.Definitions.Add(def);
 		}
 		
 		private void AddDefinition(string definitionText, Concept concept, Language language)
@@ -984,13 +994,13 @@ namespace TELTATRO.LingoTermbaseKit
             mRelatedConceptComboBox.SelectionChanged += new SelectionChangedEventHandler(RelatedConceptComboBoxChanged);
 			
 			// part of speech
+			LoadPartOfSpeech(ci);
 			mPartOfSpeechComboBox.SelectionChanged += new SelectionChangedEventHandler(PartOfSpeechComboBoxChanged);
 			
 			// loading stuff
 			mSubjectTextBox.Text = ci.Concept.Subject != null ? ci.Concept.Subject.Name : string.Empty;
 			mSourceTextBox.Text = ci.GetDefaultSourceFromParent();
 			mOverAllDefinitionTextBox.Text = ci.GetDefaultDefinitionFromParent();
-			LoadPartOfSpeech(ci);
 			InitializeRelatedConceptComboBox(ci);
 			LoadRelatedConcept(ci);
 			LoadExternalReference(ci);
@@ -1123,15 +1133,7 @@ namespace TELTATRO.LingoTermbaseKit
 			// loading stuff
 			LoadTermDataGrid(ci, lscc, ct);
 			LoadDefinition(ci, lscc.mDefinitionTextBox, ct);
-			LoadUsage(ci, control.mUsageComboBox, ct);
 			LoadExampleTextBox(ci, control.mExampleTextBox, ct);
-			LoadTermType(ci, control.mTypeComboBox, ct);
-			LoadLocation(ci, control.mLocationComboBox, ct);
-			LoadGender(ci, control.mGenderComboBox, ct);
-			LoadCustomer(ci, control.mCustomerComboBox, ct);
-			LoadProject(ci, control.mProjectComboBox, ct);
-			LoadTermSource(ci, control.mTermSourceComboBox, ct);
-			LoadGeographical(ci, control.mGeographicalUsageComboBox, ct);
 
 			InitComboBoxItem(
 				control.mUsageComboBox,
@@ -1191,6 +1193,15 @@ namespace TELTATRO.LingoTermbaseKit
 				Select(t => t.Geography).Distinct(),
 				context => context,
 				context => context);
+
+			LoadUsage(ci, control.mUsageComboBox, ct);
+			LoadTermType(ci, control.mTypeComboBox, ct);
+			LoadLocation(ci, control.mLocationComboBox, ct);
+			LoadGender(ci, control.mGenderComboBox, ct);
+			LoadCustomer(ci, control.mCustomerComboBox, ct);
+			LoadProject(ci, control.mProjectComboBox, ct);
+			LoadTermSource(ci, control.mTermSourceComboBox, ct);
+			LoadGeographical(ci, control.mGeographicalUsageComboBox, ct);
 		}
 		
 		private void LoadRelatedConcept(TermbaseItem ci)
