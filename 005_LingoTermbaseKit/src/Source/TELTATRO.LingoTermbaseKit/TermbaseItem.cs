@@ -200,7 +200,7 @@ namespace TELTATRO.LingoTermbaseKit
 			{
 				if (def.Language == null)
 				{
-					return def.Content.ToString();
+					return def.Content == null ? "" : def.Content.ToString();
 				}
 			}
 			return "";
