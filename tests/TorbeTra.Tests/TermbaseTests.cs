@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoTermbaseKit;
 using Xunit;
 
 namespace TorbeTra.Tests {
 	/// <summary>
-	/// Termbases (.litdb3, SQLite through Entity Framework): created as Manage Termbases does, a concept added, then looked up;
+	/// Termbases (.litdb3, SQLite through Entity Framework): created as Manage Termbases does, a concept added, looked up, then deleted;
 	/// a name refused by the new termbase's dialog leaves it open.
 	/// </summary>
 	public class TermbaseTests {
@@ -26,6 +27,13 @@ namespace TorbeTra.Tests {
 					Assert.Equal(new[] { "de-DE:Datei", "en-US:file" }, found[0].Value.Terms.Select(t => t.Language + ":" + t.Text).OrderBy(s => s));
 					Assert.Empty(manager.SearchInTermbases("Open the menu."));
 					Assert.Equal(1, termbase.ConceptCount);
+
+					// the concept deleted, as the termbase editor marks it, and saved
+					XmlDocument entries = termbase.Search("file");
+					entries.SelectSingleNode("//termEntry").MarkForDeletion();
+					termbase.Upload(entries);
+					termbase.Save();
+					Assert.Equal(0, termbase.ConceptCount);
 				} finally {
 					manager.RemoveTermbase(termbase);
 				}

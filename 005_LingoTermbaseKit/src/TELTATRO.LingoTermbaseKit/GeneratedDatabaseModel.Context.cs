@@ -198,7 +198,10 @@ namespace TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel
             if (string.IsNullOrEmpty(target))
                 return null;
 
-            var result = ExternalReferences.Where(xref => xref.Target == target && xref.DisplayText == displaytext).SingleOrDefault();
+            var result = ObjectStateManager.GetObjectStateEntries(System.Data.EntityState.Added)
+                .Select(entry => entry.Entity).OfType<ExternalReference>()
+                .Where(xref => xref.Target == target && xref.DisplayText == displaytext).FirstOrDefault()
+                ?? ExternalReferences.Where(xref => xref.Target == target && xref.DisplayText == displaytext).FirstOrDefault();
             if (result == null) 
             {
                 result = new ExternalReference();
@@ -343,6 +346,10 @@ namespace TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel
                         {
                             continue;
                         }
+                    }
+                    else if (item.language_id != null)
+                    {
+                        continue;
                     }
 
                     return item;
@@ -655,9 +662,11 @@ namespace TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel
                 result = Concepts.Where(conc => conc.id == actualid).SingleOrDefault();
                 if (termentry.ShouldDelete())
                 {
-                    Concepts.DeleteObject(result);
+                    if (result != null)
+                        Concepts.DeleteObject(result);
                     return null;
                 }
+                isNew = result == null;
             }
             else
             {
@@ -821,7 +830,8 @@ namespace TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel
             foreach (var id in extractedIds)
             {
                 var term = Terms.Where(term2 => term2.id == id).SingleOrDefault();
-                Terms.DeleteObject(term);
+                if (term != null)
+                    Terms.DeleteObject(term);
             }
         }
 
@@ -838,14 +848,15 @@ namespace TELTATRO.LingoTermbaseKit.GeneratedDatabaseModel
                 concept.ReferenceTerm = null;
             }
 
-            var defs = Definitions.Where(def => def.Concept == concept);
+            var conceptId = concept.id;
+            var defs = Definitions.Where(def => def.concept_id == conceptId).ToList();
             foreach (var def in defs)
             {
                 Definitions.DeleteObject(def);
             }
 
             {
-                var terms = Terms.Where(t => t.ReferenceConcept == concept);
+                var terms = Terms.Where(t => t.ReferenceConcept.id == conceptId).ToList();
                 foreach (var term in terms)
                 {
                     term.ReferenceConcept = null;
