@@ -260,6 +260,8 @@ namespace TELTATRO.LingoTermbaseKit
                 {
                     Loading++;
                     GridView.RemoveSelectedRows();
+                    CurrentTermIndex = mCurrentTermIndex;
+                    LoadTig();
                 }
                 finally
                 {
