@@ -153,6 +153,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel
 
 			ExternalReference xref = ExternalReferences.SingleOrDefault(xr => xr.Target == target && xr.DisplayText == displaytext);
 			if (xref == null)
+				xref = GetChangeSet().Inserts.OfType<ExternalReference>().FirstOrDefault(xr => xr.Target == target && xr.DisplayText == displaytext);
+			if (xref == null)
 			{
 				xref = new ExternalReference() {Target = target, DisplayText = displaytext};
 				ExternalReferences.InsertOnSubmit(xref);
@@ -473,9 +475,12 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel
 
 				if (termentry.ShouldDelete() == true)
 				{
-					Concepts.DeleteOnSubmit(concept);
+					if (concept != null)
+						Concepts.DeleteOnSubmit(concept);
 					return null;
 				}
+				if (concept == null)
+					isNew = true;
 			}
 			else
 			{
@@ -620,6 +625,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel
 			foreach (int i in termIds)
 			{
 				Term term = Terms.SingleOrDefault(t => t.Id == i);
+				if (term == null)
+					continue;
 				ConceptTerms.DeleteAllOnSubmit(term.ConceptTerms);
 				Terms.DeleteOnSubmit(term);
 			}
