@@ -25,8 +25,8 @@ namespace TELTATRO.InDesignKit
             mPathPointTypeXmlNode = thisPathPointType;
             StringList tempList = mPathPointTypeXmlNode.GetAttributeStringList("Anchor", ' ');
             mAnchor = new IDMLXyPointType(0, 0);
-            Anchor.X = Double.Parse(tempList[0]);
-            Anchor.Y = Double.Parse(tempList[1]);
+            Anchor.X = Double.Parse(tempList[0], System.Globalization.CultureInfo.InvariantCulture);
+            Anchor.Y = Double.Parse(tempList[1], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
