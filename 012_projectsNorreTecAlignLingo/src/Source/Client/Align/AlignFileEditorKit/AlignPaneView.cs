@@ -390,7 +390,7 @@ namespace TELTATRO.AlignFileEditorKit
 
 			Operation operation = OperationOriginator.StartOperation(cc.OperationName);
 
-			if (target == null || !string.IsNullOrEmpty(target.Value.ToString()))
+			if (target == null || !string.IsNullOrEmpty(target.Value?.ToString()))
 			{
 				AddBlankAlignFileEditorChange addChange = new AddBlankAlignFileEditorChange(1, source.OwningRow);
 				operation.AddChange(addChange);
