@@ -170,6 +170,9 @@ namespace TELTATRO.AlignFileEditorKit {
 					if (shiftedRow >= GridView.RowCount) { //this is when the above cells get put below the grid, shift them to top
 						shiftedRow = (shiftedRow % GridView.RowCount) + topRow;
 					}
+					else if (shiftedRow < 0) { //cells moved above the grid wrap around to the bottom
+						shiftedRow = ((shiftedRow % GridView.RowCount) + GridView.RowCount) % GridView.RowCount;
+					}
 
 					DataGridCell deSelectedItemAddress = new DataGridCell(shiftedRow, cols);
 					object selectedValue;
