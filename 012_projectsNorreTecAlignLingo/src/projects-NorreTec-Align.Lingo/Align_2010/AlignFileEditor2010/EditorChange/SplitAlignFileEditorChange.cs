@@ -53,7 +53,8 @@ namespace TELTATRO.AlignFileEditorKit
         /// </summary>
         public override void Do()
         {
-            ITokenizedString splitstring = this.CellData[this.mOriginalCell] as ITokenizedString;
+            ITokenizedString splitstring = this.CellData[this.mOriginalCell] as ITokenizedString
+                ?? new TokenizedString(Convert.ToString(this.CellData[this.mOriginalCell]) ?? string.Empty);
 
             string str1 = splitstring.DisplayString.Substring(0, this.mSplitIndex);
             string str2 = splitstring.DisplayString.Substring(this.mSplitIndex, splitstring.DisplayString.Length - this.mSplitIndex);
