@@ -155,7 +155,7 @@ namespace TELTATRO.LingoControlsKit
             AcceptButton.DialogResult = DialogResult.OK;
             mOpenExportedProject.Enabled = !(Project == null);
             var xliff = ExportedFile = Exporter.TargetFile;
-            var useUI = String.IsNullOrEmpty(Project.ExportApplicationID);
+            var useUI = Project == null || String.IsNullOrEmpty(Project.ExportApplicationID);
             if (ExecContext.CheckAborted())
             {
                 ExecContext.LogException("ERROR: " + ExecContext.LastExceptionString);
