@@ -81,7 +81,7 @@ namespace TELTATRO.LingoControlsKit
 		{
 			get
 			{
-				if (mTable == null) return null;
+				if (mTable == null || mLastView == null) return null;
 				if (index < 0 || index >= mTable.RowCount) return null;
 
 				return new TokenizedString(mLastView.WorkingSegmentText
