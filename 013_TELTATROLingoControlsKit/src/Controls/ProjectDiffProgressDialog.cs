@@ -279,7 +279,7 @@ namespace TELTATRO.LingoControlsKit
 			}
 			else if (newXliffFile.TranslationUnits.Count > 0)
 			{
-				newXliffFile.ApplyOldXliff(oldXliffFile, lp.ProjectTMController.SuggestionThreshold, false);
+				newXliffFile.ApplyOldXliff(oldXliffFile, 100, false);
 			}
 
 			var completed = newXliffFile.TranslationUnits.Where(tu => tu.Target.State == TargetState.Completed).Count();
