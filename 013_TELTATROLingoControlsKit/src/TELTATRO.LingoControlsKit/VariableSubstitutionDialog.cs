@@ -159,10 +159,10 @@ namespace TELTATRO.LingoControlsKit
 
         UrlList targs = p.CollectTargets();
 
-        return from tgtUrl in (from tgtUrl in targs select new { tgtUrl, tgt = p.LoadTarget(tgtUrl) })
+        return (from tgtUrl in (from tgtUrl in targs select new { tgtUrl, tgt = p.LoadTarget(tgtUrl) })
                let vars = XmlNodeWrapper.LookupDecendants(((CatapultFile)tgtUrl.tgt).Document.DocumentElement, "Variable")
                where vars.Count > 0
-               select (IUrl)(tgtUrl.tgtUrl);
+               select (IUrl)(tgtUrl.tgtUrl)).ToList();
       }
     }
 
