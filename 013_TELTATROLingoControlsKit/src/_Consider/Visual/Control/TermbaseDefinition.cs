@@ -110,8 +110,8 @@ namespace TELTATRO.LingoControlsKit
 				this.mImageToggleButton.Visibility = Visibility.Collapsed;
 			}
 
-			this.ChangeVisibility(this.CheckNullEmpty(this.mSourceTerm.Language), this.mSourcePhraseLanguage, this.mSourceTerm.Language.ToString());
-			this.ChangeVisibility(this.CheckNullEmpty(this.mSourceTerm.Text), this.mSourcePhraseText, this.mSourceTerm.Text.ToString());
+			this.ChangeVisibility(this.CheckNullEmpty(this.mSourceTerm.Language), this.mSourcePhraseLanguage, this.mSourceTerm.Language);
+			this.ChangeVisibility(this.CheckNullEmpty(this.mSourceTerm.Text), this.mSourcePhraseText, this.mSourceTerm.Text);
 			this.ChangeVisibility(this.CheckNullEmpty(this.mSourceTerm.Context), this.mSourceContextTitle, this.mSourceContext, this.mSourceTerm.Context);
 			this.ChangeVisibility(this.CheckNullEmpty(this.mSourceTerm.PartOfSpeech), this.mSourcePartOfSpeechTitle, this.mSourcePartOfSpeech, this.mSourceTerm.PartOfSpeech);
 			this.ChangeVisibility(this.CheckNullEmpty(this.mSourceTerm.Type), this.mSourceTypeTitle, this.mSourceType, this.mSourceTerm.Type);
@@ -127,8 +127,8 @@ namespace TELTATRO.LingoControlsKit
 				this.ChangeVisibility(this.CheckNullEmpty(this.mSourceTerm.Definition.Content), this.mSourceDefinitionTitle, this.mSourceDefinition, this.mSourceTerm.Definition.Content);
 			}
 
-			this.ChangeVisibility(this.CheckNullEmpty(this.mTargetTerm.Language), this.mTargetPhraseLanguage, this.mTargetTerm.Language.ToString());
-			this.ChangeVisibility(this.CheckNullEmpty(this.mTargetTerm.Text), this.mTargetPhraseText, this.mTargetTerm.Text.ToString());
+			this.ChangeVisibility(this.CheckNullEmpty(this.mTargetTerm.Language), this.mTargetPhraseLanguage, this.mTargetTerm.Language);
+			this.ChangeVisibility(this.CheckNullEmpty(this.mTargetTerm.Text), this.mTargetPhraseText, this.mTargetTerm.Text);
 			this.ChangeVisibility(this.CheckNullEmpty(this.mTargetTerm.Context), this.mTargetContextTitle, this.mTargetContext, this.mTargetTerm.Context);
 			this.ChangeVisibility(this.CheckNullEmpty(this.mTargetTerm.PartOfSpeech), this.mTargetPartOfSpeechTitle, this.mTargetPartOfSpeech, this.mTargetTerm.PartOfSpeech);
 			this.ChangeVisibility(this.CheckNullEmpty(this.mTargetTerm.Type), this.mTargetTypeTitle, this.mTargetType, this.mTargetTerm.Type);
