@@ -144,7 +144,7 @@ namespace TELTATRO.LingoEditorKit
 				uc.TextBox.IgnoredWords = new IgnoredWordsDictionary();
 			}
 
-			for (int i=0; i < ignordWordsDictionary.Count; i++)
+			for (int i=0; ignordWordsDictionary != null && i < ignordWordsDictionary.Count; i++)
 			{
 				if (!uc.TextBox.IgnoredWords.ContainsKey(ignordWordsDictionary.Keys.ElementAt(i)))
 				{
