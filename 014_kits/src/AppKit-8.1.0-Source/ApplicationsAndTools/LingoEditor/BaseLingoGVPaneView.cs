@@ -793,7 +793,7 @@ namespace TELTATRO.LingoEditorKit
                         sourceFindFlag = true;
                         mFindSource = false;
                     }
-                    TextPointer targetPointer = sourceFindFlag ? searchbox.Document.ContentStart : (UIscroll ? null : searchbox.Document.ContentStart.GetPositionAtOffset(prevFound.NodeRange.FromPath[prevFound.NodeRange.FromPath.Count-1]));
+                    TextPointer targetPointer = sourceFindFlag ? searchbox.Document.ContentStart : (UIscroll || prevFound == null ? null : searchbox.Document.ContentStart.GetPositionAtOffset(prevFound.NodeRange.FromPath[prevFound.NodeRange.FromPath.Count-1]));
                     searchbox.IsSource = presetSearchSource;
                     FindSelection foundInSource = searchbox.Find(fc, UIscroll, targetPointer);
                     if (foundInSource != null)
@@ -822,7 +822,7 @@ namespace TELTATRO.LingoEditorKit
                     bTargetFind = true;
                     mFindTarget = false;
                 }
-                TextPointer targPointer = bTargetFind ? searchbox.Document.ContentStart : (UIscroll ? null : searchbox.Document.ContentStart.GetPositionAtOffset(prevFound.NodeRange.FromPath[prevFound.NodeRange.FromPath.Count-1])); 
+                TextPointer targPointer = bTargetFind ? searchbox.Document.ContentStart : (UIscroll || prevFound == null ? null : searchbox.Document.ContentStart.GetPositionAtOffset(prevFound.NodeRange.FromPath[prevFound.NodeRange.FromPath.Count-1])); 
                 searchbox.IsSource = false;
                 FindSelection foundInTarget = searchbox.Find(fc, UIscroll, targPointer);
                 if (foundInTarget != null)
@@ -861,7 +861,7 @@ namespace TELTATRO.LingoEditorKit
                 this.mSegments_SelectionChanged(null, null);
             }
 
-            bool isSourceformReadonly = SourceSegmentEditor.IsReadOnly;
+            bool isSourceformReadonly = (SourceSegmentEditor != null) ? SourceSegmentEditor.IsReadOnly : false;
             bool isTargetformReadonly = (TargetSegmentEditor != null) ? TargetSegmentEditor.IsReadOnly : false;
 
             int stop = Pairs != null ? Pairs.Count : TranslationUnits.Count;
