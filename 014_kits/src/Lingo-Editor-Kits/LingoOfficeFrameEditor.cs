@@ -172,6 +172,7 @@ namespace TELTATRO.LingoEditorKit
 					PaneView.Visible = true;
 					PaneView.SelectPrimary();
 					DeletePreviewFiles();
+					mSourceDocument = null;
 				}
 				else
 				{
