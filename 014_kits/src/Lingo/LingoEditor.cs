@@ -211,7 +211,7 @@ namespace TELTATRO.LingoEditorKit
 			FileTranslationStatus tStatus = Project.GetTranslationStatus(url);
 
 			// Automatically set status to in progress when modified.
-			if (tStatus.Code == "untranslated" && Modified > 0)
+			if (tStatus != null && tStatus.Code == "untranslated" && Modified > 0)
 			{
 				Project.SetTranslationStatus(url,
 					FileTranslationStatus.InProgress);	// in progress
@@ -316,7 +316,7 @@ namespace TELTATRO.LingoEditorKit
 
 			var accelCommand = LookupAccelerator(keyData);
 
-			return accelCommand == null || CommandRouter.TryInvoke(PaneView, this, accelCommand) || base.ProcessCmdKey(ref msg, keyData);
+			return (accelCommand != null && CommandRouter.TryInvoke(PaneView, this, accelCommand)) || base.ProcessCmdKey(ref msg, keyData);
 		}
 
 		public virtual void SourceTargetSegment_SelectionChanged(object focused)
@@ -392,6 +392,11 @@ namespace TELTATRO.LingoEditorKit
 
 		protected override bool OnFileReloadCommand(CommandContext cc)
 		{
+			if (cc.InUpdate)
+			{
+				return base.OnFileReloadCommand(cc);
+			}
+
 			Open1(CurrentUrl);
 			LoadNodes();
 			return base.OnFileReloadCommand(cc);
@@ -648,8 +653,10 @@ namespace TELTATRO.LingoEditorKit
 
 					if (inlineType != "")
 					{
-						inlineWYSIWYG.mCurrentTags.Add(SegmentTable.SelectedSegmentControl.TextBox.InlineStyles[int.Parse(inlineType.Substring(0, inlineType.IndexOf('-')))]);
-						inlineWYSIWYG.mActiveStyles.Add(int.Parse(inlineType.Substring(0, inlineType.IndexOf('-'))));
+						int dashIndex = inlineType.IndexOf('-');
+						string styleKey = dashIndex > 0 ? inlineType.Substring(0, dashIndex) : inlineType[0] + "";
+						inlineWYSIWYG.mCurrentTags.Add(SegmentTable.SelectedSegmentControl.TextBox.InlineStyles[int.Parse(styleKey)]);
+						inlineWYSIWYG.mActiveStyles.Add(int.Parse(styleKey));
 
 						//Format the new run to match the style selected
 						inlineWYSIWYG.ApplyCurrentTags(run);
