@@ -138,7 +138,7 @@ namespace TELTATRO.LingoEditorKit
 
             if (fontSize != (Double)curSize && !theTags.Contains(InlineWYSIWYGTags.FontSize))
                 theTags.Add(InlineWYSIWYGTags.FontSize);
-            else if ((fontSize != (Double)curSize || (Double)normalSize == fontSize) && theTags.Contains(InlineWYSIWYGTags.FontSize))
+            else if ((Double)normalSize == fontSize && theTags.Contains(InlineWYSIWYGTags.FontSize))
                 theTags.Remove(InlineWYSIWYGTags.FontSize);
 
             size = fontSize;
@@ -174,6 +174,7 @@ namespace TELTATRO.LingoEditorKit
 
         private void IdentifyTag(List<ITagToken> curTokens, StringBuilder sb, List<InlineWYSIWYGTags> curTags, Boolean allowDuplicateTags)
         {
+            Int32 startTokenCount = curTokens.Count;
             Boolean needRevisit = false;                       
             
             for (Int32 i = 0; i < mTagSource.Tags.Count; i++)
@@ -251,7 +252,8 @@ namespace TELTATRO.LingoEditorKit
                                     match = false;
                                 else if (!curTags.Contains(mFindTag.mCurrentTags[mTagSource.Tags[i].ID].GetParent(par).AppliedTag(j)))
                                     match = false;
-                                break;
+                                if (!match)
+                                    break;
                             }
                         }
                 }
@@ -280,6 +282,9 @@ namespace TELTATRO.LingoEditorKit
                     break;
                 }
             }
+
+            if (curTokens.Count == startTokenCount)
+                needRevisit = false;
 
             if (needRevisit)           
                     IdentifyTag(curTokens, sb, curTags, allowDuplicateTags);            
