@@ -633,8 +633,7 @@ namespace TELTATRO.LingoEditorKit
             {
                 string textBackward = curCaret.GetTextInRun(LogicalDirection.Backward);
                 int breakChar = textBackward.LastIndexOf(".");
-                if (breakChar != -1) { return string.Empty; }
-                int spaceCharacter = textBackward.LastIndexOf(" ");
+                int spaceCharacter = Math.Max(textBackward.LastIndexOf(" "), breakChar);
                 string firstHalfOfWord = textBackward.Substring(spaceCharacter + 1);
                 string textForward = curCaret.GetTextInRun(LogicalDirection.Forward);
                 int spaceCharacter2 = textForward.IndexOf(" ");
