@@ -264,7 +264,10 @@ namespace TELTATRO.LingoEditorKit
 
                         if (((TranslationUnit)lvTUs.SelectedItems[i]).SourceLanguage != ((((ComboBox)sender).SelectedValue) as XmlLanguage).Code)
                         {
-                            edit.Modified++;
+                            if (edit != null)
+                            {
+                                edit.Modified++;
+                            }
                             ((TranslationUnit)lvTUs.SelectedItems[i]).SourceLanguage = ((((ComboBox)sender).SelectedValue) as XmlLanguage).Code;
                             ((TranslationUnit)lvTUs.SelectedItems[i])[0].DisplayLanguage = ((((ComboBox)sender).SelectedValue) as XmlLanguage);
                         }
