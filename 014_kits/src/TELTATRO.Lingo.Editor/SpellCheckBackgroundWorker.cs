@@ -95,7 +95,7 @@ namespace TELTATRO.LingoEditorKit
                 // raise the event to notify any handlers that the spellcheck is complete ...
 
                 SpellCheckedEventHandler handler= SpellChecked;
-                if(errorList.Count>0 && handler != null)
+                if(handler != null)
                     handler(spellChecker, new SpellCheckedEventArgs(SpellCheckedEvent, UndoAction.None, errorList));
                 
             }
