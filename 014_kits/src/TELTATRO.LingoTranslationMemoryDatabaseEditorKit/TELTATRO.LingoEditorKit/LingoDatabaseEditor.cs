@@ -653,6 +653,12 @@ namespace TELTATRO.LingoEditorKit
             if (fs != null)
                 return CurrentFindSelection;
 
+            if (PageCount == 0)
+            {
+                StartingFindPage = null;
+                CurrentFindPage = null;
+                return CurrentFindSelection;
+            }
             CurrentFindPage = (CurrentFindPage.Value + 1) % PageCount;
             while (CurrentFindPage != StartingFindPage)
             {
