@@ -401,7 +401,7 @@ namespace TELTATRO.LingoEditorKit {
                 }
                 else
                 {
-                    suggestions.Insert(i, (ITranslationSuggestion)new TranslationSuggestion(suggestions[i].Index, suggestions[i].SourceSegment, suggestions[i].TargetSegment, suggestions[i].PreContext, suggestions[i].PostContext, suggestions[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl.ToString()));
+                    suggestions.Add((ITranslationSuggestion)new TranslationSuggestion(suggestions[i].Index, suggestions[i].SourceSegment, suggestions[i].TargetSegment, suggestions[i].PreContext, suggestions[i].PostContext, suggestions[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl.ToString()));
                 }
             }
         }
@@ -444,7 +444,7 @@ namespace TELTATRO.LingoEditorKit {
                     }
                     else
                     {
-                        translations.Insert(i, (ITranslationSuggestion)new TranslationSuggestion(translations[i].Index, translations[i].SourceSegment, translations[i].TargetSegment, translations[i].PreContext, translations[i].PostContext, translations[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl));
+                        translations.Add((ITranslationSuggestion)new TranslationSuggestion(translations[i].Index, translations[i].SourceSegment, translations[i].TargetSegment, translations[i].PreContext, translations[i].PostContext, translations[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl));
                     }
                 }
             }
