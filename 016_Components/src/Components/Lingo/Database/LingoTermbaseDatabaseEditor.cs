@@ -119,7 +119,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
 		{
 			Document = new XmlDocument
 				{
-					InnerXml = string.Format(@"<Termbase href=""{0}""/>", url)
+					InnerXml = string.Format(@"<Termbase href=""{0}""/>", System.Security.SecurityElement.Escape(Convert.ToString(url)))
 				};
 		}
 
