@@ -403,6 +403,10 @@ namespace TELTATRO.LingoDatabaseEditorKit
 			if (this.GridView.SelectedCells.Count > 0)
 			{
 				ITokenizedString tokstr = this.GridView.CurrentCell.Tag as ITokenizedString;
+				if (tokstr == null)
+				{
+					return;
+				}
 				this.GridView.BeginEdit(false);
 				((TextBox)this.GridView.EditingControl).Text = tokstr.TmxString;
 
@@ -530,8 +534,9 @@ namespace TELTATRO.LingoDatabaseEditorKit
 			row.Cells["SourceLanguage"].Value = tu[0].Language;
 			row.Cells["SourceLanguage"].Tag = tu[0].Root;
 
-			row.Cells["Source"].Value = TMXTUs[row.Index][0].TokenizedString.DisplayString;
-			row.Cells["Source"].Tag = TMXTUs[row.Index][0].TokenizedString;
+			TranslationUnit srcTu = (TMXTUs != null && row.Index >= 0 && row.Index < TMXTUs.Count) ? TMXTUs[row.Index] : tu;
+			row.Cells["Source"].Value = srcTu[0].TokenizedString.DisplayString;
+			row.Cells["Source"].Tag = srcTu[0].TokenizedString;
 
 			if(tu.Count == 1)
 			{
@@ -543,8 +548,8 @@ namespace TELTATRO.LingoDatabaseEditorKit
 			row.Cells["TargetLanguage"].Value = tu[1].Language;
 			row.Cells["TargetLanguage"].Tag = tu[1].Root;
 
-			row.Cells["Target"].Value = TMXTUs[row.Index][1].TokenizedString.DisplayString;
-			row.Cells["Target"].Tag = TMXTUs[row.Index][1].TokenizedString;
+			row.Cells["Target"].Value = srcTu[1].TokenizedString.DisplayString;
+			row.Cells["Target"].Tag = srcTu[1].TokenizedString;
 
 			this.SearchResultFullCount += 1;
 			this.SearchResultCount += 1;
