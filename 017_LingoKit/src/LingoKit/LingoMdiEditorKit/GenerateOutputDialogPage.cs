@@ -201,7 +201,7 @@ namespace TELTATRO.LingoMdiEditorKit
     private void RestoreXliff()
     {
       var doc = new XmlDocument();
-      if (mSelectedUrls == null)
+      while (mSelectedUrls == null)
       {
         // The background thread may start before OnDialogActivated has set the selected files.
         Thread.Sleep(10);
