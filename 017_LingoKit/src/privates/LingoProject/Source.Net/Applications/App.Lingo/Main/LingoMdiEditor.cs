@@ -1807,7 +1807,7 @@ namespace TELTATRO.LingoMdiEditorKit
 							{
 							FilePackageUnpacker unpacker = new FilePackageUnpacker();
 							unpacker.SourceUrl = source;
-							unpacker.TargetUrl = unpackLocation;
+							unpacker.TargetUrl = source.ToFolder().AddFolder( "Temp_Unpack" );
 							unpacker.ExecContext = ExecContext;
 							unpacker.Run();
 							}
