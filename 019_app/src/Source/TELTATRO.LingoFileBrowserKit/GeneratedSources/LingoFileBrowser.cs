@@ -589,8 +589,7 @@ namespace TELTATRO.LingoFileBrowserKit
       if (!cc.InUpdate && (XmlDocumentWrapper.IsXmlFile(SelectedFile) || SelectedFile.HasExtensionIn("xml"))) // an .xml broken at its root too
         try
         {
-          var doc = new XDocument();
-          doc.Load(SelectedFile);
+          var doc = XDocument.Load(SelectedFile.ToFileSystemPath());
         }
         catch (System.Xml.XmlException)
         {
