@@ -83,7 +83,7 @@ namespace TELTATRO.AlignProjectKit
 				var idml = new TELTATRO.InDesignKit.IDMLDocument();
 				idml.ExtractContent(source, idmlTempFolder);
 
-				UrlList ul = FileSystem.CollectFiles(TargetFolder, "*");
+				UrlList ul = FileSystem.CollectFiles(idmlTempFolder, "*");
 				if (ul == null)
 				{
 					return;
