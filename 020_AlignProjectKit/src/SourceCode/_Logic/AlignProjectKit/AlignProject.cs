@@ -332,7 +332,11 @@ namespace TELTATRO.AlignProjectKit
 		public override object LookupFileProperty( IUrl file, string prop )
 		{
 			XmlElement map = LookupMap( file, CategoryForUrl( file ) );
-			return map.GetAttributeString( prop.Capitalize(), null );
+			if( map == null ) return null;
+
+			if( prop == "segmentCount" ) // the file's count, where SetFileProperty and SetCount store it
+				map = (XmlElement)map.LookupChild( CategoryForUrl( file ).ToString() );
+			return map.GetAttributeString( prop == "segmentCount" ? "Count" : prop.Capitalize(), null );
 		}
 
 		public override bool SetFileProperty(IUrl file, string prop, object value)
