@@ -113,8 +113,12 @@ namespace TorbeTra.Tests.Align {
 				} finally {
 					Registry.SharedTorbeTra.SetProtectedList(GlobalVariables.TranslationMemoryProvidersKey, providers);
 				}
-				// the second project: the map starts from its own default filter (issue 30)
+				// the second project closes the first and its map: the new map starts from its own default filter (issue 30)
 				Assert.True(editor.OpenContainedEditor(new Url(Path.Combine(mFolder, "Q.lialign"))));
+				Assert.True(map.IsDisposed);
+				map = (AlignFileMapEditor)editor.FindPaneView("FileMapPane");
+				((IUIUpdateConsumer)map).InitiateUpdate();
+				grid = map.EditorBody.Controls.OfType<AlignMapPaneView>().Single().GridView;
 				Assert.Equal(new[] { "a.htm" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Source"].Value));
 				editor.CloseCurrentProject();
 

@@ -326,6 +326,8 @@ namespace TELTATRO.AlignMdiEditorKit {
                 if (!SaveDirtyContainedEditors ()) { // save whatever is open, return false if that fails.
                     return false;
                 }
+                CloseAllContainedEditors (null);
+                CloseProject (); // release the previously opened project, if any
 
                 if (!LockProject (url)) {
                     UA.Format ("The project {0} is already open in another application.", url.ToUIString ());
