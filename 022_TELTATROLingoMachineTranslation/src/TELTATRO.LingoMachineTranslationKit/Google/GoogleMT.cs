@@ -12,7 +12,7 @@ namespace TELTATRO.LingoMachineTranslationKit {
 		/// <summary>Google's translation of source.</summary>
 		public override List<string> MTString(string source, string sourceLanguage, string targetLanguage) {
 			string query = "https://translation.googleapis.com/language/translate/v2?format=html&key=" + HttpUtility.UrlEncode(MTKey) +
-				"&q=" + HttpUtility.UrlEncode(source) + "&source=" + sourceLanguage.Substring(0, 2) + "&target=" + targetLanguage.Substring(0, 2);
+				"&q=" + HttpUtility.UrlEncode(source) + "&source=" + LanguageCode(sourceLanguage) + "&target=" + LanguageCode(targetLanguage);
 			return GetJson((HttpWebRequest)WebRequest.Create(query), null).Descendants("translatedText").Select(e => WebUtility.HtmlDecode(e.Value)).ToList();
 		}
 

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Runtime.Serialization.Json;
 using System.Text;
@@ -38,6 +40,17 @@ namespace TELTATRO.LingoMachineTranslationKit {
 
 		/// <summary>The provider's name, as an <see cref="MTProviders"/> member.</summary>
 		public abstract string MTProviderName();
+
+		/// <summary>The provider's code of language: its primary subtag, with zh-TW kept for Traditional Chinese.</summary>
+		protected static string LanguageCode(string language) {
+			string[] parts = language.Split('-', '_');
+			string primary = parts[0];
+			if (primary.Equals("zh", StringComparison.OrdinalIgnoreCase) && parts.Skip(1).Any(p =>
+					p.Equals("TW", StringComparison.OrdinalIgnoreCase) || p.Equals("HK", StringComparison.OrdinalIgnoreCase) ||
+					p.Equals("MO", StringComparison.OrdinalIgnoreCase) || p.Equals("Hant", StringComparison.OrdinalIgnoreCase)))
+				return "zh-TW";
+			return primary;
+		}
 
 		/// <summary>The JSON answer of request (after posting json, unless null) as XML: members are elements, array entries "item" elements.</summary>
 		protected static XElement GetJson(HttpWebRequest request, string json) {
