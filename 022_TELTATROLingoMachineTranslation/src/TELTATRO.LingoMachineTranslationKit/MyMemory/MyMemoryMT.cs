@@ -41,11 +41,13 @@ namespace TELTATRO.LingoMachineTranslationKit
         public override void SetMTUser(string mtUser)
         {
             Registry.Shared.SetAttribute("MT/MyMemoryUser", mtUser);
+            mMTUser = mtUser;
         }
 
         public override void SetMTKey(string mtKey)
         {
             Registry.Shared.SetAttribute("MT/MyMemory", mtKey);
+            mMTKey = mtKey;
         }
 
         public override List<string> MTString(string source, string sourceLang, string targetLang)
