@@ -419,7 +419,7 @@ namespace TELTATRO.AppKit {
 		/// their submenus; false when there is none.
 		/// </summary>
 		internal static bool RunShortcut(ToolStripItemCollection items, Keys keys) {
-			foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>()) {
+			foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>().ToList()) {
 				Binding b;
 				if (smBindings.TryGetValue(item, out b) && !b.Owner && !b.Generated && b.Command.ShortcutKeys == keys) {
 					UpdateItem(item, false);
