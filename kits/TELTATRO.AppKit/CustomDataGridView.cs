@@ -272,7 +272,7 @@ namespace TELTATRO.AppKit {
 			if (style.SelectionBackColor.IsEmpty)
 				style.SelectionBackColor = SystemColors.Highlight;
 			base.OnPaint(e);
-			if (mEmptyNote != null && Rows.Count == 0) {
+			if (mEmptyNote != null && (Rows.Count == 0 || (Rows.Count == 1 && Rows[0].IsNewRow))) {
 				Rectangle r = DisplayRectangle;
 				r.Y += ColumnHeadersVisible ? ColumnHeadersHeight : 0;
 				TextRenderer.DrawText(e.Graphics, mEmptyNote, Font, r, SystemColors.GrayText,
