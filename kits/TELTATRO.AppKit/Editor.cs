@@ -822,6 +822,7 @@ namespace TELTATRO.AppKit {
 			AddContainedEditor(e);
 			if (!e.Open(url)) {
 				e.Close();
+				mContainedEditors.Remove(e);
 				return false;
 			}
 			AddRecentFile(url);
@@ -1303,6 +1304,8 @@ namespace TELTATRO.AppKit {
 			if (!IsWorker && mInitialized)
 				SaveSettings();
 			AbortBackgroundWorkers();
+			if (mTermbaseAdminController is IResponderController && RootEditor is MdiEditor)
+				((MdiEditor)RootEditor).ResponderControllers.Remove((IResponderController)mTermbaseAdminController);
 			if (mTermbaseAdminController is IDisposable)
 				((IDisposable)mTermbaseAdminController).Dispose();
 			if (mNotifyIcon != null) {
