@@ -76,7 +76,7 @@ namespace TELTATRO.HtmlKit {
 				if (!m.Success) break;
 				position = m.Index + m.Length;
 				if (m.Groups["comment"].Success) {
-					open.Last().AppendChild(mDocument.CreateComment(m.Groups["comment"].Value.Replace("--", "- -").TrimEnd('-')));
+					open.Last().AppendChild(mDocument.CreateComment(Regex.Replace(m.Groups["comment"].Value, "-(?=-)", "- ").TrimEnd('-')));
 				} else if (m.Groups["cdata"].Success) {
 					AddText(open.Last(), m.Groups["cdata"].Value, false);
 				} else if (m.Groups["end"].Success) {
