@@ -80,6 +80,7 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 		/// <inheritdoc/>
 		public IUploadInfo Upload(string sourceLanguage, string targetLanguage, ITranslationSuggestion translation, OverwriteMode mode) {
 			IUploadInfo info = new UploadInfo(UploadStatus.Failed, null);
+			IUploadInfo uploaded = null;
 			foreach (ITranslationMemoryConnection c in TMConnections.Where(c => translation.TMSourceUrl == null || c.ConnectionUrl.Equals(translation.TMSourceUrl)).ToList()) {
 				if (c.IsReadOnly) {
 					info = new UploadInfo(UploadStatus.Declined, null);
@@ -87,13 +88,13 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 				}
 				ILingoTranslationMemoryDatabaseWrapper w = Open(c);
 				try {
-					info = w == null ? new UploadInfo(UploadStatus.Failed, null) : w.Upload(sourceLanguage, targetLanguage, translation, mode);
+					info = w == null ? new UploadInfo(UploadStatus.Failed, null) : (uploaded = w.Upload(sourceLanguage, targetLanguage, translation, mode));
 				} catch (Exception e) {
 					Log(c, e);
 					info = new UploadInfo(UploadStatus.Failed, null);
 				}
 			}
-			return info;
+			return uploaded ?? info;
 		}
 
 		/// <inheritdoc/>
