@@ -45,7 +45,7 @@ namespace TELTATRO.MsWordInteropKit {
 			foreach (W.Run run in mDocument.MainDocumentPart.Document.Descendants<W.Run>().ToList()) {
 				W.Run next = run.NextSibling() as W.Run;
 				if (run.Parent == null || next == null || !IsText(run) || !IsText(next) || FormatOf(run) != FormatOf(next)) continue;
-				next.GetFirstChild<W.Text>().Text = run.GetFirstChild<W.Text>().Text + next.GetFirstChild<W.Text>().Text;
+				next.GetFirstChild<W.Text>().Text = string.Concat(run.Elements<W.Text>().Select(t => t.Text)) + next.GetFirstChild<W.Text>().Text;
 				next.GetFirstChild<W.Text>().Space = SpaceProcessingModeValues.Preserve;
 				run.Remove();
 				mChanged = true;
