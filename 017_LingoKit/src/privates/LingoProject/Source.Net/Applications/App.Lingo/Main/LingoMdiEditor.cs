@@ -953,6 +953,8 @@ namespace TELTATRO.LingoMdiEditorKit
 				if ( url.Equals( CurrentUrl ) )
 					return true;
 				if ( !SaveDirtyContainedEditors() ) return false;
+				CloseAllContainedEditors();
+				CloseProject(); // release the previously opened project, if any
 				if ( !LockProject( url ) )
 					{
 					UA.Format( "The project {0} is already open in another application.", url.ToUIString() );
