@@ -54,7 +54,7 @@ namespace TELTATRO.LingoMachineTranslationKit
         {
             StringBuilder query = new StringBuilder(Registry.Shared.GetString("MT/MyMemoryUrl", "https://api.mymemory.translated.net/").TrimEnd('/') + "/get?");
             query.Append("q=" + HttpUtility.UrlEncode(source));
-            query.Append("&langpair=" + sourceLang.Substring(0, 2) + "|" + targetLang.Substring(0, 2));
+            query.Append("&langpair=" + LanguageCode(sourceLang) + "|" + LanguageCode(targetLang));
 
             if (!String.IsNullOrEmpty(MTUser)) 
             {
