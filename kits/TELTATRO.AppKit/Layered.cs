@@ -1,3 +1,3 @@
-// TELTATRO.AppKit.Layered: a namespace that 013's ExtensionMethods imports; nothing of it is used.
+// TELTATRO.AppKit.Layered: a namespace that TELTATRO.LingoControlsKit's ExtensionMethods imports; nothing of it is used.
 namespace TELTATRO.AppKit.Layered {
 }

@@ -1,3 +1,3 @@
-// TELTATRO.LingoProjectKit.Xliff: a namespace that 013's ExtensionMethods imports; nothing of it is used.
+// TELTATRO.LingoProjectKit.Xliff: a namespace that TELTATRO.LingoControlsKit's ExtensionMethods imports; nothing of it is used.
 namespace TELTATRO.LingoProjectKit.Xliff {
 }

@@ -1,4 +1,4 @@
-// Stand-in for the enumerations of Aspose.Slides that 003's PptAspose uses.
+// Stand-in for the enumerations of Aspose.Slides that TELTATRO.MsPowerPointInteropKit's PptAspose uses.
 namespace Aspose.Slides {
 	/// <summary>A boolean that may be left undefined (inherited).</summary>
 	public enum NullableBool { NotDefined = -1, False, True }

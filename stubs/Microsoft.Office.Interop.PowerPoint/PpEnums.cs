@@ -1,4 +1,4 @@
-// Stand-in for the enumerations of Microsoft.Office.Interop.PowerPoint that 003's PowerPoint files use.
+// Stand-in for the enumerations of Microsoft.Office.Interop.PowerPoint that TELTATRO.MsPowerPointInteropKit's PowerPoint files use.
 namespace Microsoft.Office.Interop.PowerPoint {
 	/// <summary>The file format of a saved presentation.</summary>
 	public enum PpSaveAsFileType {

@@ -1,4 +1,4 @@
-// Stand-in for the enumerations of Microsoft.Office.Core (office.dll) that 003's PowerPoint files use.
+// Stand-in for the enumerations of Microsoft.Office.Core (office.dll) that TELTATRO.MsPowerPointInteropKit's PowerPoint files use.
 namespace Microsoft.Office.Core {
 	/// <summary>Office's three-state boolean.</summary>
 	public enum MsoTriState {
