@@ -101,7 +101,7 @@ namespace TorbeTra.Tests.Align {
 					Invoke(new ToolsCreateLocalTranslationMemoryCommand(), f => { ((NewLiteDatabaseDialog)f).DatabaseName = name; ((IButtonControl)f.AcceptButton).PerformClick(); });
 					Assert.True(pair.ContainsFocus); // the dialog closed, the keyboard (Ctrl+S) reaches the pair again
 					Invoke(() => UA.ConfirmOK("Uploaded 2 new segments."), f => f.DialogResult = DialogResult.OK);
-					Assert.True(pair.ContainsFocus); // and after a message box (issue 31)
+					Assert.True(pair.ContainsFocus); // and after a message box
 					IUrl local = new Url(Registry.SharedTorbeTra.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey).First());
 					Assert.Equal(name, local.NameWithoutExtension);
 					Assert.True(local.DoesFileExist());
@@ -113,7 +113,7 @@ namespace TorbeTra.Tests.Align {
 				} finally {
 					Registry.SharedTorbeTra.SetProtectedList(GlobalVariables.TranslationMemoryProvidersKey, providers);
 				}
-				// the second project closes the first and its map: the new map starts from its own default filter (issue 30)
+				// the second project closes the first and its map: the new map starts from its own default filter
 				Assert.True(editor.OpenContainedEditor(new Url(Path.Combine(mFolder, "Q.lialign"))));
 				Assert.True(map.IsDisposed);
 				map = (AlignFileMapEditor)editor.FindPaneView("FileMapPane");
@@ -122,7 +122,7 @@ namespace TorbeTra.Tests.Align {
 				Assert.Equal(new[] { "a.htm" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Source"].Value));
 				editor.CloseCurrentProject();
 
-				// closed, then opened again: the file map lists its pair (issue 37)
+				// closed, then opened again: the file map lists its pair
 				Assert.True(editor.OpenContainedEditor(new Url(Path.Combine(mFolder, "Q.lialign"))));
 				map = (AlignFileMapEditor)editor.FindPaneView("FileMapPane");
 				((IUIUpdateConsumer)map).InitiateUpdate();

@@ -31,7 +31,7 @@ namespace TorbeTra.Tests.Lingo {
 	/// Job L2 for the source types that are not HTML: a project made by GenerateDialog from a text, Word, PowerPoint, InDesign
 	/// or MIF file (a MIF book: its chapters) gets XLIFF units, and a translation put into them comes back in the export (scrambled
 	/// in trial, L15); a malformed XML file shows in the file list and opens in the fix-XML editor (L20); Align reads a text or
-	/// MIF pair (A2, issue 24).
+	/// MIF pair (A2).
 	/// </summary>
 	[Collection("Runs alone")]
 	public class SourceFileTypesTests : IDisposable {
@@ -360,7 +360,7 @@ namespace TorbeTra.Tests.Lingo {
 			Assert.Equal(new[] { "Press OK.", "Appuyez sur OK." }, Align(WriteMif("notes.mif", "<String `Ready.'>", "<String `Press OK.'>"),
 				WriteMif("notes-fr.mif", "<String `Prête.'>", "<String `Appuyez sur OK.'>")).Select(s => s[1].DisplayString));
 
-			// books whose chapters are named relative to them (issue 30): a pair a chapter
+			// books whose chapters are named relative to them: a pair a chapter
 			foreach (string fr in new[] { "", "-fr" }) {
 				WriteMif("ch1" + fr + ".mif", "<String `One.'>", "<String `Two.'>");
 				WriteMif("ch2" + fr + ".mif", "<String `One.'>", "<String `Two.'>", "<String `Three.'>");
