@@ -105,19 +105,18 @@ namespace TELTATRO.LingoMdiEditorKit
       var tocDoc = new XmlDocument();
       tocDoc.Load(tocFile);
 
-      var mSelectedUrls2 = mSelectedUrls;
-      mSelectedUrls2.RemoveNonExistentFiles(true);
+      mSelectedUrls.RemoveNonExistentFiles(true);
 
-      for (var i = 0; i < mSelectedUrls2.Count; i++)
+      for (var i = 0; i < mSelectedUrls.Count; i++)
       {
-        var fileUrl = mSelectedUrls2[i];
+        var fileUrl = mSelectedUrls[i];
 
-        var fileUrlRelative1 = new Url(targetRootFolder, fileUrl.ToRelative(Project.TargetFolder));
-        var fileUrlRelative2 = fileUrlRelative1.ToRootFrom(tempDir);
+        var copiedFileUrl = new Url(targetRootFolder, fileUrl.ToRelative(Project.TargetFolder));
+        var tocLink = copiedFileUrl.ToRootFrom(tempDir);
 
         var tocEntry = tocDoc.CreateElement("TocEntry");
-        tocEntry.SetAttribute("Title", fileUrlRelative2.NameWithoutExtension);
-        tocEntry.SetAttribute("Link", fileUrlRelative2);
+        tocEntry.SetAttribute("Title", tocLink.NameWithoutExtension);
+        tocEntry.SetAttribute("Link", tocLink);
         tocEntry.SetAttribute("StartChapter", true);
         tocEntry.SetAttribute("PageType", "left");
 
