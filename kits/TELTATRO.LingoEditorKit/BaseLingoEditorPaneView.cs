@@ -397,11 +397,11 @@ namespace TELTATRO.LingoEditorKit {
             {
                 if (string.IsNullOrEmpty(suggestions[i].TmSource))
                 {
-                    suggestions[i] = (ITranslationSuggestion)new TranslationSuggestion(suggestions[i].Index, suggestions[i].SourceSegment, suggestions[i].TargetSegment, suggestions[i].PreContext, suggestions[i].PostContext, suggestions[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl.ToString());
+                    suggestions[i] = new TranslationSuggestion(suggestions[i].Index, suggestions[i].SourceSegment, suggestions[i].TargetSegment, suggestions[i].PreContext, suggestions[i].PostContext, suggestions[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl.ToString());
                 }
                 else
                 {
-                    suggestions.Add((ITranslationSuggestion)new TranslationSuggestion(suggestions[i].Index, suggestions[i].SourceSegment, suggestions[i].TargetSegment, suggestions[i].PreContext, suggestions[i].PostContext, suggestions[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl.ToString()));
+                    suggestions.Add(new TranslationSuggestion(suggestions[i].Index, suggestions[i].SourceSegment, suggestions[i].TargetSegment, suggestions[i].PreContext, suggestions[i].PostContext, suggestions[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl.ToString()));
                 }
             }
         }
@@ -440,11 +440,11 @@ namespace TELTATRO.LingoEditorKit {
                 {
                     if (string.IsNullOrEmpty(translations[i].TmSource))
                     { 
-                        translations[i] = (ITranslationSuggestion)new TranslationSuggestion(translations[i].Index, translations[i].SourceSegment, translations[i].TargetSegment, translations[i].PreContext, translations[i].PostContext, translations[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl);
+                        translations[i] = new TranslationSuggestion(translations[i].Index, translations[i].SourceSegment, translations[i].TargetSegment, translations[i].PreContext, translations[i].PostContext, translations[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl);
                     }
                     else
                     {
-                        translations.Add((ITranslationSuggestion)new TranslationSuggestion(translations[i].Index, translations[i].SourceSegment, translations[i].TargetSegment, translations[i].PreContext, translations[i].PostContext, translations[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl));
+                        translations.Add(new TranslationSuggestion(translations[i].Index, translations[i].SourceSegment, translations[i].TargetSegment, translations[i].PreContext, translations[i].PostContext, translations[i].Rank, Project.ProjectTMController.TMConnections[tmConnectionCounter].ConnectionUrl));
                     }
                 }
             }
@@ -888,7 +888,7 @@ namespace TELTATRO.LingoEditorKit {
       {
         if ((!Project.ProjectTMController.TMConnections[i].IsReadOnly))
         {
-          translationsList.Add((ITranslationSuggestion)new TranslationSuggestion(original, translated, preContext,postContext, paired, Project.ProjectTMController.TMConnections[i].ConnectionUrl));
+          translationsList.Add(new TranslationSuggestion(original, translated, preContext,postContext, paired, Project.ProjectTMController.TMConnections[i].ConnectionUrl));
           
         }
       }
