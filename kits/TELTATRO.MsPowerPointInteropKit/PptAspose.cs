@@ -512,13 +512,13 @@ namespace TELTATRO.MsPowerPointInteropKit
                     while (replacementIndex < replacements.Count && curRunIndex < replacements[replacementIndex].Length)
                     {
                         PortionEx theNewFont = new PortionEx();
-                        PortionEx simipara = new PortionEx();
+                        PortionEx appendedPortion = new PortionEx();
                         if (theFont != null)
                             CopyFontProps(theNewFont, theFont);
-                        simipara.Text = ReplacementText(replacementIndex, replacements[replacementIndex], ref curRunIndex, theToks, ref usedToks, ref theNewFont, runId, para, simipara, exportedHashes, idfinder);
-                        para.Portions.Add(simipara);
+                        appendedPortion.Text = ReplacementText(replacementIndex, replacements[replacementIndex], ref curRunIndex, theToks, ref usedToks, ref theNewFont, runId, para, appendedPortion, exportedHashes, idfinder);
+                        para.Portions.Add(appendedPortion);
                         theFonts.Add(theNewFont);
-                        replacementPorts.Add(simipara.GetHashCode());
+                        replacementPorts.Add(appendedPortion.GetHashCode());
                     }
                     int idx = 0;
                     for (int i = 0; i < para.Portions.Count; i++)
