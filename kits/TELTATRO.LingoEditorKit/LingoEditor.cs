@@ -653,10 +653,9 @@ namespace TELTATRO.LingoEditorKit
 
 					if (inlineType != "")
 					{
-						int dashIndex = inlineType.IndexOf('-');
-						string styleKey = dashIndex > 0 ? inlineType.Substring(0, dashIndex) : inlineType[0] + "";
-						inlineWYSIWYG.mCurrentTags.Add(SegmentTable.SelectedSegmentControl.TextBox.InlineStyles[int.Parse(styleKey)]);
-						inlineWYSIWYG.mActiveStyles.Add(int.Parse(styleKey));
+						int style = InlineStyleNumber(inlineType);
+						inlineWYSIWYG.mCurrentTags.Add(SegmentTable.SelectedSegmentControl.TextBox.InlineStyles[style]);
+						inlineWYSIWYG.mActiveStyles.Add(style);
 
 						//Format the new run to match the style selected
 						inlineWYSIWYG.ApplyCurrentTags(run);
@@ -668,12 +667,18 @@ namespace TELTATRO.LingoEditorKit
 				//Actual Text was selected (apply)
 				else if (inlineType != "")
 				{
-					int dashIndex = inlineType.IndexOf('-');
-					inlineWYSIWYG.ApplyTagsSelection(SegmentTable.SelectedSegmentControl.TextBox.Selection, SegmentTable.SelectedSegmentControl.TextBox.InlineStyles[int.Parse(dashIndex > 0 ? inlineType.Substring(0, dashIndex) : inlineType[0] + "")]);
+					inlineWYSIWYG.ApplyTagsSelection(SegmentTable.SelectedSegmentControl.TextBox.Selection, SegmentTable.SelectedSegmentControl.TextBox.InlineStyles[InlineStyleNumber(inlineType)]);
 				}
 			}
 
 			return true;
+		}
+
+		/// <summary>The number of the inline style that inlineType names: the digits before its dash, or its first character.</summary>
+		static int InlineStyleNumber(string inlineType)
+		{
+			int dashIndex = inlineType.IndexOf('-');
+			return int.Parse(dashIndex > 0 ? inlineType.Substring(0, dashIndex) : inlineType[0] + "");
 		}
 
 		#endregion
