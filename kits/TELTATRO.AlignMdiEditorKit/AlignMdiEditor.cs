@@ -335,8 +335,6 @@ namespace TELTATRO.AlignMdiEditorKit {
                     return false;
                 }
 
-                CloseAllContainedEditors (null);
-
                 try {
                     AlignProject newProject = new AlignProject ();
                     newProject.Load (url);

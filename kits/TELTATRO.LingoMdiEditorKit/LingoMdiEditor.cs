@@ -962,8 +962,6 @@ namespace TELTATRO.LingoMdiEditorKit
 					return false;
 					}
 
-				CloseAllContainedEditors();
-
 				try
 					{
 					LingoProject project = LingoProject.Create( url );
