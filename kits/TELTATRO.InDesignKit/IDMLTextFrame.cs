@@ -115,9 +115,9 @@ namespace TELTATRO.InDesignKit
             else
             {
                 // if the frames are aligned vertically they are placed in the same row.
-                if (a.TopLeftAnchor.X < b.TopLeftAnchor.X)
+                if (a.TopLeftAnchor.X > b.TopLeftAnchor.X)
                 { return 1; }
-                else if (a.TopLeftAnchor.X > b.TopLeftAnchor.X)
+                else if (a.TopLeftAnchor.X < b.TopLeftAnchor.X)
                 { return -1; }
                 else
                 { return 0; } // frames share the same position

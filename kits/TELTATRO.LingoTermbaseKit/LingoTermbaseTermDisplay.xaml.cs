@@ -72,16 +72,22 @@ namespace TELTATRO.LingoTermbaseKit
 			}
 			
 			InitializeComponent();
-			UpdateDataGrid(Termbase.Concepts);							
+			if (Termbase != null)
+			{
+				UpdateDataGrid(Termbase.Concepts);
+			}
 			TermDataGrid.SelectionChanged += new SelectionChangedEventHandler (TermDatagrid_SelectionChanged);
 			
 			CurrentItem = SelectedItemInTermbaseItems(TermDataGrid.SelectedItem as DataRowView);
 			LoadCurrentItemToTermbaseEditor(CurrentItem);
 
-			InitComboBoxItem(mPartOfSpeechComboBox, TermbaseDataContext.PartOfSpeeches,
-			                 context => context.Code, context => context.Name);
-			
-			FilteredConcepts = TermbaseDataContext.Concepts.ToList();
+			if (Termbase != null)
+			{
+				InitComboBoxItem(mPartOfSpeechComboBox, TermbaseDataContext.PartOfSpeeches,
+				                 context => context.Code, context => context.Name);
+				
+				FilteredConcepts = TermbaseDataContext.Concepts.ToList();
+			}
 			imgApplyFilter.Source = new BitmapImage(new TELTATRO.CoreKit.Url("resources:/Images/Buttons/BeginSearch.png").ToSystemUri());
 			imgClearFilter.Source = new BitmapImage(new TELTATRO.CoreKit.Url("resources:/Images/Buttons/ClearSearch.png").ToSystemUri());
 		}

@@ -44,14 +44,18 @@ namespace TorbeTra.Tests.InDesignKit {
 			return Tuple.Create("Stories/Story_" + id + ".xml", sb.ToString());
 		}
 
+		private static string Frame(string id, string story, string anchor) {
+			return "<TextFrame Self=\"" + id + "\" ParentStory=\"" + story + "\"><Properties><PathGeometry><GeometryPathType PathOpen=\"false\"><PathPointArray>"
+				+ "<PathPointType Anchor=\"" + anchor + "\"/></PathPointArray></GeometryPathType></PathGeometry></Properties></TextFrame>";
+		}
+
 		[Fact]
 		public void ReadsStoriesInDesignmapOrder() {
 			string designmap = "<?xml version=\"1.0\"?><Document xmlns:idPkg=\"" + PackagingNs + "\" DOMVersion=\"7.0\">"
 				+ "<idPkg:Spread src=\"Spreads/Spread_s1.xml\"/>"
 				+ "<idPkg:Story src=\"Stories/Story_u2.xml\"/><idPkg:Story src=\"Stories/Story_u1.xml\"/></Document>";
 			string spread = "<idPkg:Spread xmlns:idPkg=\"" + PackagingNs + "\"><Spread Self=\"s1\">"
-				+ "<TextFrame Self=\"t1\" ParentStory=\"u1\"><Properties><PathGeometry><GeometryPathType PathOpen=\"false\"><PathPointArray>"
-				+ "<PathPointType Anchor=\"10.5 20\"/></PathPointArray></GeometryPathType></PathGeometry></Properties></TextFrame>"
+				+ Frame("t1", "u1", "10.5 20") + Frame("t2", "u2", "5 20")
 				+ "</Spread></idPkg:Spread>";
 			string package = MakePackage(
 				Tuple.Create("designmap.xml", designmap),
@@ -63,6 +67,9 @@ namespace TorbeTra.Tests.InDesignKit {
 
 			Assert.Equal(new[] { "First", "Second", "Third", "Fourth" }, document.OrderedTranslatableStrings);
 			Assert.True(File.Exists(Path.Combine(mFolder, "doc", "Stories", "Story_u1.xml")));
+			// frames on the same top edge are read left to right
+			var frames = new IDMLSpread(new Url(Path.Combine(mFolder, "doc", "Spreads", "Spread_s1.xml"))).TextFrameObjects;
+			Assert.Equal(new[] { "u2", "u1" }, frames.ConvertAll(f => f.ParentStory));
 		}
 
 		[Fact]
